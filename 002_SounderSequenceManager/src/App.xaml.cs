@@ -1,0 +1,8 @@
+using System.Windows;
+namespace SounderSequenceManager
+{
+	public partial class App : Application
+	{
+	}
+
+}
