@@ -1,0 +1,3 @@
+// The shared classes (WaveFile, VADBackgroundWorker, StatusProgressData, SerialUtils,
+// globaldatatype) keep FireGeniusPro's namespace.
+global using FireGeniusPro;
