@@ -21,7 +21,7 @@ namespace FireGeniusPro
 
             _Ram_Globale.Soluzione.ID_SOLUZIONE = -1;
             _Ram_Globale.Soluzione.DESCRIZIONE = "";
-            this.tsSolution.Text = global::FireGeniusPro.StringheFunct.CercaStringa(100,  this._DatiGlobali.StringheGlobali, 135, true);
+            this.tsSolution.Text = StringheFunct.CercaStringa(100,  this._DatiGlobali.StringheGlobali, 135, true);
 
 
 
@@ -137,7 +137,7 @@ namespace FireGeniusPro
 
                                 // The title is refreshed with whatever description the dialog
                                 // left, even after a cancel.
-                                this.tsSolution.Text = global::FireGeniusPro.StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 136, true) + _Ram_Globale.Soluzione.DESCRIZIONE;
+                                this.tsSolution.Text = StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 136, true) + _Ram_Globale.Soluzione.DESCRIZIONE;
 
 
 

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Threading;
 using System.Net;
 using System.Net.Sockets;
-using DrasaliaFunction;
 using System.IO.Ports;
 using CrystalDecisions.CrystalReports.Engine;
 using System.Data.SqlClient;
@@ -92,7 +91,7 @@ namespace FireGeniusPro
         /// (2), or until 30 polls show no progress. For tipoLettura 17 the reply byte is then
         /// stored into the device model, chosen by the register address.
         /// </summary>
-        public bool LeggiWELLAVEX(ushort tipoLettura, byte loop, byte point, byte IlpCmd, byte[] AdressF, byte ByLoopCmd)
+        public bool LeggiWELLAVEX(ushort tipoLettura, byte loop, byte point, byte IlpCmd, byte[] AdressF, byte ByLoopCmd = 0)
         {
             AssegnaSeriale();
 

@@ -11,7 +11,7 @@ using FireGeniusPro;
 
 
 
-using DrasaliaGeneral;
+using static FireGeniusPro.DrasaliaGeneral;
 
 
 
@@ -64,7 +64,7 @@ namespace FireGeniusPro
             {
                 cmd = 16;
                 this.tsPilotaggio.Image = this.imageList1.Images[0];
-                this.tsPilotaggio.Text = global::FireGeniusPro.StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 115, true);
+                this.tsPilotaggio.Text = StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 115, true);
             }
             else if (item.Tag.ToString() == "2")
             {
@@ -76,7 +76,7 @@ namespace FireGeniusPro
             {
                 cmd = 19;
                 this.tsPilotaggio.Image = this.imageList1.Images[3];
-                this.tsPilotaggio.Text = global::FireGeniusPro.StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 118, true);
+                this.tsPilotaggio.Text = StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 118, true);
             }
 
                     

@@ -1,22 +1,10 @@
 using System;
 using System.IO.Ports;
 using System.Windows.Forms;
-using FireGeniusPro.DrasaliaCustomErrorReport;
-using FireGeniusPro.DrasaliaGeneral;
-using FireGeniusPro.DrasaliaGeneral.Gestione_Errori;
-using FireGeniusPro.Elenchi;
-using FireGeniusPro.MyReport;
-using FireGeniusPro.MyRowColReport;
-using FireGeniusPro.PlanMGR.CAD_Plan;
-using FireGeniusPro.PlanMGR.myReport;
-using FireGeniusPro.PlanMGR;
+using static FireGeniusPro.DrasaliaGeneral;
 using NAudio.Wave;
-using Parameter;
 using CrystalDecisions.CrystalReports.Engine;
-using FireGeniusPro.DrasaliaReport;
 using System.Data.SqlClient;
-using FireGeniusPro.MyReport.Setting;
-using myGlobaldatatype;
 
 namespace FireGeniusPro
 {

@@ -10,7 +10,7 @@ using FireGeniusPro;
 
 
 
-using DrasaliaGeneral;
+using static FireGeniusPro.DrasaliaGeneral;
 
 
 

@@ -10,13 +10,10 @@ using System.Media;
 using System.Net.Sockets;
 using System.Resources;
 using System.Windows.Forms;
-using DrasaliaDLL;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Net.NetworkInformation;
 using SounderSequenceManager;
-using DrasaliaDLL.Graphs;
-using System.Windows.Forms.DataVisualization.Charting;
 
 
 namespace FireGeniusPro

@@ -13,7 +13,7 @@ using FireGeniusPro;
 
 using System.IO;
 
-using DrasaliaGeneral;
+using static FireGeniusPro.DrasaliaGeneral;
 
 
 using System.Data.OleDb;

@@ -841,15 +841,5 @@ namespace FireGeniusPro
         }
 
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-
     }
 }

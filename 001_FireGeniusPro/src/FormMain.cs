@@ -7,7 +7,7 @@ using System.Diagnostics;
 using System.ComponentModel;
 using System.Threading;
 using Microsoft.Win32;
-using DrasaliaGeneral;
+using static FireGeniusPro.DrasaliaGeneral;
 using System.IO.Ports;
 
 namespace FireGeniusPro
@@ -83,7 +83,6 @@ namespace FireGeniusPro
 		private System.Windows.Forms.ToolStripMenuItem tsSaveName;
 		private System.Windows.Forms.ToolStripLabel tsSolution;
 		public System.Windows.Forms.ToolStripButton tsHush;
-		private System.ComponentModel.IContainer components = null;
 		#endregion
 		#region Header
 		/// <summary>

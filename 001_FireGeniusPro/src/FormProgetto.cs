@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.OleDb;
-using DrasaliaGeneral;
+using static FireGeniusPro.DrasaliaGeneral;
 using System.Data.SqlClient;
 
 
