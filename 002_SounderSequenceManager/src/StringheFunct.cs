@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Collections;
-using System.Windows;
+using System.Windows.Forms;
 
 namespace SounderSequenceManager
 {
