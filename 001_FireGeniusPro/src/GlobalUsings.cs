@@ -1,2 +1,6 @@
 // StringheFunct, FileSystem, UserControl1 and the upload worker live in SounderSequenceManager.
 global using SounderSequenceManager;
+// One class for each pair of names; the nested types of the data model are used unqualified.
+global using AnchiseGeneral = FireGeniusPro.DrasaliaGeneral;
+global using AnchiseSerialTcpSetting = FireGeniusPro.DrasaliaSerialTcpSetting;
+global using static FireGeniusPro.DrasaliaGeneral;
