@@ -11,7 +11,6 @@ using FireGeniusPro;
 
 
 
-using static FireGeniusPro.DrasaliaGeneral;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO.Ports;
 using System.Windows.Forms;
-using static FireGeniusPro.DrasaliaGeneral;
 using NAudio.Wave;
 using CrystalDecisions.CrystalReports.Engine;
 using System.Data.SqlClient;

@@ -10,7 +10,6 @@ using FireGeniusPro;
 
 
 
-using static FireGeniusPro.DrasaliaGeneral;
 
 
 

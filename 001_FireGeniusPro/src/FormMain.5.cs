@@ -13,7 +13,6 @@ using FireGeniusPro;
 
 using System.IO;
 
-using static FireGeniusPro.DrasaliaGeneral;
 
 
 using System.Data.OleDb;

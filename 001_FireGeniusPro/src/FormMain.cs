@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.ComponentModel;
 using System.Threading;
 using Microsoft.Win32;
-using static FireGeniusPro.DrasaliaGeneral;
 using System.IO.Ports;
 
 namespace FireGeniusPro
