@@ -372,6 +372,8 @@ namespace FireGeniusPro
             }
             catch (Exception Ex)
             {
+                // A start that fails before the login has succeeded closes the program too.
+                if (!LoginOk) Close();
             }
         }
         /// <summary>
