@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using DrasaliaGeneral;
-using FireGeniusPro.Properties;
 
 
 namespace FireGeniusPro

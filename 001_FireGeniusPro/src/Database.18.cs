@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.IO.Ports;
-using WindowsFormsApplication1;
 using NAudio.Wave;
 using DrasaliaGeneral;
 using System.Xml.XPath;

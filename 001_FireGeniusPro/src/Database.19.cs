@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Data;
 using DrasaliaGeneral;
 using System.Data.OleDb;
-using crypto;
 
 namespace FireGeniusPro
 {

@@ -8,15 +8,6 @@ namespace FireGeniusPro
 
   partial class Database
   {
-    /// <summary>
-    /// Doubles each single quote so the value can sit inside a '...' SQL literal, e.g. O'Neil
-    /// becomes O''Neil. A null value converts to an empty string, so a null field is stored as ''.
-    /// </summary>
-    private static string SqlText(object value)
-    {
-      return Convert.ToString(value).Replace("'", "''");
-    }
-
     public static bool SaveLAN(ref Tag_RAM_Globale RamGlobale,
       int ID_CLUSTER,
       int ID_NODO,

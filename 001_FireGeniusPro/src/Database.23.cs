@@ -7,7 +7,7 @@ using System.Data.OleDb;
 
 namespace FireGeniusPro
 {
-    class Database
+    partial class Database
     {
         /// <summary>
         /// Reads LSTL from the first ApplicationSetting row. ID is -1 when the table is empty or on

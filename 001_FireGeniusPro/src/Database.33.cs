@@ -312,7 +312,7 @@ namespace FireGeniusPro
         /// At most LenMax characters of p are encoded into buffer, starting at offset. Bytes after
         /// the written text are left as they were.
         /// </summary>
-        private static void ScriviStringa(string p, ref byte[] buffer, int LenMax, int offset)
+        private static void ScriviStringa(string p, ref byte[] buffer, int LenMax, int offset = 0)
         {
             // Any exception is swallowed, including one from a null p. The caller always
             // continues, and the buffer may be unchanged.

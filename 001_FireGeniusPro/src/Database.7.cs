@@ -6,7 +6,7 @@ using DrasaliaGeneral;
 
 namespace FireGeniusPro
 {
-	internal class Database
+	internal partial class Database
 	{
         
 		/// <summary>
