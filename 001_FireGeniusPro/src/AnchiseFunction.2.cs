@@ -8,7 +8,6 @@ using System.Net.Sockets;
 
 using System.Timers;
 
-using System.Windows.Media.Animation;
 
 using System.Security.Cryptography;
 using System.Xml.Serialization;

@@ -9,7 +9,7 @@ namespace FireGeniusPro
 {
     public partial class AnchiseFunction
     {
-        private const string MyKey = "KEY_PLACEHOLDER";
+        private const string MyKey = "73914062858302715946203817465920";
         private static byte[] keyb;
         /// <summary>
         /// Converts a digit string between any two bases from 2 to 36. Input is upper-cased first,

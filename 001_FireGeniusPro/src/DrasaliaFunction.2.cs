@@ -1,9 +1,8 @@
 using System;
-using DrasaliaGeneral;
 
 namespace FireGeniusPro
 {
-	public partial class DrasaliaFunction
+	public partial class AnchiseFunction
 	{
 		//Carica ingressi ed uscite in memoria RAM
 		public static void CaricaIngressiInGruppo(ref Tag_RAM_Globale _Ram_Globale, int[] _A, int myGruppo)

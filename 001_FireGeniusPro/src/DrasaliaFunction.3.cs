@@ -14,7 +14,7 @@ using System.Net.Sockets;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaFunction
+    public partial class AnchiseFunction
     {
         public static void CaricaUsciteInGruppoZero(ref DrasaliaGeneral.Tag_RAM_Globale _Ram_Globale, int[] _A, int myGruppo, IngressoUscite p)
         {

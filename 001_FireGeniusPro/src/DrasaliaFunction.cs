@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaFunction
+    public partial class AnchiseFunction
     {
 
         /// <summary>

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using FireGeniusPro.FunctionGeneral;
 
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaFunction
+    public partial class AnchiseFunction
     {
         /// <summary>
         /// Rebuilds the list of input sources for group myGruppo on panel _A[1] of cluster _A[0].

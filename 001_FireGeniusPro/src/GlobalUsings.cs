@@ -2,5 +2,6 @@
 global using SounderSequenceManager;
 // One class for each pair of names; the nested types of the data model are used unqualified.
 global using AnchiseGeneral = FireGeniusPro.DrasaliaGeneral;
+global using DrasaliaFunction = FireGeniusPro.AnchiseFunction;
 global using AnchiseSerialTcpSetting = FireGeniusPro.DrasaliaSerialTcpSetting;
 global using static FireGeniusPro.DrasaliaGeneral;
