@@ -1,6 +1,5 @@
 using System;
 using System.Data.OleDb;
-using AnchiseGeneral;
 using System.Windows.Forms;
 using System.Data;
 

@@ -1,4 +1,3 @@
-using DrasaliaGeneral;
 using System;
 using System.Data.OleDb;
 using System.Data;

@@ -4,10 +4,8 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 using System.IO.Ports;
 using NAudio.Wave;
-using DrasaliaGeneral;
 using System.Xml.XPath;
 using System.Security.Cryptography;
 namespace FireGeniusPro

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Collections;
 using System.Windows.Forms;
 using System.Data;
-using DrasaliaGeneral;
 using System.Data.OleDb;
 
 namespace FireGeniusPro

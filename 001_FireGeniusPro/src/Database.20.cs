@@ -4,7 +4,6 @@ namespace FireGeniusPro
   using System.Data;
   using System.Data.OleDb;
   using System.Windows.Forms;
-  using DrasaliaGeneral;
 
   partial class Database
   {

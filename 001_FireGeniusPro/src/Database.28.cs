@@ -3,7 +3,6 @@ using System.Data.OleDb;
 using System.Data;
 using System.IO;
 using System.Security.Cryptography;
-using DrasaliaGeneral;
 using System.Windows.Forms;
 
 namespace FireGeniusPro

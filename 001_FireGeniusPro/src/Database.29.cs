@@ -1,5 +1,4 @@
 using System;
-using DrasaliaGeneral;
 using System.Windows.Forms;
 
 namespace FireGeniusPro
