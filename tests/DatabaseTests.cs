@@ -93,4 +93,223 @@ public class DatabaseTests : IDisposable
         Assert.Empty(Rows(Database.CaricaProgetti(conn, 1)));
         Assert.Empty(messages);
     }
+
+    [Fact]
+    public void DevicesAndCommonLinesSaveThenLoad()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        var ram = NewRam(4);
+        ref var dev = ref ram.LanCluster[0].Nodo[1].LoopModulePrg[0].LoopPrg[1].Device[5];
+        dev.CommonLinePrg.Flags.Enrolled = 0x10;
+        dev.SerialNumber = 3000000000;
+        dev.Group = 7;
+        dev.Disegnato = true;
+        dev.X = 12;
+        dev.CommonLinePrg.Label = "Corridoio 'B'";
+        dev.CommonLinePrg.Zona = 300;
+        var lines = new T_CommonLinePrg[241];
+        lines[5] = dev.CommonLinePrg;
+        Assert.True(Database.SaveDEVICE(ref ram, 0, 1, 0, 1, conn));
+        Assert.True(Database.SaveCOMMONLINES(lines, 4, 0, 1, 0, 1, 1, 0, conn));
+        // Saving again replaces the rows rather than adding to them.
+        Assert.True(Database.SaveDEVICE(ref ram, 0, 1, 0, 1, conn));
+        Assert.True(Database.SaveCOMMONLINES(lines, 4, 0, 1, 0, 1, 1, 0, conn));
+
+        var back = NewRam(4);
+        Assert.True(Database.LoadDevice(ref back, 4, 0, 1, 0, 1, conn));
+        var loaded = new T_CommonLinePrg[241];
+        Assert.True(Database.LoadCommonLineS(ref loaded, 4, 0, 1, 0, 1, 1, 0, conn));
+        var got = back.LanCluster[0].Nodo[1].LoopModulePrg[0].LoopPrg[1].Device[5];
+        Assert.Equal(3000000000u, got.SerialNumber);
+        Assert.Equal(7, got.Group);
+        Assert.True(got.Disegnato);
+        Assert.Equal(12, got.X);
+        Assert.Equal("Corridoio 'B'", loaded[5].Label);
+        Assert.Equal(300, loaded[5].Zona);
+        Assert.Equal(0x10, loaded[5].Flags.Enrolled);
+        Assert.Null(loaded[4].Label);
+        Assert.Empty(messages);
+    }
+
+    [Fact]
+    public void SounderArchiveCopyFilesAndDelete()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        // The built-in archive FormArchivio lists: file system 0, one Empty zone per id 0..249.
+        var fs = Rows(Database.LoadSIRENA_FS(0, "FILESYSTEM", conn, -1)).Single();
+        Assert.Equal(0, fs[1]);
+        Assert.True(((string)fs["FS_CODE"]).Length >= 4);
+        var files = Database.LoadSIRENA_FS(0, "FILE", conn, 0).Tables[0];
+        Assert.Equal(Enumerable.Range(0, 250), files.Rows.Cast<DataRow>().Select(r => (int)r["FILE_ID"]));
+        Assert.All(files.Rows.Cast<DataRow>(), r => Assert.Equal("Empty", r["TYPE"]));
+
+        // A project's copy (FormProgetto.SalvaProgettoSirena): rows restamped with the project.
+        files.Rows[3]["TYPE"] = "Tone";
+        Assert.True(Database.SaveSIRENA_FS(7, "FILE", conn, files, 0));
+        var copy = Database.LoadSIRENA_FS(7, "FILE", conn, 0).Tables[0];
+        Assert.Equal(250, copy.Rows.Count);
+        Assert.Equal("Tone", copy.Select("FILE_ID=3")[0]["TYPE"]);
+        Assert.All(copy.Rows.Cast<DataRow>(), r => Assert.Equal(7, r["ID_PROGETTO"]));
+        var bins = new DataSet();
+        bins.Tables.Add("FILE_BIN");
+        bins.Tables[0].Columns.Add("FILE_ID", typeof(int));
+        bins.Tables[0].Columns.Add("FILE_BIN", typeof(byte[]));
+        bins.Tables[0].Rows.Add(3, new byte[] { 0x80, 0x00, 0xFF, 0x7F });
+        bins.Tables[0].Rows.Add(4, new byte[0]);
+        Assert.True(Database.SaveFILEBIN(7, conn, bins, 0));
+        var binRows = Database.LoadSIRENA_FS(7, "FILE_BIN", conn, 0).Tables[0];
+        Assert.Equal(new byte[] { 0x80, 0x00, 0xFF, 0x7F }, binRows.Select("FILE_ID=3")[0]["FILE_BIN"]);
+        Assert.Equal(new byte[] { 0 }, binRows.Select("FILE_ID=4")[0]["FILE_BIN"]);
+
+        foreach (var t in new[] { "FILE", "FILESYSTEM", "SEQUENCE_SLOT", "TONE_SLOT", "FILE_BIN" })
+            Assert.True(Database.EliminaSIRENA_FS(7, t, conn));
+        Assert.Empty(Rows(Database.LoadSIRENA_FS(7, "FILE", conn, -1)));
+        Assert.Empty(Rows(Database.LoadSIRENA_FS(7, "FILE_BIN", conn, -1)));
+        // The built-in archive (project 0) is never deleted.
+        Assert.True(Database.EliminaSIRENA_FS(0, "FILE", conn));
+        Assert.Equal(250, Database.LoadSIRENA_FS(0, "FILE", conn, 0).Tables[0].Rows.Count);
+        Assert.Empty(messages);
+    }
+
+    [Fact]
+    public void FileBinSaveThenLoad()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        var data = Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray();
+        Assert.True(Database.SaveFILEBIN(0, 12, conn, data, 0));
+        Assert.True(Database.SaveFILEBIN(0, 13, conn, null, 0));
+        byte[] got = null;
+        Assert.True(Database.LoadFILEBIN(0, 12, conn, ref got, 0));
+        Assert.Equal(data, got);
+        // Nothing saved is stored as the one byte 0x00 and read back as null.
+        got = new byte[5];
+        Assert.True(Database.LoadFILEBIN(0, 13, conn, ref got, 0));
+        Assert.Null(got);
+        Assert.Empty(messages);
+    }
+
+    [Fact]
+    public void HushArchiveListAndDelete()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        // As FormArchivio lists it: ID in column 0, label in column 1.
+        var fs = Rows(Database.LoadSIRENA_FS_HUSH(0, "FILESYSTEM_HS", conn, 1, 1)).Single();
+        Assert.Equal(1, fs[0]);
+        Assert.Equal("HUSH", fs[1]);
+        Assert.Equal(12, Rows(Database.LoadSIRENA_FS_HUSH(0, "LANGUAGE_HS", conn, 1, 1)).Length);
+        Assert.Equal(120, Rows(Database.LoadSIRENA_FS_HUSH(0, "SEQUENCE_HS", conn, 1, 1)).Length);
+        Assert.Equal(191, Rows(Database.LoadSIRENA_FS_HUSH(0, "RESOURCE_HS", conn, 1, 1)).Length);
+        Assert.Equal(191, Rows(Database.LoadSIRENA_FS_HUSH(0, "FILE_HS", conn, 1, 1)).Length);
+
+        foreach (var t in new[] { "FILESYSTEM_HS", "LANGUAGE_HS", "RESOURCE_HS", "SEQUENCE_HS", "SEQ_SLOT_HS", "FILE_HS" })
+            Assert.True(Database.EliminaHUSH_FS(1, t, conn));
+        Assert.Empty(Rows(Database.LoadSIRENA_FS_HUSH(0, "FILESYSTEM_HS", conn, 1, 1)));
+        Assert.Empty(Rows(Database.LoadSIRENA_FS_HUSH(0, "RESOURCE_HS", conn, 1, 1)));
+        Assert.Empty(messages);
+    }
+
+    [Fact]
+    public void SeededAdminLogsIn()
+    {
+        var admin = Rows(Database.CaricaDatasetUtente("ADMIN")).Single();
+        Assert.Equal(0, admin["IDUSER"]);
+        Assert.Equal("000admin", AnchiseFunction.DecryptString((string)admin["PWD"]));
+        Assert.Equal("000AM", AnchiseFunction.DecryptString((string)admin["LVLUSER"]));
+        Assert.Equal("000" + new string('1', 50), AnchiseFunction.DecryptString((string)admin["LEVEL_SW"]));
+        Assert.Null(Database.CaricaDatasetUtente("nobody").Tables[0].Rows.Cast<DataRow>().FirstOrDefault());
+    }
+
+    [Fact]
+    public void UsersSaveLoadUpdateAndDelete()
+    {
+        var ram = NewRam(1);
+        ram.User[0] = new T_User { isPresent = true, Username = "admin", Password = "admin", LVLUSER = "AM", Pin_Panel = "", RQP = "" };
+        ram.User[3] = new T_User { isPresent = true, Username = "mario", Password = "p'w?", LVLUSER = "US", Pin_Panel = "1234", RQP = "x" };
+        Assert.True(Database.SalvaUtente(ram));
+        var mario = Rows(Database.CaricaDatasetUtente("mario")).Single();
+        Assert.Equal(3, mario["IDUSER"]);
+        Assert.Equal("003p'w?", AnchiseFunction.DecryptString((string)mario["PWD"]));
+        Assert.Equal("0031234", AnchiseFunction.DecryptString((string)mario["PIN_PANEL"]));
+        Assert.Equal("003" + new string('0', 50), AnchiseFunction.DecryptString((string)mario["LEVEL_SW"]));
+        Assert.Equal(2, Rows(Database.CaricaDatasetUtente("")).Length);
+
+        Assert.True(Database.InserisciUtente("luigi", "pw", "AD", "99"));
+        var luigi = Rows(Database.CaricaDatasetUtente("luigi")).Single();
+        Assert.Equal(4, luigi["IDUSER"]);
+        Assert.Equal("pw", luigi["PWD"]);
+        Assert.True(Database.UpdateUtente("luigi", "pw2", "US", 4));
+        Assert.Equal("pw2", Rows(Database.CaricaDatasetUtente("luigi")).Single()["PWD"]);
+
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", DrasaliaGeneral.PathDataDB(), true));
+        Assert.True(Database.UpdateUSER_RQP("rq", 3, conn));
+        Assert.True(Database.UpdateLSTL(3, conn));
+        int last = -1;
+        Assert.True(Database.LoadLSTL(ref last, conn));
+        Assert.Equal(3, last);
+        conn.Close();
+        Assert.Equal("003rq", AnchiseFunction.DecryptString((string)Rows(Database.CaricaDatasetUtente("mario")).Single()["RQP"]));
+
+        Assert.True(Database.EliminaUtente("mario", 3));
+        Assert.Empty(Rows(Database.CaricaDatasetUtente("mario")));
+        Assert.Equal(2, Rows(Database.CaricaDatasetUtente("")).Length);
+        Assert.Empty(messages);
+    }
+
+    [Fact]
+    public void LanguageAndReportHeaderSaveThenLoad()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        string lingua = null;
+        Assert.True(Database.LoadLanguage(ref lingua, conn));
+        Assert.Equal("English.str", lingua);
+        Assert.True(Database.UpdateLanguage("italiano.str", conn));
+        Assert.True(Database.LoadLanguage(ref lingua, conn));
+        Assert.Equal("italiano.str", lingua);
+
+        var ram = NewRam(1);
+        ram.Report_Int = new Tag_RAM_Globale.T_Report_Int { Int1 = "Ditta", Int2 = "Via 'Roma' 1", Int3 = "?", Int4 = "", Int5 = "tel", File = new byte[] { 0x89, 0x50, 0x4E, 0x47 } };
+        Assert.True(Database.SaveReportInt(ref ram, conn, 1));
+        Assert.True(Database.SaveReportInt(ref ram, conn, 1));
+        var back = NewRam(1);
+        Assert.True(Database.LoadReportInt(ref back, 1, conn));
+        Assert.Equal(ram.Report_Int.Int2, back.Report_Int.Int2);
+        Assert.Equal("?", back.Report_Int.Int3);
+        Assert.Equal(ram.Report_Int.File, back.Report_Int.File);
+        Assert.Empty(messages);
+    }
+
+    [Fact]
+    public void LookupsAndCurrentVersion()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        var sia = new T_SIAIP_CODE[200];
+        Assert.True(Database.LoadSIAIPCODE(ref sia, 1, conn));
+        Assert.Equal("FA", sia[0].CODE);
+        Assert.Equal("Fire Alarm", sia[0].LABEL);
+        var zones = new T_TIMES_ZONES[200];
+        Assert.True(Database.LoadTimesZones(ref zones, 1, conn));
+        Assert.Equal("Europe/Rome", zones[2].LOCATION);
+        Assert.Equal("CET-1CEST,M3.5.0,M10.5.0/3", zones[2].TZ_STRING);
+
+        // The shipped database is current: FormMain_Load's UpdateDatabase("1.03") changes nothing.
+        Database.UpdateDatabase("1.03", conn);
+        var version = typeof(Database).GetMethod("DatabaseVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        Assert.Equal("1.03", version.Invoke(null, new object[] { conn }));
+        Assert.Equal(250, Database.LoadSIRENA_FS(0, "FILE", conn, -1).Tables[0].Rows.Count);
+        Assert.Empty(messages);
+    }
 }
