@@ -2071,6 +2071,8 @@ namespace FireGeniusPro
             nodo.Lan.LanServices.email.user = new byte[100];
             nodo.Lan.LanServices.ntp.server = new byte[100];
             nodo.Lan.TimeZone = new byte[100];
+            nodo.Lan.Espa444.MyAddress = "";
+            nodo.Lan.Espa444.PagerAddress = "";
             nodo.LedModule = new T_Nodo.T_LedModule[7];
             for (int i3 = 0; i3 < 7; i3++)
             {
