@@ -2194,11 +2194,14 @@ namespace FireGeniusPro
 
         /// <summary>
         /// The same start for a node loaded from the database: the rows found overwrite these
-        /// values, slots with no rows keep them.
+        /// values, slots with no rows keep them. The panel record, read by LoadPanelPrg before
+        /// the node is found present, is kept.
         /// </summary>
         public static void inizailizzaNodoForDB(ref T_Nodo nodo, globaldatatype DatiGlobali)
         {
+            T_PanelPrg panel = nodo.Panel;
             inizailizzaNodo(ref nodo, DatiGlobali);
+            nodo.Panel = panel;
         }
     }
 
