@@ -232,7 +232,8 @@ namespace FireGeniusPro
                 _DatiGlobali = DatiGlobali;
 
 
-                pb.Maximum = 900;
+                // Two steps for each of the 960 node slots, 38 more for a present node.
+                pb.Maximum = 20 * 48 * 40;
                 // The current user is copied out before RamGlobale is rebuilt and written back
                 // right after. The Pin_Panel assigned to each present node further down comes from
                 // this copy.

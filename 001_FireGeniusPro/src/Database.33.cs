@@ -35,8 +35,8 @@ namespace FireGeniusPro
                 // The shared global data is replaced for every load with the instance passed in.
                 _DatiGlobali = DatiGlobali;
                 // This is the progress bar range for the whole load. Each step below advances it
-                // by one.
-                pb.Maximum = 940;
+                // by one: two for each of the 960 node slots, 39 more for a present node.
+                pb.Maximum = 20 * 48 * 41;
 
                 DrasaliaGeneral.T_User CurrentUser;
                 CurrentUser = new DrasaliaGeneral.T_User();
