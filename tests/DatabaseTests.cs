@@ -17,7 +17,7 @@ using static FireGeniusPro.DrasaliaGeneral;
 /// A message box the code shows is closed and recorded, so a failing job can't hang the run.
 /// </summary>
 [Collection("Database")]
-public class DatabaseTests : IDisposable
+public partial class DatabaseTests : IDisposable
 {
     static readonly string Shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb");
     static readonly string Kept = Shipped + ".kept";
@@ -65,6 +65,8 @@ public class DatabaseTests : IDisposable
         return ram;
     }
 
+    void NoMessages() => Assert.True(messages.Count == 0, "Message boxes: " + string.Join(" | ", messages));
+
     static DataRow[] Rows(DataSet ds) => ds.Tables[0].Rows.Cast<DataRow>().ToArray();
 
     [Fact]
@@ -91,7 +93,7 @@ public class DatabaseTests : IDisposable
 
         Assert.True(Database.ElminaProgetto(2, conn));
         Assert.Empty(Rows(Database.CaricaProgetti(conn, 1)));
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -130,7 +132,7 @@ public class DatabaseTests : IDisposable
         Assert.Equal(300, loaded[5].Zona);
         Assert.Equal(0x10, loaded[5].Flags.Enrolled);
         Assert.Null(loaded[4].Label);
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -172,7 +174,7 @@ public class DatabaseTests : IDisposable
         // The built-in archive (project 0) is never deleted.
         Assert.True(Database.EliminaSIRENA_FS(0, "FILE", conn));
         Assert.Equal(250, Database.LoadSIRENA_FS(0, "FILE", conn, 0).Tables[0].Rows.Count);
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -191,7 +193,7 @@ public class DatabaseTests : IDisposable
         got = new byte[5];
         Assert.True(Database.LoadFILEBIN(0, 13, conn, ref got, 0));
         Assert.Null(got);
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -213,7 +215,7 @@ public class DatabaseTests : IDisposable
             Assert.True(Database.EliminaHUSH_FS(1, t, conn));
         Assert.Empty(Rows(Database.LoadSIRENA_FS_HUSH(0, "FILESYSTEM_HS", conn, 1, 1)));
         Assert.Empty(Rows(Database.LoadSIRENA_FS_HUSH(0, "RESOURCE_HS", conn, 1, 1)));
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -262,7 +264,7 @@ public class DatabaseTests : IDisposable
         Assert.True(Database.EliminaUtente("mario", 3));
         Assert.Empty(Rows(Database.CaricaDatasetUtente("mario")));
         Assert.Equal(2, Rows(Database.CaricaDatasetUtente("")).Length);
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -287,7 +289,7 @@ public class DatabaseTests : IDisposable
         Assert.Equal(ram.Report_Int.Int2, back.Report_Int.Int2);
         Assert.Equal("?", back.Report_Int.Int3);
         Assert.Equal(ram.Report_Int.File, back.Report_Int.File);
-        Assert.Empty(messages);
+        NoMessages();
     }
 
     [Fact]
@@ -310,6 +312,94 @@ public class DatabaseTests : IDisposable
         var version = typeof(Database).GetMethod("DatabaseVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         Assert.Equal("1.03", version.Invoke(null, new object[] { conn }));
         Assert.Equal(250, Database.LoadSIRENA_FS(0, "FILE", conn, -1).Tables[0].Rows.Count);
-        Assert.Empty(messages);
+        NoMessages();
+    }
+
+    /// <summary>A panel installation with a value in several of the tables the whole-programming
+    /// save writes: project, cluster, panel, zone, group, LAN (a 32-bit unsigned address, an enum),
+    /// an enrolled loop with one device and its common line.</summary>
+    static Tag_RAM_Globale Installation(int solution)
+    {
+        var ram = NewRam(solution);
+        ram.Soluzione.ID_TIPO = 1;
+        ram.Soluzione.DESCRIZIONE = "Impianto";
+        ram.LanCluster[0].IsPresente = true;
+        ram.LanCluster[0].Label = "Cluster A";
+        ref var node = ref ram.LanCluster[0].Nodo[1];
+        node.IsPresente = true;
+        node.Panel.Label = "Centrale 'uno'";
+        node.Zone[3].Label = "Zona ?";
+        node.Gruppi[2].Label = "Gruppo 2";
+        node.Lan.LanConfig.ip = 0xC0A80101;
+        node.Lan.LanServices.email.ssl = (T_SSL_Mode)2;
+        node.LoopModulePrg[0].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+        node.LoopModulePrg[0].LoopPrg[0].Device[7].CommonLinePrg.Flags.Enrolled = 0x10;
+        node.LoopModulePrg[0].LoopPrg[0].Device[7].CommonLinePrg.Label = "Sala";
+        node.LoopModulePrg[0].LoopPrg[0].Device[7].SerialNumber = 4000000000;
+        return ram;
+    }
+
+    static void AssertInstallation(Tag_RAM_Globale back)
+    {
+        Assert.Equal("Impianto", back.Soluzione.DESCRIZIONE);
+        Assert.True(back.LanCluster[0].IsPresente);
+        Assert.Equal("Cluster A", back.LanCluster[0].Label);
+        var node = back.LanCluster[0].Nodo[1];
+        Assert.True(node.IsPresente);
+        Assert.Equal("Centrale 'uno'", node.Panel.Label);
+        Assert.Equal("Zona ?", node.Zone[3].Label);
+        Assert.Equal("Gruppo 2", node.Gruppi[2].Label);
+        Assert.Equal(0xC0A80101, node.Lan.LanConfig.ip);
+        Assert.Equal((T_SSL_Mode)2, node.Lan.LanServices.email.ssl);
+        Assert.Equal(1, node.LoopModulePrg[0].BoardCfg.BoardCfg_Flags.Enrolled);
+        Assert.Equal("Sala", node.LoopModulePrg[0].LoopPrg[0].Device[7].CommonLinePrg.Label);
+        Assert.Equal(4000000000u, node.LoopModulePrg[0].LoopPrg[0].Device[7].SerialNumber);
+        Assert.False(back.LanCluster[0].Nodo[2].IsPresente);
+    }
+
+    [Fact]
+    public void ProgrammingSaveLoadAndDelete()
+    {
+        var ram = Installation(5);
+        var pb = new ProgressBar();
+        var lbl = new Label();
+        Database.SaveProgrammazione(ref ram, ref pb, ref lbl, new globaldatatype());
+        NoMessages();
+
+        var back = NewRam(0);
+        pb = new ProgressBar();
+        Database.LoadProgrammazione(ref back, 5, ref pb, ref lbl, new globaldatatype());
+        NoMessages();
+        AssertInstallation(back);
+        Assert.Empty(Rows(Database.LoadSOLUZIONI(back)));
+
+        Database.EliminaProgrammazione(ref back, 5);
+        NoMessages();
+        var gone = NewRam(0);
+        pb = new ProgressBar();
+        Database.LoadProgrammazione(ref gone, 5, ref pb, ref lbl, new globaldatatype());
+        Assert.False(gone.LanCluster[0].Nodo[1].IsPresente);
+        Assert.False(gone.LanCluster[0].IsPresente);
+        NoMessages();
+    }
+
+    [Fact]
+    public void ProgrammingImportFromAnotherFile()
+    {
+        // An exported file holds its programming as the solution below SOLUZIONI's next id: 0
+        // when SOLUZIONI is empty.
+        var ram = Installation(0);
+        var pb = new ProgressBar();
+        var lbl = new Label();
+        Database.SaveProgrammazione(ref ram, ref pb, ref lbl, new globaldatatype());
+        var exported = Path.Combine(dir, "export.loop");
+        File.Copy(Shipped, exported);
+        Database.EliminaProgrammazione(ref ram, 0);
+
+        var back = NewRam(0);
+        pb = new ProgressBar();
+        Database.ImportProgrammazione(ref back, 0, ref pb, ref lbl, new globaldatatype(), exported);
+        NoMessages();
+        AssertInstallation(back);
     }
 }
