@@ -402,4 +402,126 @@ public partial class DatabaseTests : IDisposable
         NoMessages();
         AssertInstallation(back);
     }
+
+    [Fact]
+    public void WalkTestSaveListLoadAndDelete()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        var ram = NewRam(3);
+        var log = ram.LanCluster[0].Nodo[1].Logger.Elements;
+        for (int i = 0; i < 4; i++)
+        {
+            log[i].EventId = (byte)(10 + i);
+            log[i].Point = (ushort)(100 + i);
+            log[i].PanelLabel = "Centrale";
+            log[i].PointLabel = "Punto ?" + i;
+            log[i].TimeDate = 4000000000u + (uint)i;
+        }
+        // Slots 1 and 2 of the log, saved as one walk test.
+        Assert.True(Database.SaveWALKTEST(ref ram, 0, 1, conn, 1, 3, "Prova 'A'", 3500000000u));
+        var head = Rows(Database.LoadWalk_TEST_Testata(ref ram, 3, 0, 1, 0, 0, conn)).Single();
+        Assert.Equal("Prova 'A'", head["LABEL"]);
+        int id = Convert.ToInt32(head["ID_WALKTEST"]);
+        var rows = Rows(Database.LoadWALKTEST(ref ram, 0, 1, conn, (uint)id, "Prova 'A'", 3500000000u));
+        Assert.Equal(new[] { 11, 12 }, rows.Select(r => Convert.ToInt32(r["ID_EVENT"])).OrderBy(x => x));
+        var first = rows.Single(r => Convert.ToInt32(r["ID_EVENT"]) == 11);
+        Assert.Equal("Punto ?1", first["POINT_LABEL"]);
+        Assert.Equal(4000000001u, Convert.ToUInt32(first["TIMEDATE"]));
+
+        Assert.True(Database.DeleteWALKTEST(ref ram, 0, 1, conn, id, 3500000000u));
+        Assert.Empty(Rows(Database.LoadWalk_TEST_Testata(ref ram, 3, 0, 1, 0, 0, conn)));
+        NoMessages();
+    }
+
+    [Fact]
+    public void DeviceTestSaveListLoadAndDelete()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        var ram = NewRam(3);
+        ref var lamp = ref ram.LanCluster[0].Nodo[1].LoopModulePrg[0].DeviceInfoBackup[1].Lamp[9];
+        lamp.Status = 2;
+        lamp.Autonomy = 90;
+        lamp.DeployDateTime = 4100000000;
+        var grid = new DataSet();
+        var t = grid.Tables.Add();
+        foreach (var c in new[] { "Address", "NModule", "NLoop", "DataNow", "ContaAllarmi", "Contaminazione", "Tipo", "Diagnosi", "Sorveglianza", "Anomalie", "Azioni", "DataNext", "RepairPart" })
+            t.Columns.Add(c);
+        var now = new DateTime(2026, 3, 1, 10, 0, 0);
+        t.Rows.Add("9", "0", "1", now.ToString(), "3", "1", "Lampada", "ok", "s", "nessuna", "?", now.AddYears(1).ToString(), "batteria");
+        Assert.True(Database.SaveDEVICE_TEST(ref ram, 0, 1, 0, 1, conn, grid, 2));
+
+        var head = Rows(Database.LoadDevice_TEST_Testata(ref ram, 3, 0, 1, 0, 1, conn)).Single();
+        Assert.Equal(2, Convert.ToInt32(head["TIPOTEST"]));
+        uint saved = Convert.ToUInt32(head["SAVEDATETIME"]);
+        var row = Rows(Database.LoadDevice_TEST(ref ram, 3, 0, 1, 0, 1, saved, 2, conn)).Single();
+        Assert.Equal(9, Convert.ToInt32(row["ID_DEVICE"]));
+        Assert.Equal(4100000000u, Convert.ToUInt32(row["DEPLOYDATETIME"]));
+        Assert.Equal(90, Convert.ToInt32(row["AUTONOMY"]));
+        Assert.Equal("Lampada", row["TIPO"]);
+        Assert.Equal("?", row["AZIONI"]);
+        Assert.Equal("batteria", row["REPAIRPART"]);
+        Assert.Equal(AnchiseFunction.DateTimeToSeconds(1, now.AddYears(1)), Convert.ToUInt32(row["NEXTDATETIME"]));
+
+        Assert.True(Database.DeleteDevice_TEST(ref ram, 3, 0, 1, 0, 1, saved, 2, conn));
+        Assert.Empty(Rows(Database.LoadDevice_TEST_Testata(ref ram, 3, 0, 1, 0, 1, conn)));
+        NoMessages();
+    }
+
+    [Fact]
+    public void ChecklistsSaveThenLoad()
+    {
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        var ram = NewRam(3);
+        ref var a = ref ram.LanCluster[0].Nodo[1].ListaControlloInizialePrg;
+        a.presente = 1;
+        a.DataDa = 4000000000;
+        a.Collettiva = 1;
+        a.A2Check18 = 1;
+        a.A4AsdTime = 5;
+        a.CommRag = "Ditta 'X'";
+        a.Note1 = "?";
+        a.A3Note = "nota A3";
+        ref var b = ref ram.LanCluster[0].Nodo[1].ListaControlloInizialeBPrg;
+        b.presente = 1;
+        b.Difformita = 1;
+        b.A2Check13 = 1;
+        b.CommRag = "Ditta B";
+        b.A4Note = "nota B";
+        Assert.True(Database.SaveLISTACONTROLLOINIZIALE(ref ram, 0, 1, -1, conn));
+        Assert.True(Database.SaveLISTACONTROLLOINIZIALE_B(ref ram, 0, 1, -1, conn));
+
+        int idA = Convert.ToInt32(Rows(Database.LoadLISTACONTROLLOINIZIALE_TESTATA(ref ram, 0, 1, conn)).Single()["ID_LISTA"]);
+        int idB = Convert.ToInt32(Rows(Database.LoadLISTACONTROLLOINIZIALE_B_TESTATA(ref ram, 0, 1, conn)).Single()["ID_LISTA"]);
+        Assert.Single(Rows(Database.LoadLISTACONTROLLOINIZIALE_DATASET(ref ram, 0, 1, conn)));
+        Assert.Single(Rows(Database.LoadLISTACONTROLLOINIZIALE_B_DATASET(ref ram, 0, 1, conn)));
+        var back = NewRam(3);
+        Assert.True(Database.LoadLISTACONTROLLOINIZIALE(ref back, 0, 1, idA, conn));
+        Assert.True(Database.LoadLISTACONTROLLOINIZIALE_B(ref back, 0, 1, idB, conn));
+        var la = back.LanCluster[0].Nodo[1].ListaControlloInizialePrg;
+        Assert.Equal(1, la.presente);
+        Assert.Equal(4000000000u, la.DataDa);
+        Assert.Equal(1, la.Collettiva);
+        Assert.Equal(1, la.A2Check18);
+        Assert.Equal(5, la.A4AsdTime);
+        Assert.Equal("Ditta 'X'", la.CommRag);
+        Assert.Equal("?", la.Note1);
+        Assert.Equal("nota A3", la.A3Note);
+        var lb = back.LanCluster[0].Nodo[1].ListaControlloInizialeBPrg;
+        Assert.Equal(1, lb.Difformita);
+        Assert.Equal(1, lb.A2Check13);
+        Assert.Equal("Ditta B", lb.CommRag);
+        Assert.Equal("nota B", lb.A4Note);
+
+        // Saving an existing list with presente cleared deletes it.
+        ram.LanCluster[0].Nodo[1].ListaControlloInizialePrg.presente = 0;
+        Assert.True(Database.SaveLISTACONTROLLOINIZIALE(ref ram, 0, 1, idA, conn));
+        Assert.Empty(Rows(Database.LoadLISTACONTROLLOINIZIALE_TESTATA(ref ram, 0, 1, conn)));
+        NoMessages();
+    }
 }
