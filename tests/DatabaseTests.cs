@@ -524,4 +524,26 @@ public partial class DatabaseTests : IDisposable
         Assert.Empty(Rows(Database.LoadLISTACONTROLLOINIZIALE_TESTATA(ref ram, 0, 1, conn)));
         NoMessages();
     }
+
+    [Fact]
+    public void ConnectionAndQueryErrorsTakeTheCodesErrorPaths()
+    {
+        // Jet opens only an existing file: ApriChiudiConnessione shows why and returns false,
+        // and no empty database is left behind.
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        var missing = Path.Combine(dir, "manca.mdb");
+        Assert.False(Database.ApriChiudiConnessione(ref conn, "", "", missing, true));
+        Assert.Contains("manca.mdb", Assert.Single(messages));
+        Assert.False(File.Exists(missing));
+        messages.Clear();
+
+        // GetMaxID gives 1 on any error; a loader shows the error and returns null.
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+        Assert.Equal(1, Database.GetMaxID(conn, "[NESSUNA]", "ID"));
+        NoMessages();
+        Assert.Null(Database.LoadSIRENA_FS(0, "NESSUNA", conn, 0));
+        Assert.Contains("NESSUNA", Assert.Single(messages));
+        messages.Clear();
+    }
 }
