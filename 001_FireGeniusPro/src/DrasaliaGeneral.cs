@@ -2171,6 +2171,7 @@ namespace FireGeniusPro
             nodo.Triggers = new T_Nodo.T_Triggers[500];
             nodo.Zone = new T_Nodo.T_Zone[1001];
             nodo.Panel.Label = "";
+            nodo.cpuBck.CanaleBck = new DrasaliaSerialTcpSetting();
             for (int m = 0; m < 8; m++)
                 for (int l = 0; l < 2; l++)
                 {
