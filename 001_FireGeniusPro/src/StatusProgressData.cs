@@ -26,6 +26,8 @@ namespace FireGeniusPro
         public UInt32 FileSystemLenght;
         public SerialPort Port;
         public string RawFileName;
-        public ToolStripProgressBar ProgressPanel;
+        // A ToolStripProgressBar (FireGeniusPro) or a ProgressControl (SounderSequenceManager):
+        // dynamic, so this class holds no WPF type and loads under Mono.
+        public dynamic ProgressPanel;
     }
 }

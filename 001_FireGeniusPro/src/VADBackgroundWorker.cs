@@ -19,7 +19,7 @@ namespace FireGeniusPro
         /// totaldata sets both the progress bar maximum and how many bytes the write loop sends to
         /// the device.
         /// </summary>
-        public VADBackgroundWorker(ToolStripProgressBar panel, SerialPort port, string filename, int totaldata)
+        public VADBackgroundWorker(dynamic panel, SerialPort port, string filename, int totaldata)
         {
             mProgressData = new StatusProgressData();
 

@@ -1,5 +1,6 @@
 using System;
 using NAudio.Wave;
+using NAudio.Wave.SampleProviders;
 
 namespace FireGeniusPro
 {
@@ -33,7 +34,12 @@ namespace FireGeniusPro
                     destFormat = new WaveFormat(samplefreq, 8, 1);
 
                     WaveFileReader fileReader = new WaveFileReader(filename);
-                    MediaFoundationResampler resampler = new MediaFoundationResampler(fileReader, destFormat);
+                    // NAudio's managed resampler in place of MediaFoundationResampler, which needs
+                    // Windows' Media Foundation: mono float samples at samplefreq, then 8-bit.
+                    ISampleProvider source = fileReader.ToSampleProvider();
+                    if (source.WaveFormat.Channels == 2)
+                        source = new StereoToMonoSampleProvider(source);
+                    WdlResamplingSampleProvider resampler = new WdlResamplingSampleProvider(source, destFormat.SampleRate);
 
                     /* Salva informazioni del file sorgente */
                     mOriginalFormat = fileReader.WaveFormat;
@@ -48,10 +54,14 @@ namespace FireGeniusPro
                     //Buffer per i campioni ricampionati
                     mAudioSamples = new byte[trueNumSamples];
                     // Read may return fewer bytes than requested; any shortfall stays zero.
-                    resampler.Read(mAudioSamples, 0, trueNumSamples);
+                    float[] levels = new float[trueNumSamples];
+                    int read = 0, got;
+                    while (read < trueNumSamples && (got = resampler.Read(levels, read, trueNumSamples - read)) > 0)
+                        read += got;
+                    for (int i = 0; i < read; i++)
+                        mAudioSamples[i] = (byte)(128 + Math.Round(127 * Math.Max(-1f, Math.Min(1f, levels[i]))));
 
                     fileReader.Close();
-                    resampler.Dispose();
                 }
             }
             catch (Exception)

@@ -7,7 +7,7 @@ using System.Data;
 
 using System.IO;
 
-using System.Windows;
+using System.Windows.Forms;
 
 namespace SounderSequenceManager
 {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using FlashMemory;
+using static SounderSequenceManager.FlashMemory;
 
 namespace SounderSequenceManager
 {

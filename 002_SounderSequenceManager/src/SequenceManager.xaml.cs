@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using FlashMemory;
+using static SounderSequenceManager.FlashMemory;
 
 using System.Data;
 using System.Data.OleDb;

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
-using FlashMemory;
+using static SounderSequenceManager.FlashMemory;
 
 namespace SounderSequenceManager
 {

@@ -17,7 +17,7 @@ using System.IO.Ports;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using FlashMemory;
+using static SounderSequenceManager.FlashMemory;
 using System.ComponentModel;
 
 using System.Windows.Threading;

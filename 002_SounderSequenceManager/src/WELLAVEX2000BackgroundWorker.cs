@@ -14,7 +14,20 @@ namespace SounderSequenceManager
 	{
 		protected StatusProgressData mProgressData;
 
-		public WELLAVEX2000BackgroundWorker(ProgressControl panel, SerialPort port, string filename)
+		/// <summary>
+		/// FireGeniusPro's flavour: progress on the main window's status bar, started with
+		/// StartTransfer(block, length). The same transfer as the WPF flavour below.
+		/// </summary>
+		public WELLAVEX2000BackgroundWorker(SerialPort port, string filename, System.Windows.Forms.ToolStripProgressBar bar)
+			: this((object)bar, port, filename)
+		{
+		}
+
+		/// <summary>
+		/// panel is the WPF ProgressControl (SounderSequenceManager) or, through the constructor
+		/// above, a ToolStripProgressBar.
+		/// </summary>
+		public WELLAVEX2000BackgroundWorker(object panel, SerialPort port, string filename)
 		{
 			mProgressData = new StatusProgressData();
 			this.WorkerReportsProgress = true;
@@ -46,6 +59,22 @@ namespace SounderSequenceManager
 			this.RunWorkerAsync(mProgressData);
 		}
 
+		/// <summary>
+		/// Writes the image into flash block `block` (0 sounder, 1 HUSH) and records `length` as
+		/// the file system length; the bar shows from here until the transfer ends.
+		/// </summary>
+		public void StartTransfer(int block, uint length)
+		{
+			mProgressData.Block = block;
+			mProgressData.FileSystemLenght = length;
+			mProgressData.ProgressPanel.Minimum = 0;
+			mProgressData.ProgressPanel.Maximum = 1024 * 1024 * 8;
+			mProgressData.ProgressPanel.Value = 0;
+			mProgressData.ProgressPanel.Visible = true;
+			mProgressData.Watch.Start();
+			this.RunWorkerAsync(mProgressData);
+		}
+
 		public void StopTransfer()
 		{
 			if (IsBusy)
@@ -63,6 +92,11 @@ namespace SounderSequenceManager
 		    double msec = 0;
 		    StatusProgressData res = e.UserState as StatusProgressData;
             msec = res.Watch.ElapsedMilliseconds;
+			if (res.ProgressPanel is System.Windows.Forms.ToolStripProgressBar)
+			{
+				res.ProgressPanel.Value = res.DataSent;
+				return;
+			}
 
 			// 3725000 ms shows as 1h:02m:05s; hours are not wrapped.
 			int h = (int) ((msec / 1000) / 60) / 60;
@@ -79,6 +113,10 @@ namespace SounderSequenceManager
 		void Wellavex2000Task_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			mProgressData.Watch.Stop();
+			// FireGeniusPro's main window gives its toolbar back when the bar is hidden.
+			if (mProgressData.ProgressPanel is System.Windows.Forms.ToolStripProgressBar)
+				mProgressData.ProgressPanel.Visible = false;
+			else
 			mProgressData.ProgressPanel.StatusProgressBar.Value = 0;
 			// DoWork has already closed the stream on each path it leaves by; closing a FileStream
 			// again has no effect.

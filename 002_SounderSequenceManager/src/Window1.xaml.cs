@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.IO.Ports;
 
-using FlashMemory;
+using static SounderSequenceManager.FlashMemory;
 
 namespace SounderSequenceManager
 {
