@@ -147,6 +147,17 @@ public class SequenceManagerTests
     }
 
     [Fact]
+    public void ImageThatCannotBeBuiltGivesNoFileName()
+    {
+        FileSystem fs = EditedFileSystem(out byte[] wave, out byte[] pcm, out byte[] sequence);
+        // The code fills the first four bytes of the image: a shorter FS_CODE cannot be written.
+        fs.mFileSystemDB.Tables["FILESYSTEM"].Rows[0]["FS_CODE"] = "AB";
+        fs.mFileSystemDB.AcceptChanges();
+        uint len = 0;
+        Assert.Null(fs.UpdateFileSystemPhysical(ref len));
+    }
+
+    [Fact]
     public void AddFileKeepsEachKindToItsZones()
     {
         FileSystem fs = new FileSystem();

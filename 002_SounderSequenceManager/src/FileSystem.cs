@@ -72,14 +72,15 @@ namespace SounderSequenceManager
             try
             {
                 // Dry run first, which rejects every pending change in the DataSet. Only if the
-                // layout fits is it run again and kept. An early return here gives the empty path.
+                // layout fits is it run again and kept. Any failure gives null, which the callers
+                // (Window1, UserControl1.ScriviWellavex) test for.
                 if (UpdateFileSystem(false, ref len) == true)
                 {
                     UpdateFileSystem(true, ref len);
                 }
                 else
                 {
-                    return "";
+                    return null;
                 }
 
                 // The image is a full 8388608-byte (8 MiB) flash copy. Bytes never written stay
@@ -161,7 +162,7 @@ namespace SounderSequenceManager
             }
             catch(Exception )
             {
-            
+                file_path = null;
             
             }
 
