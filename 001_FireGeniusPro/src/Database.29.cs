@@ -393,9 +393,9 @@ namespace FireGeniusPro
                         ScriviStringa(myField["MESSRISPOSTA"].ToString(), ref RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Dialer.CreditCheck.MessRisposta, 30,0);
 
                         //Carico le Tabelle figlie
-                        LoadCMDSMS(ref RamGlobale,  ID_SOLUZIONE,  ID_CLUSTER,  ID_NODO, 0, miaConn);
-                        LoadREMOTECALLACTION(ref  RamGlobale, ID_SOLUZIONE,  ID_CLUSTER,  ID_NODO, 0, miaConn);
-                        LoadREMOTENUMTEL(ref  RamGlobale,  ID_SOLUZIONE,  ID_CLUSTER,  ID_NODO, 0, miaConn);
+                        LoadCMDSMS(ref RamGlobale,  ID_SOLUZIONE,  ID_CLUSTER,  ID_NODO, ID_NODO, miaConn);
+                        LoadREMOTECALLACTION(ref  RamGlobale, ID_SOLUZIONE,  ID_CLUSTER,  ID_NODO, ID_NODO, miaConn);
+                        LoadREMOTENUMTEL(ref  RamGlobale,  ID_SOLUZIONE,  ID_CLUSTER,  ID_NODO, ID_NODO, miaConn);
                         
                     }
                 }
