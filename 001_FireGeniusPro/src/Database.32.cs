@@ -399,8 +399,8 @@ namespace FireGeniusPro
                                 }
                             }
                             AssegnaLabel(0, 43);
-                            // The panel's own 32 event filters are read after the repeater loop.
-                            for (int i = 0; i < 32; i++)
+                            // The panel's own filters, one mask slot (0 to 124) per call, after the repeater loop.
+                            for (int i = 0; i < 125; i++)
                             {
                                 LoadFilterAcceptEvent(ref RamGlobale, ID_SOLUZIONE, ID_CLUSTER, ID_NODO, i, miaConn);
                             }

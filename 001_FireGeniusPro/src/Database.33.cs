@@ -231,8 +231,8 @@ namespace FireGeniusPro
                             }
 
                             AssegnaLabel(0, 43);
-                            // The panel itself has 32 accept-event filters, indexed 0 to 31.
-                            for (int i = 0; i < 32; i++)
+                            // One call per mask slot of the panel's filters, 0 to 124 (zone masks have 125).
+                            for (int i = 0; i < 125; i++)
                                 LoadFilterAcceptEvent(ref RamGlobale, ID_SOLUZIONE, contaCluster, contaNodi, i, Myconn);
 
                             AssegnaLabel(0, 31);
