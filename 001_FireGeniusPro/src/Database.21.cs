@@ -275,7 +275,7 @@ namespace FireGeniusPro
                     sqlQuery += RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanActionPrg[i].BodyIdx + ",";
                     // This last value has no trailing comma because the closing parenthesis
                     // follows.
-                    sqlQuery += RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Dialer.Action[i].BodyAction.Flags;
+                    sqlQuery += RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanActionPrg[i].BodyAction.Flags;
 
                     sqlQuery += ")";
 
