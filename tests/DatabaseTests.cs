@@ -546,4 +546,99 @@ public partial class DatabaseTests : IDisposable
         Assert.Contains("NESSUNA", Assert.Single(messages));
         messages.Clear();
     }
+
+    /// <summary>Puts a value in every field of a struct (first three elements of each array of
+    /// records, every byte of a byte array as a letter), small enough for any column.</summary>
+    static void Fill(object o, ref int n)
+    {
+        foreach (var f in o.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+        {
+            var v = Value(f.FieldType, ref n);
+            if (v != null) { f.SetValue(o, v); continue; }
+            if (f.FieldType.IsArray && f.GetValue(o) is Array a && a.Rank == 1)
+            {
+                var et = f.FieldType.GetElementType();
+                for (int i = 0; i < (et == typeof(byte) ? a.Length : Math.Min(a.Length, 3)); i++)
+                {
+                    var ev = et == typeof(byte) ? (byte)('a' + n++ % 26) : Value(et, ref n);
+                    if (ev == null && et.IsValueType) { ev = a.GetValue(i); Fill(ev, ref n); }
+                    if (ev != null) a.SetValue(ev, i);
+                }
+            }
+            else if (f.FieldType.IsValueType && !f.FieldType.IsPrimitive)
+            {
+                var b = f.GetValue(o);
+                Fill(b, ref n);
+                f.SetValue(o, b);
+            }
+        }
+    }
+
+    static object Value(Type t, ref int n)
+    {
+        n++;
+        if (t == typeof(string)) return "s" + n;
+        if (t == typeof(bool)) return true;
+        if (t.IsEnum) return Enum.ToObject(t, 1);
+        if (t.IsPrimitive) return Convert.ChangeType(n % 250 + 1, t);
+        return null;
+    }
+
+    /// <summary>Rows of the stand-in's own query (tests can't name its adapter type).</summary>
+    static DataTable Query(object conn, string sql)
+    {
+        var adapter = conn.GetType().Assembly.GetType("System.Data.OleDb.OleDbDataAdapter");
+        var ds = new DataSet();
+        adapter.GetMethod("Fill", new[] { typeof(DataSet) }).Invoke(Activator.CreateInstance(adapter, sql, conn), new object[] { ds });
+        return ds.Tables[0];
+    }
+
+    [Fact]
+    public void ProgrammingLoadedBackSavesTheSameRowsInEveryTable()
+    {
+        var ram = Installation(5);
+        object node = ram.LanCluster[0].Nodo[1];
+        int n = 0;
+        Fill(node, ref n);
+        ram.LanCluster[0].Nodo[1] = (T_Nodo)node;
+        ref var filled = ref ram.LanCluster[0].Nodo[1];
+        // Values as a panel holds them where the code gives a field a meaning: code digits
+        // 0..9, SMS command texts of up to 10 characters; equation 0's first term is fixed.
+        foreach (var codes in filled.CodiciList.CodeOfCode)
+            foreach (var code in codes.Codici)
+                for (int i = 0; i < code.Digit.Length; i++) code.Digit[i] = (byte)(i + 1);
+        foreach (var sms in filled.Dialer.SmsCmdx) Array.Clear(sms.Text, 10, sms.Text.Length - 10);
+        filled.Equation[0].EquationItem[0].itype = 240;
+        filled.Equation[0].EquationItem[0].ivalue = 5;
+        filled.LoopModulePrg[0].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+        for (int d = 0; d < 3; d++) filled.LoopModulePrg[0].LoopPrg[1].Device[d].CommonLinePrg.Flags.Enrolled = 0x10;
+        var pb = new ProgressBar();
+        var lbl = new Label();
+        Database.SaveProgrammazione(ref ram, ref pb, ref lbl, new globaldatatype());
+        var back = NewRam(0);
+        pb = new ProgressBar();
+        Database.LoadProgrammazione(ref back, 5, ref pb, ref lbl, new globaldatatype());
+        back.Soluzione.ID_SOLUZIONE = 6;
+        pb = new ProgressBar();
+        Database.SaveProgrammazione(ref back, ref pb, ref lbl, new globaldatatype());
+        NoMessages();
+
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", Shipped, true));
+        var differ = new List<string>();
+        int tables = 0;
+        foreach (DataRow t in Query(conn, "SELECT name FROM sqlite_master WHERE type='table' AND sql LIKE '%[ID_SOLUZIONE]%' AND name<>'SOLUZIONI'").Rows)
+        {
+            Func<int, string[]> rows = sol => Query(conn, "SELECT * FROM [" + t[0] + "] WHERE ID_SOLUZIONE=" + sol).Rows.Cast<DataRow>()
+                .Select(r => string.Join("|", r.Table.Columns.Cast<DataColumn>().Where(c => c.ColumnName != "ID_SOLUZIONE").Select(c => Convert.ToString(r[c]))))
+                .OrderBy(x => x, StringComparer.Ordinal).ToArray();
+            var saved = rows(5);
+            if (saved.Length > 0) tables++;
+            if (!saved.SequenceEqual(rows(6))) differ.Add((string)t[0]);
+        }
+        conn.Close();
+        Assert.True(tables > 40, tables + " tables written");
+        Assert.Empty(differ);
+    }
 }
