@@ -17,7 +17,7 @@ using static FireGeniusPro.DrasaliaGeneral;
 /// A message box the code shows is closed and recorded, so a failing job can't hang the run.
 /// </summary>
 [Collection("Database")]
-public partial class DatabaseTests : IDisposable
+public class DatabaseTests : IDisposable
 {
     static readonly string Shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb");
     static readonly string Kept = Shipped + ".kept";

@@ -45,6 +45,8 @@ namespace System.Data.OleDb
                 throw new FileNotFoundException("Could not find file '" + file + "'.", file);
             SqliteConnection c = new SqliteConnection("Data Source=" + file + ";Version=3");
             c.Open();
+            // The code saves one statement per row without transactions, as Jet allows; SQLite
+            // would wait for the disk after each one.
             using (SqliteCommand pragma = new SqliteCommand("PRAGMA synchronous=OFF", c))
                 pragma.ExecuteNonQuery();
             Inner = c;
