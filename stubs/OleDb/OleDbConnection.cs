@@ -13,11 +13,6 @@ namespace System.Data.OleDb
 
         public OleDbConnection() { }
 
-        public OleDbConnection(string connectionString)
-        {
-            ConnectionString = connectionString;
-        }
-
         public string ConnectionString
         {
             get { return _connectionString; }
@@ -28,11 +23,6 @@ namespace System.Data.OleDb
                     throw new InvalidOperationException("Not allowed to change the 'ConnectionString' property. The connection's current state is open.");
                 _connectionString = value ?? "";
             }
-        }
-
-        public ConnectionState State
-        {
-            get { return Inner == null ? ConnectionState.Closed : ConnectionState.Open; }
         }
 
         public void Open()

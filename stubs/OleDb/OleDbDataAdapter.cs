@@ -20,7 +20,7 @@ namespace System.Data.OleDb
             SelectCommand = new OleDbCommand(selectCommandText, selectConnection);
         }
 
-        public OleDbCommand SelectCommand { get; set; }
+        internal OleDbCommand SelectCommand;
 
         public int Fill(DataSet dataSet)
         {

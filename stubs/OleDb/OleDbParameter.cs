@@ -7,13 +7,10 @@ namespace System.Data.OleDb
 {
     public sealed class OleDbParameter
     {
-        public OleDbParameter(string name, object value)
+        internal OleDbParameter(object value)
         {
-            ParameterName = name;
             Value = value;
         }
-
-        public string ParameterName { get; set; }
 
         public object Value { get; set; }
     }
@@ -24,7 +21,7 @@ namespace System.Data.OleDb
 
         public OleDbParameter AddWithValue(string parameterName, object value)
         {
-            OleDbParameter p = new OleDbParameter(parameterName, value);
+            OleDbParameter p = new OleDbParameter(value);
             _items.Add(p);
             return p;
         }
@@ -34,12 +31,12 @@ namespace System.Data.OleDb
             _items.Clear();
         }
 
-        public int Count
+        internal int Count
         {
             get { return _items.Count; }
         }
 
-        public OleDbParameter this[int index]
+        internal OleDbParameter this[int index]
         {
             get { return _items[index]; }
         }
