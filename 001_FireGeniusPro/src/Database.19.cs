@@ -5,9 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Collections;
 using System.Windows.Forms;
 using System.Data;
-using DrasaliaGeneral;
 using System.Data.OleDb;
-using crypto;
 
 namespace FireGeniusPro
 {
