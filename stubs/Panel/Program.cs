@@ -1,0 +1,86 @@
+// Stand-in for the fire panel / WELLAVEX2000 interface (a device, not rebuilt): a plain
+// program answering FireGeniusPro's channel frames (DrasaliaChannel) from a simulated state.
+//   mono Panel.exe tcp PORT [serial PATH]
+// PORT 0 picks a free port. When it listens it prints "PANEL TCP <port>" (and
+// "PANEL SERIAL <path>") on stdout. SERIAL PATH is one end of a pty pair, e.g. made with
+//   socat pty,raw,echo=0,link=/tmp/panel/host pty,raw,echo=0,link=/tmp/panel/dev
+// (then the program's port name is /tmp/panel/host, run with LD_PRELOAD=ptyshim.so).
+// It stops when its standard input closes or on Ctrl-C.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace PanelStandIn
+{
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            Pannello pannello = new Pannello();
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "tcp")
+                {
+                    TcpListener l = new TcpListener(IPAddress.Loopback, int.Parse(args[i + 1]));
+                    l.Start();
+                    Console.WriteLine("PANEL TCP " + ((IPEndPoint)l.LocalEndpoint).Port);
+                    new Thread(() => Accetta(l, pannello)) { IsBackground = true }.Start();
+                }
+                else if (args[i] == "serial")
+                {
+                    FileStream fs = new FileStream(args[i + 1], FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                    Console.WriteLine("PANEL SERIAL " + args[i + 1]);
+                    new Thread(() => Sessione(fs, pannello)) { IsBackground = true }.Start();
+                }
+            }
+            Console.Out.Flush();
+            // runs until stdin closes (the test helper keeps it open) or the process is killed
+            while (Console.In.ReadLine() != null) { }
+            return 0;
+        }
+
+        static void Accetta(TcpListener l, Pannello p)
+        {
+            while (true)
+            {
+                TcpClient c = l.AcceptTcpClient();
+                c.NoDelay = true;
+                new Thread(() => { Sessione(c.GetStream(), p); c.Close(); }) { IsBackground = true }.Start();
+            }
+        }
+
+        /// <summary>Frames end with 0x00; each decoded frame gets at most one reply.</summary>
+        static void Sessione(Stream s, Pannello p)
+        {
+            MemoryStream frame = new MemoryStream();
+            byte[] buf = new byte[4096];
+            try
+            {
+                while (true)
+                {
+                    int n = s.Read(buf, 0, buf.Length);
+                    if (n <= 0) return;
+                    for (int i = 0; i < n; i++)
+                    {
+                        if (buf[i] != 0) { frame.WriteByte(buf[i]); continue; }
+                        if (frame.Length == 0) continue;
+                        byte[] enc = frame.ToArray();
+                        frame.SetLength(0);
+                        byte[] plain = new byte[enc.Length];
+                        int len = FireGeniusPro.SerialUtils.COBS_Decode(enc, enc.Length, plain);
+                        byte[] risposta = p.Gestisci(plain, len);
+                        if (risposta == null) continue;
+                        byte[] outb = new byte[risposta.Length + risposta.Length / 254 + 2];
+                        int el = FireGeniusPro.SerialUtils.COBS_Encode(risposta, risposta.Length, outb);
+                        s.Write(outb, 0, el + 1);
+                        s.Flush();
+                    }
+                }
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+        }
+    }
+}
