@@ -11,12 +11,6 @@ namespace FireGeniusPro
 {
 public partial class AnchiseComm
 {
-    /// <summary>
-    /// _myCanale is the link target: LeggiPanel overwrites its Panel on every call, and its Cluster
-    /// only when asked. MappaRam supplies the PanelPrg base address for the read.
-    /// </summary>
-    public AnchiseSerialTcpSetting _myCanale;
-    public RamMap MappaRam;
    
     /// <summary>
     /// Reads the 48-byte general settings block of one panel or repeater from PanelPrg and unpacks

@@ -9,7 +9,7 @@ namespace FireGeniusPro
     /// AnchiseComm sends the programming stored in a Tag_RAM_Globale image over the channel, either
     /// to one node or, in case 9, to every node of the network.
     /// </summary>
-    public class AnchiseComm
+    public partial class AnchiseComm
     {
         /// <summary>
         /// Write sends the sections chosen by Address and returns true only when every step whose

@@ -6,10 +6,8 @@ namespace FireGeniusPro
 // CLASSE PER LA COMUNICAZIONE CON LE MINILOGICHE
     //----------------------------------------
 
-    public class AnchiseComm
+    public partial class AnchiseComm
     {
-        public AnchiseChannel channel;
-        public globaldatatype _DatiGlobali;
 
         /// <summary>
         /// Returns the raw result of channel.Command. For a write (inOut 1) the result is also

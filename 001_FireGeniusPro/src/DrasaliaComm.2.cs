@@ -9,7 +9,7 @@ using DrasaliaGeneral;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaComm
+    public partial class AnchiseComm
     {
         //***************************SNAPSHOT*****************************************
         public bool LeggiSnapshot(ref Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel, byte Cluster, byte Panel, bool CambiaClusterCanele, bool DaHornetGateway, byte HornetGateway)

@@ -14,7 +14,7 @@ using HLDownload;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaComm
+    public partial class AnchiseComm
     {
         /// <summary>
         /// Reads the action-list table of one panel into _SP_RAM. The table is 100 records of 32

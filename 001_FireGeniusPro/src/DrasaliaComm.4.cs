@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using DrasaliaGeneral;
 
 namespace FireGeniusPro {
-    public partial class DrasaliaComm {
+    public partial class AnchiseComm {
         /// <summary>
         /// Legge la configurazione estinzioni del pannello.
         /// </summary>

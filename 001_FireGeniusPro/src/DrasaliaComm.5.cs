@@ -5,7 +5,7 @@ using DrasaliaGeneral;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaComm
+    public partial class AnchiseComm
     {
 
         public bool ScriviPassingCMD(ref Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel,

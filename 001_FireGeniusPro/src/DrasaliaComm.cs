@@ -4,7 +4,7 @@ using System.IO.Ports;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaComm
+    public partial class AnchiseComm
     {
         public const string Separatore1 = "###";
         public const string Separatore2 = "#@#";
@@ -51,13 +51,13 @@ namespace FireGeniusPro
         /// it. The RAM map is built from the firmware version given at construction, so the
         /// addresses it yields follow that version even if FirmwareVer changes later.
         /// </summary>
-        public DrasaliaComm(DrasaliaSerialTcpSetting Canale)
+        public AnchiseComm(DrasaliaSerialTcpSetting Canale)
         {
             _myCanale = Canale;
             _myCanale.SerialeLocale.Parity = Parity.Even;
             MappaRam.InitRamMap(Canale.FirmwareVer);
         }
-        public DrasaliaComm()
+        public AnchiseComm()
         {
 
         }
