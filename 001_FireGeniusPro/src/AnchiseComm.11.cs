@@ -4,7 +4,6 @@ namespace FireGeniusPro
     using System.Windows.Forms;
     using System.Net.Sockets;
     using System.Threading;
-    using Objects;
 
     public partial class AnchiseComm
     {

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using FireBorderManager;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Media;

@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using AnchiseGeneral;
-using MDILerror;
-using MDILerrori;
 using SounderSequenceManager;
 using System.Runtime.CompilerServices;
 namespace FireGeniusPro

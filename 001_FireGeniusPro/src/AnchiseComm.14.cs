@@ -4,7 +4,6 @@ using System.Security.Principal;
 
 using System.Windows.Forms;
 
-using AnchiseGeneral;
 
 
 namespace FireGeniusPro

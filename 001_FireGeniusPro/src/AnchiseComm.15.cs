@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.IO.Ports;
 using FireGeniusPro;
-using AnchiseGeneral;
 
 namespace FireGeniusPro
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using AnchiseStrutture.Comunica;
 using System.Threading;
 
 namespace FireGeniusPro

@@ -8,7 +8,6 @@ using System.Drawing.Printing;
 using System.Media;
 using NAudio.Wave;
 using System.Net.Security;
-using AnchiseFunctions;
 using System.Security.Principal;
 
 namespace FireGeniusPro

@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using FireGeniusPro;
 using System.Security.Cryptography;
-using DrasaliaGeneral;
 
 
 namespace FireGeniusPro

@@ -1,16 +1,13 @@
 using System;
 using System.Text;
 using System.Threading;
-using DrasaliaGeneral;
 
-using Modbus.Device;
 
 using System.IO.Ports;
 
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using HLDownload;
 
 namespace FireGeniusPro
 {
