@@ -1,0 +1,258 @@
+using System;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using FireGeniusPro;
+using Xunit;
+using static FireGeniusPro.DrasaliaGeneral;
+
+/// <summary>
+/// The panel link jobs through AnchiseComm and its channel, against the panel stand-in
+/// (stubs/Panel); node 1 of cluster 0, as FormMain addresses it.
+/// </summary>
+public class CommTests
+{
+    const byte Cl = 0, Nd = 1;
+
+    static Tag_RAM_Globale NuovaRam(AnchiseComm comm)
+    {
+        return new Tag_RAM_Globale(comm._DatiGlobali);
+    }
+
+    [Fact]
+    public void LeggiWELLAVEX200_reads_the_interface_label_and_version()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.True(comm.LeggiWELLAVEX200(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Panel.FirmaRom;
+            Assert.Contains("WELLAVEX2000", ram.LanCluster[Cl].Nodo[Nd].Panel.Label);
+            Assert.True(int.Parse(f.PrgMapVersion.ToString() + f.RtMapVersion + f.StructVersion) >= 105);
+        }
+    }
+
+    [Fact]
+    public void Pilotaggio_drive_modes_get_the_ready_reply()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            foreach (byte modo in new byte[] { 0, 16, 17, 18, 19 })
+            {
+                ram.LanCluster[Cl].Nodo[Nd].Panel.Ready = 0;
+                Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, modo));
+                Assert.True(AnchiseFunction.IsBitSet(ram.LanCluster[Cl].Nodo[Nd].Panel.Ready, 1));
+            }
+        }
+    }
+
+    [Fact]
+    public void scrivCHECKCODE_writes_FSOK_or_clears_it()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            byte[] b = new byte[4];
+            Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+            Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+            Assert.Equal("FSOK", Encoding.ASCII.GetString(b));
+            Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+            Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+            Assert.Equal(new byte[4], b);
+        }
+    }
+
+    [Fact]
+    public void Reboot_then_VerificaReboot_once_the_interface_is_back()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia(rebootMs: 1500))
+        {
+            AnchiseComm comm = p.Comm(timeoutMs: 300);
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            // as rebootEDRV2000: arm the reboot marker, pilot command 250, wait, check
+            Assert.True(comm.scriviWELLAVEX200reboot(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+            Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, 250));
+            Thread.Sleep(200);
+            Assert.False(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Thread.Sleep(1500);
+            Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        }
+    }
+
+    /// <summary>One passing command as FormMain.LeggiWELLAVEX sends it: Write(30), Read(29)
+    /// until done, Read(31) after a loop read. Returns the final status.</summary>
+    static byte Passa(AnchiseComm comm, ref Tag_RAM_Globale ram, ushort comando, byte point, byte ilp, byte[] indirizzo, byte byLoopCmd)
+    {
+        ToolStripProgressBar pb = comm.pb;
+        ToolStripLabel lbl = comm.lblRW;
+        ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status = 0;
+        ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Command = comando;
+        ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].PassingOptions.Loop = AnchiseFunction.SetBit(0, 1, ilp != 0);
+        byte[] a = indirizzo ?? new byte[] { point, 255, 255, 255 };
+        Array.Copy(a, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Address, 4);
+        if (comando == 1) ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Bytes.ByMemory.Data[0] = point;
+        Assert.True(comm.Write(30, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, byLoopCmd));
+        for (int i = 0; i < 30; i++)
+        {
+            Assert.True(comm.Read(29, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+            byte s = ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status;
+            if (s == 2 || s == 3) break;
+        }
+        if (ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status == 3 && (comando == 2 || comando == 3))
+            Assert.True(comm.Read(31, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+        return ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status;
+    }
+
+    static T_TpPoint Trova(Tag_RAM_Globale ram, uint seriale)
+    {
+        foreach (T_TpPoint t in ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Various[0].TpPoint)
+            if (t.SerialNumeber == seriale) return t;
+        throw new Exception("device " + seriale.ToString("X8") + " not in the scan");
+    }
+
+    static void Comandi_di_passaggio(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        // read and sort: the stand-in's five devices, logical addresses 1..5 in wiring order
+        Assert.Equal(3, Passa(comm, ref ram, 3, 0, 0, null, 0));
+        for (uint s = 1; s <= 5; s++) Assert.Equal((byte)s, Trova(ram, 0x00A10000 + s).Logical);
+        Assert.Equal(0xFFFFFFFF, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Various[0].TpPoint[5].SerialNumeber);
+        // set logical address of device 00A10003 (addressed by serial number) to 9
+        byte[] sn = new byte[4];
+        AnchiseFunction.AddressUiToByte(ref sn, 0x00A10003);
+        Assert.Equal(3, Passa(comm, ref ram, 1, 9, 1, sn, 1));
+        // a plain loop read shows the device at its new address
+        Assert.Equal(3, Passa(comm, ref ram, 2, 0, 0, null, 0));
+        Assert.Equal(9, Trova(ram, 0x00A10003).Logical);
+        // read values: loop voltage/current/resistance, read at 0xFE00 after command 7
+        Assert.Equal(3, Passa(comm, ref ram, 7, 0, 0, null, 0));
+        Assert.Equal(24000, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Voltage);
+        Assert.Equal(13, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Current);
+        // device reset of an address nobody has is refused
+        Assert.Equal(2, Passa(comm, ref ram, 8, 77, 1, null, 0));
+    }
+
+    [Fact]
+    public void Passing_commands_act_on_the_stand_in_loop_over_TCP()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Comandi_di_passaggio(p.Comm());
+    }
+
+    [Fact]
+    public void Passing_commands_act_on_the_stand_in_loop_over_the_serial_line()
+    {
+        if (!PannelloDiProva.ShimAttivo)
+        {
+            Assert.Equal(0, PannelloDiProva.RieseguiConShim(nameof(CommTests) + "." + nameof(Passing_commands_act_on_the_stand_in_loop_over_the_serial_line)));
+            return;
+        }
+        using (PannelloDiProva p = PannelloDiProva.Avvia(seriale: true))
+            Comandi_di_passaggio(p.Comm(seriale: true));
+    }
+
+    [Fact]
+    public void LeggiFirmaRom_reads_the_panel_signature()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.True(comm.LeggiFirmaRom(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+            T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Repeater[0].Panel.FirmaRom;
+            Assert.Equal("FIRE PANEL STAND-IN", f.FirmaHardware);
+            Assert.Equal(8, f.LoopsAvailable);
+            Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { f.PrgMapVersion, f.StructVersion, f.CmdVersion, f.RtMapVersion });
+        }
+    }
+
+    // ---- rules the jobs rest on ----
+
+    static byte[] Parte(byte[] b, int da, int n)
+    {
+        byte[] r = new byte[n];
+        Array.Copy(b, da, r, 0, n);
+        return r;
+    }
+
+    [Fact]
+    public void Frame_layout_and_reply_check()
+    {
+        byte[] dati = { 1, 0, 2 };
+        byte[] f = DrasaliaChannel.CostruisciFrame(1, 0, 3, 4, 0xFE, 0x12345678, 3, dati, 3);
+        Assert.Equal(new byte[] { 0x04, 3, 4, 0xFE, 0x20, 0xFF, 0xFF, 3, 0, 0x78, 0x56, 0x34, 0x12 }, Parte(f, 0, 13));
+        Assert.Equal(DrasaliaChannel.crc8_calc(f, 13, 0), f[13]);
+        Assert.Equal(dati, Parte(f, 14, 3));
+        Assert.Equal(SerialUtils.CalculateCrc(dati, 0, 3), f[17]);
+        Assert.Equal(0x02, DrasaliaChannel.CostruisciFrame(0, 17, 0, 0, 0, 0, 0, null, 0)[0]);
+        Assert.Equal(0xA5, DrasaliaChannel.CostruisciFrame(0, 0, 0, 0, 5, 0, 0, null, 0)[3]);
+
+        // a reply: same header with the status in [4], its data, CRCs
+        byte[] r = DrasaliaChannel.CostruisciFrame(0, 0, 3, 4, 0xFE, 0x12345678, 2, new byte[] { 9, 8 }, 2);
+        r[4] = 0; r[13] = DrasaliaChannel.crc8_calc(r, 13, 0);
+        byte st;
+        Assert.Equal(new byte[] { 9, 8 }, DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
+        Assert.Equal(0, st);
+        r[15] ^= 1;   // data damaged
+        Assert.Null(DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
+        r[15] ^= 1; r[9] ^= 1; r[13] = DrasaliaChannel.crc8_calc(r, 13, 0);   // another address
+        Assert.Null(DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
+    }
+
+    [Fact]
+    public void Long_areas_go_in_800_byte_frames_and_read_back()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            // snapshots: 16000 bytes = 20 frames of 800 each way
+            for (int i = 0; i < 1000; i++)
+            {
+                ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone = (ushort)(i * 7);
+                ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port = (ushort)(65535 - i);
+            }
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Assert.True(comm.Write(28, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0));
+            Assert.Equal(16000, pb.Maximum);
+            Tag_RAM_Globale letta = NuovaRam(comm);
+            Assert.True(comm.Read(28, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+            for (int i = 0; i < 1000; i++)
+            {
+                Assert.Equal(i * 7, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone);
+                Assert.Equal(65535 - i, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port);
+            }
+        }
+    }
+
+    [Fact]
+    public void A_silent_device_times_out_and_the_calls_return_failure()
+    {
+        System.Net.Sockets.TcpListener muto = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        muto.Start();
+        try
+        {
+            DrasaliaSerialTcpSetting canale = new DrasaliaSerialTcpSetting { TipoComm = 2, IPAddress = "127.0.0.1", TimeOut = 200, MaxTent = 2 };
+            canale.SerialeLocale.NumPorta = ((System.Net.IPEndPoint)muto.LocalEndpoint).Port.ToString();
+            DrasaliaChannel ch = new DrasaliaChannel(2, canale);
+            Assert.Equal(0, ch.open(2, "127.0.0.1", 2, 0, 0));
+            byte[] b = new byte[10];
+            DateTime t0 = DateTime.Now;
+            Assert.Equal(0, ch.ReadFrameNew(0, 10, ref b, 0, 0, 0));
+            Assert.InRange((DateTime.Now - t0).TotalMilliseconds, 350, 3000);   // 2 tries of 200 ms
+            Assert.Equal(0, ch.WriteFrameNew(0, 10, b, 0, 0, 0));
+            Assert.Equal(255, ch.Command(0, 0, 0, new byte[5], 0, 0, 0));
+            ch.close();
+            // nobody listening at all: open reports failure
+            muto.Stop();
+            Assert.True(ch.open(2, "127.0.0.1", 1, 0, 0) < 0);
+        }
+        finally { muto.Stop(); }
+    }
+}
