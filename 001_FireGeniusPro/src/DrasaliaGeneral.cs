@@ -1951,6 +1951,7 @@ namespace FireGeniusPro
             nodo.Bacnet_lsp = new List<T_Bacnet_lsp>();
             nodo.Bacnet_lsz = new List<T_Bacnet_lsz>();
             nodo.BmsPrg = new byte[48];
+            nodo.cpuBck.CanaleBck = new DrasaliaSerialTcpSetting();
             nodo.CanStatus.Modules = new T_Nodo.T_CanStatus.T_Modules[39];
             nodo.CodiciList.CodeOfCode = new T_Nodo.T_CodiciList.T_CodeOfCode[15];
             for (int i3 = 0; i3 < 15; i3++)
@@ -2071,6 +2072,8 @@ namespace FireGeniusPro
             nodo.Lan.LanServices.email.user = new byte[100];
             nodo.Lan.LanServices.ntp.server = new byte[100];
             nodo.Lan.TimeZone = new byte[100];
+            nodo.Lan.Espa444.MyAddress = "\0";   // as a fresh panel reads back (one NUL byte)
+            nodo.Lan.Espa444.PagerAddress = "\0";
             nodo.LedModule = new T_Nodo.T_LedModule[7];
             for (int i3 = 0; i3 < 7; i3++)
             {
