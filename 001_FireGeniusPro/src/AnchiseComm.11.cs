@@ -835,6 +835,7 @@ namespace FireGeniusPro
                 int ipos = 0;
                 // ipos starts at 0, so entry FromPanel is taken from the first record of the
                 // buffer just read.
+                pb.Value = 0; pb.Maximum = L;   // the block read above rescaled the bar to its bytes
                 for (int j = FromPanel; j < L; j++)
                 {
                     if (Esito)
@@ -873,8 +874,6 @@ namespace FireGeniusPro
                     {
                         return false;
                     }
-                    // pb.Value throws if it goes past the bar's maximum. The catch below then
-                    // reports the error and returns false.
                     pb.Value += 1;
                 }
 

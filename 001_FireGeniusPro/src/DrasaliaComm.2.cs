@@ -391,7 +391,6 @@ namespace FireGeniusPro
                 {
                     _i = (byte)(FromPanel + HowManyPanel);
                 }
-                pb.Maximum = _i;
                 uint _SP_Addr = 0;
                 int _errore = 0;
                 int _buffIndex = 0;
@@ -408,6 +407,7 @@ namespace FireGeniusPro
                     Array.Copy(LongBuffer, _address, _b, 0, _b.Length);
                     _errore = 1;
                 }
+                pb.Value = 0; pb.Maximum = _i;   // the block read above rescaled the bar to its bytes
                 for (int K = FromPanel; K < _i; K++)
                 {
                     _bError &= (_errore > 0);
@@ -574,7 +574,6 @@ namespace FireGeniusPro
                 {
                     _i = (byte)(FromPanel + HowManyPanel);
                 }
-                pb.Maximum = _i;
                 uint _SP_Addr = 0;
                 int _errore = 0;
                 int _buffIndex = 0;
@@ -591,6 +590,7 @@ namespace FireGeniusPro
                     Array.Copy(LongBuffer, _address, _b, 0, _b.Length);
                     _errore = 1;
                 }
+                pb.Value = 0; pb.Maximum = _i;   // the block read above rescaled the bar to its bytes
                 for (int K = FromPanel; K < _i; K++)
                 {
                     _bError &= (_errore > 0);
