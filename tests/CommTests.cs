@@ -171,6 +171,52 @@ public class CommTests
         }
     }
 
+
+    public static System.Collections.Generic.IEnumerable<object[]> CodiciScritturaLettura()
+    {
+        // write code, read code, what is put in the model, what must come back
+        yield return Caso(7, 7, (ref T_Nodo r) => { r.Festivita[3].Day = 15; r.Festivita[3].Month = 8; r.Festivita[3].Endurance = 2; }, r => r.Festivita[3].Day + "/" + r.Festivita[3].Month + "/" + r.Festivita[3].Endurance);
+        yield return Caso(13, 14, (ref T_Nodo r) => r.GrupMatrix[5].Row[7] = 1, r => r.GrupMatrix[5].Row[7]);
+        yield return Caso(14, 15, (ref T_Nodo r) => { r.Triggers[10].Label = "TRIG10"; r.Triggers[10].Cluster = 2; }, r => r.Triggers[10].Label + r.Triggers[10].Cluster);
+        yield return Caso(15, 16, (ref T_Nodo r) => { r.CodiciList.CodeOfCode[0].Codici[3].Label = "CODE3"; r.CodiciList.CodeOfCode[0].Codici[3].Level = 2; }, r => r.CodiciList.CodeOfCode[0].Codici[3].Label + r.CodiciList.CodeOfCode[0].Codici[3].Level);
+        yield return Caso(10, 10, (ref T_Nodo r) => { r.FilterAcceptEvent[0].MskZone[7] = 0x5A; r.Panel.Label = "PANNELLO A"; }, r => r.FilterAcceptEvent[0].MskZone[7] + r.Panel.Label);
+        yield return Caso(17, 18, (ref T_Nodo r) => { r.Dialer.NumTel[1].Numero[3] = 7; r.Dialer.NumTel[1].Tipo = 2; }, r => r.Dialer.NumTel[1].Numero[3] + "/" + r.Dialer.NumTel[1].Tipo);
+        yield return Caso(24, 24, (ref T_Nodo r) => { r.Gruppi[4].Label = "GRUPPO4"; r.Gruppi[4].AutoAlarmDelay = 77; }, r => r.Gruppi[4].Label + r.Gruppi[4].AutoAlarmDelay);
+        yield return Caso(25, 25, (ref T_Nodo r) => r.Dialer.Sms[2].body = "SMS2", r => r.Dialer.Sms[2].body);
+        yield return Caso(21, 22, (ref T_Nodo r) => r.LedModule[0].LedPrg[3].RedMask = 0x1234, r => r.LedModule[0].LedPrg[3].RedMask);
+        yield return Caso(26, 26, (ref T_Nodo r) => r.Display[0].Label[2].Label = "LABEL2", r => r.Display[0].Label[2].Label);
+        yield return Caso(28, 28, (ref T_Nodo r) => r.SnapshotInfo[999].Zone = 999, r => r.SnapshotInfo[999].Zone);
+        yield return Caso(2, 2, (ref T_Nodo r) => { r.Zone[500].Label = "ZONA500"; r.Equation[1].Label = "EQ1"; }, r => r.Zone[500].Label + r.Equation[1].Label);
+    }
+
+    public delegate void Imposta(ref T_Nodo n);
+
+    static object[] Caso(int scrivi, int leggi, Imposta imposta, Func<T_Nodo, object> valore)
+    {
+        return new object[] { scrivi, leggi, imposta, valore };
+    }
+
+    [Theory]
+    [MemberData(nameof(CodiciScritturaLettura))]
+    public void Write_then_Read_gives_back_what_was_written(int scrivi, int leggi, Imposta imposta, Func<T_Nodo, object> valore)
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            imposta(ref ram.LanCluster[Cl].Nodo[Nd]);
+            object atteso = valore(ram.LanCluster[Cl].Nodo[Nd]);
+            Assert.True(comm.Write(scrivi, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0), string.Join(" / ", p.Messaggi));
+            Tag_RAM_Globale letta = NuovaRam(comm);
+            Assert.NotEqual(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
+            Assert.True(comm.Read(leggi, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            Assert.Empty(p.Messaggi);
+            Assert.Equal(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
+        }
+    }
+
     // ---- rules the jobs rest on ----
 
     static byte[] Parte(byte[] b, int da, int n)

@@ -16,6 +16,30 @@ public sealed class PannelloDiProva : IDisposable
     public string PortaSeriale;   // host end of the pty pair
     Process pannello, socat;
     string cartellaPty;
+    volatile bool finito;
+
+    /// <summary>Texts of the message boxes the code showed while the stand-in ran (each one is
+    /// closed at once, so a failure path cannot block the run).</summary>
+    public readonly System.Collections.Generic.List<string> Messaggi = new System.Collections.Generic.List<string>();
+
+    void ChiudiMessaggi()
+    {
+        while (!finito)
+        {
+            Thread.Sleep(300);
+            try
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.GetType().Name != "MessageBoxForm") continue;
+                    System.Reflection.FieldInfo fi = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    lock (Messaggi) Messaggi.Add(fi == null ? f.Text : (string)fi.GetValue(f));
+                    f.BeginInvoke(new Action(f.Close));
+                }
+            }
+            catch (Exception) { }
+        }
+    }
 
     public static string Radice
     {
@@ -58,6 +82,7 @@ public sealed class PannelloDiProva : IDisposable
     {
         Costruisci();
         PannelloDiProva t = new PannelloDiProva();
+        new Thread(t.ChiudiMessaggi) { IsBackground = true }.Start();
         string args = "tcp 0";
         if (seriale)
         {
@@ -122,6 +147,7 @@ public sealed class PannelloDiProva : IDisposable
 
     public void Dispose()
     {
+        finito = true;
         try { pannello.StandardInput.Close(); if (!pannello.WaitForExit(3000)) pannello.Kill(); } catch (Exception) { }
         try { if (socat != null && !socat.HasExited) socat.Kill(); } catch (Exception) { }
         try { if (cartellaPty != null) Directory.Delete(cartellaPty, true); } catch (Exception) { }
