@@ -149,7 +149,7 @@ public class CommTests
     {
         if (!PannelloDiProva.ShimAttivo)
         {
-            Assert.Equal(0, PannelloDiProva.RieseguiConShim(nameof(CommTests) + "." + nameof(Passing_commands_act_on_the_stand_in_loop_over_the_serial_line)));
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(Passing_commands_act_on_the_stand_in_loop_over_the_serial_line), true));
             return;
         }
         using (PannelloDiProva p = PannelloDiProva.Avvia(seriale: true))
@@ -214,6 +214,39 @@ public class CommTests
             Assert.True(comm.Read(leggi, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
             Assert.Empty(p.Messaggi);
             Assert.Equal(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
+        }
+    }
+
+
+    [Fact]
+    public void LeggiImpianto_reads_the_installation_through_Read_0()
+    {
+        if (!PannelloDiProva.CartellaProgramma)
+        {
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(LeggiImpianto_reads_the_installation_through_Read_0), false));
+            return;
+        }
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            // cluster 0 known, reached over its node-1 channel (the stand-in)
+            ram.LanCluster[0].IsPresente = true;
+            ram.LanCluster[0].indexCanaleNodo = 1;
+            ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
+            ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
+            ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+            ram.LanCluster[0].CanaleNodo[1].TimeOut = 500;
+            Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            Assert.Empty(p.Messaggi);
+            Assert.True(ram.LanCluster[0].IsPresente);
+            Assert.Equal("CLUSTER STAND-IN", ram.LanCluster[0].Label);
+            Assert.True(ram.LanCluster[0].Nodo[1].IsPresente);
+            Assert.Equal("FIRE PANEL STAND-IN", ram.LanCluster[0].Nodo[1].Repeater[0].Panel.FirmaRom.FirmaHardware);
+            Assert.Equal(p.Porta.ToString(), ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta);
+            for (int c = 1; c < 20; c++) Assert.False(ram.LanCluster[c].IsPresente);
         }
     }
 

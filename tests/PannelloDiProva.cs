@@ -130,19 +130,33 @@ public sealed class PannelloDiProva : IDisposable
         return comm;
     }
 
+    /// <summary>True when the run starts from the test folder, which holds the program's
+    /// FW\fw1_00.fw as Application.StartupPath expects.</summary>
+    public static bool CartellaProgramma
+    {
+        get { return File.Exists(Path.Combine(Application.StartupPath, "FW", "fw1_00.fw")); }
+    }
+
     /// <summary>
-    /// Runs one test method again in a child xunit run with the pty shim preloaded (Mono reads
-    /// LD_PRELOAD only at start). Returns the child's exit code.
+    /// Runs one test method again in a child xunit run started from a copy of the console in the
+    /// test folder (so Application.StartupPath is the program's folder), with the pty shim
+    /// preloaded when asked (Mono reads LD_PRELOAD only at start). Returns the exit code.
     /// </summary>
-    public static int RieseguiConShim(string metodo)
+    public static int Riesegui(string metodo, bool shim)
     {
         Costruisci();
         string console = Environment.GetCommandLineArgs()[0];
         if (!console.EndsWith(".exe"))
             console = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root",
                 ".nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe");
-        return Esegui("mono", "\"" + console + "\" \"" + typeof(PannelloDiProva).Assembly.Location + "\" -noshadow -method \"" + metodo + "\"",
-            psi => psi.EnvironmentVariables["LD_PRELOAD"] = Shim, 300000);
+        string qui = Path.GetDirectoryName(typeof(PannelloDiProva).Assembly.Location);
+        foreach (string f in Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(console))))
+        {
+            string dest = Path.Combine(qui, Path.GetFileName(f));
+            if (!File.Exists(dest)) File.Copy(f, dest);
+        }
+        return Esegui("mono", "\"" + Path.Combine(qui, Path.GetFileName(console)) + "\" \"" + typeof(PannelloDiProva).Assembly.Location + "\" -noshadow -method \"" + metodo + "\"",
+            psi => { if (shim) psi.EnvironmentVariables["LD_PRELOAD"] = Shim; }, 300000);
     }
 
     public void Dispose()

@@ -67,6 +67,7 @@ namespace PanelStandIn
         public const uint IndMarcaReboot = 0x103420; // 16 '?' ask for a reboot
         public const uint IndBoot1 = 0x10304A, IndBoot2 = 0x10304C; // 120 / 560 once booted
         public const uint IndFirmaRom = 232;         // 62-byte signature per repeater
+        public const uint IndRete = 0xA0D15A10;      // NetWorkPrg of firmware map 1.00
 
         public readonly Memoria Mem = new Memoria();
         public readonly Loop[] Moduli = new Loop[8];
@@ -94,6 +95,14 @@ namespace PanelStandIn
             firma[53] = 8;                    // loops
             firma[54] = 1; firma[56] = 1; firma[58] = 1; firma[60] = 1; // map versions 1
             Mem.Modello(Principale, 0, IndFirmaRom, firma);
+
+            // network block of this panel (NetWorkPrg, 736 bytes): cluster 1 entry named, this
+            // node is cluster 1 and its Hornet gateway
+            byte[] rete = new byte[736];
+            Encoding.ASCII.GetBytes("CLUSTER STAND-IN").CopyTo(rete, 0);
+            rete[734] = 1;
+            rete[735] = 1;
+            Mem.Modello(Principale, 0, IndRete, rete);
 
             for (int m = 0; m < Moduli.Length; m++) Moduli[m] = new Loop(m == 0);
             Avvio();
