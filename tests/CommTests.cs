@@ -186,6 +186,22 @@ public class CommTests
         yield return Caso(21, 22, (ref T_Nodo r) => r.LedModule[0].LedPrg[3].RedMask = 0x1234, r => r.LedModule[0].LedPrg[3].RedMask);
         yield return Caso(26, 26, (ref T_Nodo r) => r.Display[0].Label[2].Label = "LABEL2", r => r.Display[0].Label[2].Label);
         yield return Caso(28, 28, (ref T_Nodo r) => r.SnapshotInfo[999].Zone = 999, r => r.SnapshotInfo[999].Zone);
+        yield return Caso(1, 1, (ref T_Nodo r) => r.Zone[700].Label = "ZONA700", r => r.Zone[700].Label);
+        yield return Caso(3, 3, (ref T_Nodo r) => r.ActionList.ActionOfAction[0].Action[4].Label = "AZIONE4", r => r.ActionList.ActionOfAction[0].Action[4].Label);
+        yield return Caso(6, 6, (ref T_Nodo r) => r.Equation[2].Label = "EQ2", r => r.Equation[2].Label);
+        yield return Caso(4, 4, (ref T_Nodo r) => r.Triggers[30].Label = "TRIG30", r => r.Triggers[30].Label);
+        yield return Caso(2, 2, (ref T_Nodo r) =>
+        {
+            // the boards the stand-in's CAN status lists: loop module 1, extinguish module 2
+            r.LoopModulePrg[0].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+            r.LoopModulePrg[0].LoopPrg[1].Label = "LOOP 2";
+            r.LoopModulePrg[0].LoopPrg[0].Device[3].SerialNumber = 0x00A10003;
+            r.LoopModulePrg[0].LoopPrg[0].Device[3].Father = 2;
+            r.LoopModulePrg[0].LoopPrg[1].InimPhy.TD = 1234;
+            r.Extinguish[1].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+            r.Extinguish[1].Label = "EST 2";
+        }, r => r.LoopModulePrg[0].LoopPrg[1].Label + r.LoopModulePrg[0].LoopPrg[0].Device[3].SerialNumber + "/" + r.LoopModulePrg[0].LoopPrg[0].Device[3].Father
+                + "/" + r.LoopModulePrg[0].LoopPrg[1].InimPhy.TD + r.Extinguish[1].Label);
         yield return Caso(2, 2, (ref T_Nodo r) => { r.Zone[500].Label = "ZONA500"; r.Equation[1].Label = "EQ1"; }, r => r.Zone[500].Label + r.Equation[1].Label);
     }
 

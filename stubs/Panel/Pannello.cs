@@ -68,6 +68,7 @@ namespace PanelStandIn
         public const uint IndBoot1 = 0x10304A, IndBoot2 = 0x10304C; // 120 / 560 once booted
         public const uint IndFirmaRom = 232;         // 62-byte signature per repeater
         public const uint IndRete = 0xA0D15A10;      // NetWorkPrg of firmware map 1.00
+        public const uint IndCanStatus = 0xA0DB1250; // CanStatus of firmware map 1.00
 
         public readonly Memoria Mem = new Memoria();
         public readonly Loop[] Moduli = new Loop[8];
@@ -104,8 +105,23 @@ namespace PanelStandIn
             rete[735] = 1;
             Mem.Modello(Principale, 0, IndRete, rete);
 
+            // CAN status (39 x 16 at CanStatus): which boards this panel has
+            byte[] can = new byte[624];
+            Modulo(can, 0, 0x4C000001, 1, 1);   // loop module, address 1
+            Modulo(can, 1, 0x45000002, 2, 11);  // extinguish module, address 2
+            Mem.Modello(Principale, 0, IndCanStatus, can);
+
             for (int m = 0; m < Moduli.Length; m++) Moduli[m] = new Loop(m == 0);
             Avvio();
+        }
+
+        /// <summary>One CAN status record: serial BE, address, type, cabinet, position, present.</summary>
+        static void Modulo(byte[] t, int k, uint seriale, byte indirizzo, byte tipo)
+        {
+            int i = k * 16;
+            t[i] = (byte)(seriale >> 24); t[i + 1] = (byte)(seriale >> 16); t[i + 2] = (byte)(seriale >> 8); t[i + 3] = (byte)seriale;
+            t[i + 4] = indirizzo; t[i + 5] = tipo; t[i + 6] = 1; t[i + 7] = (byte)(k + 1); t[i + 8] = 1;
+            t[i + 13] = 1;
         }
 
         /// <summary>What a (re)boot sets: the boot markers, the loop values.</summary>
