@@ -266,6 +266,29 @@ public class CommTests
         }
     }
 
+
+    [Fact]
+    public void Read_13_reads_the_events_the_panel_logged()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.Equal(3, Passa(comm, ref ram, 3, 0, 0, null, 0));       // addresses 1..5
+            Assert.Equal(3, Passa(comm, ref ram, 8, 2, 1, null, 0));       // device reset of 2
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Assert.True(comm.Read(13, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            T_Nodo.T_Logger log = ram.LanCluster[Cl].Nodo[Nd].Logger;
+            Assert.Equal(0, log.LastEvent);
+            T_LogElement e = Array.Find(log.Elements, x => x.EventId != 0xFF);
+            Assert.Equal(2, e.EventId);
+            Assert.Equal(2, e.Point);
+            Assert.Equal("DEVICE 002", e.PointLabel);
+            Assert.Single(log.Elements, x => x.EventId != 0xFF);
+        }
+    }
+
     // ---- rules the jobs rest on ----
 
     static byte[] Parte(byte[] b, int da, int n)

@@ -285,12 +285,12 @@ namespace FireGeniusPro
                 {
                     parziale = (byte)(FromPanel + HowManyPanel);
                 }
-                pb.Maximum = parziale;
                 uint add = 0;
                 int lungh = 0;
                 int lunghezzaComplessiva = 0;
                 add = MappaRam.EventLogger;
                 lungh = LeggiPacketStruct(ref buffer, add, total);
+                pb.Value = 0; pb.Maximum = parziale;   // the block read above rescaled the bar to its bytes
 
                 esito &= lungh > 0;
                 if (esito)

@@ -27,6 +27,8 @@ namespace PanelStandIn
         public const uint IndComando = 0xFE06, IndValori = 0xFE00, IndScansione = 10013;
         public readonly List<Dispositivo> Dispositivi = new List<Dispositivo>();
         public ushort Tensione = 24000, Resistenza = 12;
+        /// <summary>Logs an event (code, logical address, label) in the panel's logger.</summary>
+        public Action<byte, ushort, string> Evento;
         byte contatore;
 
         public Loop(bool conDispositivi)
@@ -89,7 +91,11 @@ namespace PanelStandIn
                 case 8: // device reset: alarm state and counter cleared; dirty words from a0
                     d = PerLogico(a0);
                     if (d == null) stato = 2;
-                    else { d.Stato0 = 0; d.Stato1 = 0; d.Allarmi = 0; }
+                    else
+                    {
+                        d.Stato0 = 0; d.Stato1 = 0; d.Allarmi = 0;
+                        if (Evento != null) Evento(Pannello.EvResetDispositivo, d.Logico, "DEVICE " + d.Logico.ToString("000"));
+                    }
                     for (int i = 0; i < 128; i++)
                     {
                         d = PerLogico(a0 + i);

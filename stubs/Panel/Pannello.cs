@@ -69,6 +69,8 @@ namespace PanelStandIn
         public const uint IndFirmaRom = 232;         // 62-byte signature per repeater
         public const uint IndRete = 0xA0D15A10;      // NetWorkPrg of firmware map 1.00
         public const uint IndCanStatus = 0xA0DB1250; // CanStatus of firmware map 1.00
+        public const uint IndLogger = 0xA0F4D860;    // EventLogger: 2000 x 76 + flags, last, first
+        public const byte EvAvvio = 1, EvResetDispositivo = 2; // the stand-in's own event codes
 
         public readonly Memoria Mem = new Memoria();
         public readonly Loop[] Moduli = new Loop[8];
@@ -111,7 +113,17 @@ namespace PanelStandIn
             Modulo(can, 1, 0x45000002, 2, 11);  // extinguish module, address 2
             Mem.Modello(Principale, 0, IndCanStatus, can);
 
-            for (int m = 0; m < Moduli.Length; m++) Moduli[m] = new Loop(m == 0);
+            byte[] logger = new byte[152054];
+            for (int i = 0; i < 2000; i++) logger[i * 76] = 0xFF;   // empty records
+            logger[152050] = 0xFF; logger[152051] = 0xFF;          // no last event yet
+            Mem.Modello(Principale, 0, IndLogger, logger);
+
+            for (int m = 0; m < Moduli.Length; m++)
+            {
+                Moduli[m] = new Loop(m == 0);
+                int modulo = m;
+                Moduli[m].Evento = (ev, punto, etichetta) => Registra(ev, (byte)modulo, punto, etichetta);
+            }
             Avvio();
         }
 
@@ -122,6 +134,30 @@ namespace PanelStandIn
             t[i] = (byte)(seriale >> 24); t[i + 1] = (byte)(seriale >> 16); t[i + 2] = (byte)(seriale >> 8); t[i + 3] = (byte)seriale;
             t[i + 4] = indirizzo; t[i + 5] = tipo; t[i + 6] = 1; t[i + 7] = (byte)(k + 1); t[i + 8] = 1;
             t[i + 13] = 1;
+        }
+
+        /// <summary>
+        /// Appends one event to the event logger (ring of 2000 records of 76 bytes: id, panel,
+        /// cluster, block, point, zone, panel/zone/point labels, time, control), then moves
+        /// LastEvent (and FirstEvent on the first one).
+        /// </summary>
+        public void Registra(byte evento, byte blocco, ushort punto, string etichetta)
+        {
+            byte[] coda = Mem.Leggi(-1, -1, Principale, 0, IndLogger + 152048, 6);
+            int ultimo = coda[2] | (coda[3] << 8);
+            int nuovo = ultimo == 0xFFFF ? 0 : (ultimo + 1) % 2000;
+            if (ultimo != 0xFFFF && nuovo == 0) coda[0] |= 1;            // rolled
+            if (ultimo == 0xFFFF) { coda[4] = 0; coda[5] = 0; }
+            coda[2] = (byte)nuovo; coda[3] = (byte)(nuovo >> 8);
+            byte[] r = new byte[76];
+            r[0] = evento; r[3] = blocco; r[4] = (byte)punto; r[5] = (byte)(punto >> 8);
+            Encoding.ASCII.GetBytes("STAND-IN").CopyTo(r, 8);
+            byte[] et = Encoding.ASCII.GetBytes(etichetta);
+            Array.Copy(et, 0, r, 48, Math.Min(19, et.Length));
+            uint t = (uint)(DateTime.UtcNow - new DateTime(2000, 1, 1)).TotalSeconds;
+            r[68] = (byte)t; r[69] = (byte)(t >> 8); r[70] = (byte)(t >> 16); r[71] = (byte)(t >> 24);
+            Mem.Modello(Principale, 0, IndLogger + (uint)(nuovo * 76), r);
+            Mem.Modello(Principale, 0, IndLogger + 152048, coda);
         }
 
         /// <summary>What a (re)boot sets: the boot markers, the loop values.</summary>
@@ -228,6 +264,7 @@ namespace PanelStandIn
                 {
                     Mem.Scrivi(cl, pn, Interfaccia, 0, IndBoot1, new byte[] { 120, 0 }, 0, 2);
                     Mem.Scrivi(cl, pn, Interfaccia, 0, IndBoot2, new byte[] { 0x30, 0x02 }, 0, 2);
+                    Registra(EvAvvio, 0, 0, "RIAVVIO");
                 }
             }) { IsBackground = true }.Start();
         }
