@@ -289,6 +289,38 @@ public class CommTests
         }
     }
 
+
+    [Fact]
+    public void Write_9_then_Read_9_gives_back_the_network_of_every_node()
+    {
+        if (!PannelloDiProva.CartellaProgramma)
+        {
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(Write_9_then_Read_9_gives_back_the_network_of_every_node), false));
+            return;
+        }
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            ram.LanCluster[0].IsPresente = true;
+            ram.LanCluster[0].indexCanaleNodo = 1;
+            ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
+            ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
+            ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+            Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl));
+            ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label = "CLUSTER 4";
+            ram.LanCluster[0].NetworkPrg[1].MyPort = 5005;
+            Assert.True(comm.Write(9, ref ram, ref pb, 0, 0, 0, 0, 1, 0, ref lbl, 0));
+            ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label = "";
+            ram.LanCluster[0].NetworkPrg[1].MyPort = 0;
+            Assert.True(comm.Read(9, ref ram, ref pb, 0, 0, 0, 0, 1, 0, ref lbl));
+            Assert.Equal("CLUSTER 4", ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label);
+            Assert.Equal(5005, ram.LanCluster[0].NetworkPrg[1].MyPort);
+        }
+    }
+
     // ---- rules the jobs rest on ----
 
     static byte[] Parte(byte[] b, int da, int n)
