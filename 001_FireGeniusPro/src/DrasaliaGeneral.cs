@@ -1951,7 +1951,6 @@ namespace FireGeniusPro
             nodo.Bacnet_lsp = new List<T_Bacnet_lsp>();
             nodo.Bacnet_lsz = new List<T_Bacnet_lsz>();
             nodo.BmsPrg = new byte[48];
-            nodo.cpuBck.CanaleBck = new DrasaliaSerialTcpSetting();
             nodo.CanStatus.Modules = new T_Nodo.T_CanStatus.T_Modules[39];
             nodo.CodiciList.CodeOfCode = new T_Nodo.T_CodiciList.T_CodeOfCode[15];
             for (int i3 = 0; i3 < 15; i3++)
