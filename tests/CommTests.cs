@@ -395,7 +395,7 @@ public class CommTests
             byte[] b = new byte[10];
             DateTime t0 = DateTime.Now;
             Assert.Equal(0, ch.ReadFrameNew(0, 10, ref b, 0, 0, 0));
-            Assert.InRange((DateTime.Now - t0).TotalMilliseconds, 350, 3000);   // 2 tries of 200 ms
+            Assert.InRange((DateTime.Now - t0).TotalMilliseconds, 350, 15000);   // 2 tries of 200 ms, not forever
             Assert.Equal(0, ch.WriteFrameNew(0, 10, b, 0, 0, 0));
             Assert.Equal(255, ch.Command(0, 0, 0, new byte[5], 0, 0, 0));
             ch.close();

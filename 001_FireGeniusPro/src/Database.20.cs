@@ -4,19 +4,9 @@ namespace FireGeniusPro
   using System.Data;
   using System.Data.OleDb;
   using System.Windows.Forms;
-  using DrasaliaGeneral;
 
   partial class Database
   {
-    /// <summary>
-    /// Doubles each single quote so the value can sit inside a '...' SQL literal, e.g. O'Neil
-    /// becomes O''Neil. A null value converts to an empty string, so a null field is stored as ''.
-    /// </summary>
-    private static string SqlText(object value)
-    {
-      return Convert.ToString(value).Replace("'", "''");
-    }
-
     public static bool SaveLAN(ref Tag_RAM_Globale RamGlobale,
       int ID_CLUSTER,
       int ID_NODO,

@@ -2,11 +2,10 @@ using System;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Data;
-using DrasaliaGeneral;
 
 namespace FireGeniusPro
 {
-	internal class Database
+	internal partial class Database
 	{
         
 		/// <summary>
