@@ -23,29 +23,33 @@ public class CommTests
     public void LeggiWELLAVEX200_reads_the_interface_label_and_version()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
-        {
-            AnchiseComm comm = p.Comm();
-            Tag_RAM_Globale ram = NuovaRam(comm);
-            Assert.True(comm.LeggiWELLAVEX200(ref ram, 0, 255, Cl, Nd, false, false, 0));
-            T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Panel.FirmaRom;
-            Assert.Contains("WELLAVEX2000", ram.LanCluster[Cl].Nodo[Nd].Panel.Label);
-            Assert.True(int.Parse(f.PrgMapVersion.ToString() + f.RtMapVersion + f.StructVersion) >= 105);
-        }
+            Etichetta(p.Comm());
+    }
+
+    static void Etichetta(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        Assert.True(comm.LeggiWELLAVEX200(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Panel.FirmaRom;
+        Assert.Contains("WELLAVEX2000", ram.LanCluster[Cl].Nodo[Nd].Panel.Label);
+        Assert.True(int.Parse(f.PrgMapVersion.ToString() + f.RtMapVersion + f.StructVersion) >= 105);
     }
 
     [Fact]
     public void Pilotaggio_drive_modes_get_the_ready_reply()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Pilota(p.Comm());
+    }
+
+    static void Pilota(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        foreach (byte modo in new byte[] { 0, 16, 17, 18, 19 })
         {
-            AnchiseComm comm = p.Comm();
-            Tag_RAM_Globale ram = NuovaRam(comm);
-            foreach (byte modo in new byte[] { 0, 16, 17, 18, 19 })
-            {
-                ram.LanCluster[Cl].Nodo[Nd].Panel.Ready = 0;
-                Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, modo));
-                Assert.True(AnchiseFunction.IsBitSet(ram.LanCluster[Cl].Nodo[Nd].Panel.Ready, 1));
-            }
+            ram.LanCluster[Cl].Nodo[Nd].Panel.Ready = 0;
+            Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, modo));
+            Assert.True(AnchiseFunction.IsBitSet(ram.LanCluster[Cl].Nodo[Nd].Panel.Ready, 1));
         }
     }
 
@@ -53,35 +57,39 @@ public class CommTests
     public void scrivCHECKCODE_writes_FSOK_or_clears_it()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
-        {
-            AnchiseComm comm = p.Comm();
-            Tag_RAM_Globale ram = NuovaRam(comm);
-            byte[] b = new byte[4];
-            Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
-            Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
-            Assert.Equal("FSOK", Encoding.ASCII.GetString(b));
-            Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
-            Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
-            Assert.Equal(new byte[4], b);
-        }
+            CheckCode(p.Comm());
+    }
+
+    static void CheckCode(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        byte[] b = new byte[4];
+        Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+        Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+        Assert.Equal("FSOK", Encoding.ASCII.GetString(b));
+        Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+        Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+        Assert.Equal(new byte[4], b);
     }
 
     [Fact]
     public void Reboot_then_VerificaReboot_once_the_interface_is_back()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia(rebootMs: 1500))
-        {
-            AnchiseComm comm = p.Comm(timeoutMs: 300);
-            Tag_RAM_Globale ram = NuovaRam(comm);
-            Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
-            // as rebootEDRV2000: arm the reboot marker, pilot command 250, wait, check
-            Assert.True(comm.scriviWELLAVEX200reboot(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
-            Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, 250));
-            Thread.Sleep(200);
-            Assert.False(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
-            Thread.Sleep(1500);
-            Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
-        }
+            Riavvio(p.Comm(timeoutMs: 300));
+    }
+
+    static void Riavvio(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        // as rebootEDRV2000: arm the reboot marker, pilot command 250, wait, check
+        Assert.True(comm.scriviWELLAVEX200reboot(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+        Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, 250));
+        Thread.Sleep(200);
+        Assert.False(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        Thread.Sleep(1500);
+        Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
     }
 
     /// <summary>One passing command as FormMain.LeggiWELLAVEX sends it: Write(30), Read(29)
@@ -145,30 +153,41 @@ public class CommTests
     }
 
     [Fact]
-    public void Passing_commands_act_on_the_stand_in_loop_over_the_serial_line()
+    public void The_jobs_work_over_the_serial_line()
     {
         if (!PannelloDiProva.ShimAttivo)
         {
-            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(Passing_commands_act_on_the_stand_in_loop_over_the_serial_line), true));
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(The_jobs_work_over_the_serial_line), true));
             return;
         }
-        using (PannelloDiProva p = PannelloDiProva.Avvia(seriale: true))
-            Comandi_di_passaggio(p.Comm(seriale: true));
+        using (PannelloDiProva p = PannelloDiProva.Avvia(seriale: true, rebootMs: 1500))
+        {
+            AnchiseComm comm = p.Comm(seriale: true, timeoutMs: 300);
+            Etichetta(comm);
+            Pilota(comm);
+            CheckCode(comm);
+            FirmaRom(comm);
+            Comandi_di_passaggio(comm);
+            Snapshot(comm);
+            Riavvio(comm);
+        }
     }
 
     [Fact]
     public void LeggiFirmaRom_reads_the_panel_signature()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
-        {
-            AnchiseComm comm = p.Comm();
-            Tag_RAM_Globale ram = NuovaRam(comm);
-            Assert.True(comm.LeggiFirmaRom(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
-            T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Repeater[0].Panel.FirmaRom;
-            Assert.Equal("FIRE PANEL STAND-IN", f.FirmaHardware);
-            Assert.Equal(8, f.LoopsAvailable);
-            Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { f.PrgMapVersion, f.StructVersion, f.CmdVersion, f.RtMapVersion });
-        }
+            FirmaRom(p.Comm());
+    }
+
+    static void FirmaRom(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        Assert.True(comm.LeggiFirmaRom(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+        T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Repeater[0].Panel.FirmaRom;
+        Assert.Equal("FIRE PANEL STAND-IN", f.FirmaHardware);
+        Assert.Equal(8, f.LoopsAvailable);
+        Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { f.PrgMapVersion, f.StructVersion, f.CmdVersion, f.RtMapVersion });
     }
 
 
@@ -358,26 +377,28 @@ public class CommTests
     public void Long_areas_go_in_800_byte_frames_and_read_back()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Snapshot(p.Comm());
+    }
+
+    static void Snapshot(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        // snapshots: 16000 bytes = 20 frames of 800 each way
+        for (int i = 0; i < 1000; i++)
         {
-            AnchiseComm comm = p.Comm();
-            Tag_RAM_Globale ram = NuovaRam(comm);
-            // snapshots: 16000 bytes = 20 frames of 800 each way
-            for (int i = 0; i < 1000; i++)
-            {
-                ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone = (ushort)(i * 7);
-                ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port = (ushort)(65535 - i);
-            }
-            ToolStripProgressBar pb = comm.pb;
-            ToolStripLabel lbl = comm.lblRW;
-            Assert.True(comm.Write(28, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0));
-            Assert.Equal(16000, pb.Maximum);
-            Tag_RAM_Globale letta = NuovaRam(comm);
-            Assert.True(comm.Read(28, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
-            for (int i = 0; i < 1000; i++)
-            {
-                Assert.Equal(i * 7, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone);
-                Assert.Equal(65535 - i, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port);
-            }
+            ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone = (ushort)(i * 7);
+            ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port = (ushort)(65535 - i);
+        }
+        ToolStripProgressBar pb = comm.pb;
+        ToolStripLabel lbl = comm.lblRW;
+        Assert.True(comm.Write(28, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0));
+        Assert.Equal(16000, pb.Maximum);
+        Tag_RAM_Globale letta = NuovaRam(comm);
+        Assert.True(comm.Read(28, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+        for (int i = 0; i < 1000; i++)
+        {
+            Assert.Equal(i * 7, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone);
+            Assert.Equal(65535 - i, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port);
         }
     }
 
