@@ -1,0 +1,429 @@
+using System;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using FireGeniusPro;
+using Xunit;
+using static FireGeniusPro.DrasaliaGeneral;
+
+/// <summary>
+/// The panel link jobs through AnchiseComm and its channel, against the panel stand-in
+/// (stubs/Panel); node 1 of cluster 0, as FormMain addresses it.
+/// </summary>
+public class CommTests
+{
+    const byte Cl = 0, Nd = 1;
+
+    static Tag_RAM_Globale NuovaRam(AnchiseComm comm)
+    {
+        return new Tag_RAM_Globale(comm._DatiGlobali);
+    }
+
+    [Fact]
+    public void LeggiWELLAVEX200_reads_the_interface_label_and_version()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Etichetta(p.Comm());
+    }
+
+    static void Etichetta(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        Assert.True(comm.LeggiWELLAVEX200(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Panel.FirmaRom;
+        Assert.Contains("WELLAVEX2000", ram.LanCluster[Cl].Nodo[Nd].Panel.Label);
+        Assert.True(int.Parse(f.PrgMapVersion.ToString() + f.RtMapVersion + f.StructVersion) >= 105);
+    }
+
+    [Fact]
+    public void Pilotaggio_drive_modes_get_the_ready_reply()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Pilota(p.Comm());
+    }
+
+    static void Pilota(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        foreach (byte modo in new byte[] { 0, 16, 17, 18, 19 })
+        {
+            ram.LanCluster[Cl].Nodo[Nd].Panel.Ready = 0;
+            Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, modo));
+            Assert.True(AnchiseFunction.IsBitSet(ram.LanCluster[Cl].Nodo[Nd].Panel.Ready, 1));
+        }
+    }
+
+    [Fact]
+    public void scrivCHECKCODE_writes_FSOK_or_clears_it()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            CheckCode(p.Comm());
+    }
+
+    static void CheckCode(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        byte[] b = new byte[4];
+        Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+        Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+        Assert.Equal("FSOK", Encoding.ASCII.GetString(b));
+        Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+        Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+        Assert.Equal(new byte[4], b);
+    }
+
+    [Fact]
+    public void Reboot_then_VerificaReboot_once_the_interface_is_back()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia(rebootMs: 1500))
+            Riavvio(p.Comm(timeoutMs: 300));
+    }
+
+    static void Riavvio(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        // as rebootEDRV2000: arm the reboot marker, pilot command 250, wait, check
+        Assert.True(comm.scriviWELLAVEX200reboot(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+        Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, 250));
+        Thread.Sleep(200);
+        Assert.False(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        Thread.Sleep(1500);
+        Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+    }
+
+    /// <summary>One passing command as FormMain.LeggiWELLAVEX sends it: Write(30), Read(29)
+    /// until done, Read(31) after a loop read. Returns the final status.</summary>
+    static byte Passa(AnchiseComm comm, ref Tag_RAM_Globale ram, ushort comando, byte point, byte ilp, byte[] indirizzo, byte byLoopCmd)
+    {
+        ToolStripProgressBar pb = comm.pb;
+        ToolStripLabel lbl = comm.lblRW;
+        ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status = 0;
+        ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Command = comando;
+        ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].PassingOptions.Loop = AnchiseFunction.SetBit(0, 1, ilp != 0);
+        byte[] a = indirizzo ?? new byte[] { point, 255, 255, 255 };
+        Array.Copy(a, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Address, 4);
+        if (comando == 1) ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Bytes.ByMemory.Data[0] = point;
+        Assert.True(comm.Write(30, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, byLoopCmd));
+        for (int i = 0; i < 30; i++)
+        {
+            Assert.True(comm.Read(29, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+            byte s = ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status;
+            if (s == 2 || s == 3) break;
+        }
+        if (ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status == 3 && (comando == 2 || comando == 3))
+            Assert.True(comm.Read(31, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+        return ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status;
+    }
+
+    static T_TpPoint Trova(Tag_RAM_Globale ram, uint seriale)
+    {
+        foreach (T_TpPoint t in ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Various[0].TpPoint)
+            if (t.SerialNumeber == seriale) return t;
+        throw new Exception("device " + seriale.ToString("X8") + " not in the scan");
+    }
+
+    static void Comandi_di_passaggio(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        // read and sort: the stand-in's five devices, logical addresses 1..5 in wiring order
+        Assert.Equal(3, Passa(comm, ref ram, 3, 0, 0, null, 0));
+        for (uint s = 1; s <= 5; s++) Assert.Equal((byte)s, Trova(ram, 0x00A10000 + s).Logical);
+        Assert.Equal(0xFFFFFFFF, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Various[0].TpPoint[5].SerialNumeber);
+        // set logical address of device 00A10003 (addressed by serial number) to 9
+        byte[] sn = new byte[4];
+        AnchiseFunction.AddressUiToByte(ref sn, 0x00A10003);
+        Assert.Equal(3, Passa(comm, ref ram, 1, 9, 1, sn, 1));
+        // a plain loop read shows the device at its new address
+        Assert.Equal(3, Passa(comm, ref ram, 2, 0, 0, null, 0));
+        Assert.Equal(9, Trova(ram, 0x00A10003).Logical);
+        // read values: loop voltage/current/resistance, read at 0xFE00 after command 7
+        Assert.Equal(3, Passa(comm, ref ram, 7, 0, 0, null, 0));
+        Assert.Equal(24000, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Voltage);
+        Assert.Equal(13, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Current);
+        // device reset of an address nobody has is refused
+        Assert.Equal(2, Passa(comm, ref ram, 8, 77, 1, null, 0));
+    }
+
+    [Fact]
+    public void Passing_commands_act_on_the_stand_in_loop_over_TCP()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Comandi_di_passaggio(p.Comm());
+    }
+
+    [Fact]
+    public void The_jobs_work_over_the_serial_line()
+    {
+        if (!PannelloDiProva.ShimAttivo)
+        {
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(The_jobs_work_over_the_serial_line), true));
+            return;
+        }
+        using (PannelloDiProva p = PannelloDiProva.Avvia(seriale: true, rebootMs: 1500))
+        {
+            AnchiseComm comm = p.Comm(seriale: true, timeoutMs: 300);
+            Etichetta(comm);
+            Pilota(comm);
+            CheckCode(comm);
+            FirmaRom(comm);
+            Comandi_di_passaggio(comm);
+            Snapshot(comm);
+            Riavvio(comm);
+        }
+    }
+
+    [Fact]
+    public void LeggiFirmaRom_reads_the_panel_signature()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            FirmaRom(p.Comm());
+    }
+
+    static void FirmaRom(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        Assert.True(comm.LeggiFirmaRom(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+        T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Repeater[0].Panel.FirmaRom;
+        Assert.Equal("FIRE PANEL STAND-IN", f.FirmaHardware);
+        Assert.Equal(8, f.LoopsAvailable);
+        Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { f.PrgMapVersion, f.StructVersion, f.CmdVersion, f.RtMapVersion });
+    }
+
+
+    public static System.Collections.Generic.IEnumerable<object[]> CodiciScritturaLettura()
+    {
+        // write code, read code, what is put in the model, what must come back
+        yield return Caso(7, 7, (ref T_Nodo r) => { r.Festivita[3].Day = 15; r.Festivita[3].Month = 8; r.Festivita[3].Endurance = 2; }, r => r.Festivita[3].Day + "/" + r.Festivita[3].Month + "/" + r.Festivita[3].Endurance);
+        yield return Caso(13, 14, (ref T_Nodo r) => r.GrupMatrix[5].Row[7] = 1, r => r.GrupMatrix[5].Row[7]);
+        yield return Caso(14, 15, (ref T_Nodo r) => { r.Triggers[10].Label = "TRIG10"; r.Triggers[10].Cluster = 2; }, r => r.Triggers[10].Label + r.Triggers[10].Cluster);
+        yield return Caso(15, 16, (ref T_Nodo r) => { r.CodiciList.CodeOfCode[0].Codici[3].Label = "CODE3"; r.CodiciList.CodeOfCode[0].Codici[3].Level = 2; }, r => r.CodiciList.CodeOfCode[0].Codici[3].Label + r.CodiciList.CodeOfCode[0].Codici[3].Level);
+        yield return Caso(10, 10, (ref T_Nodo r) => { r.FilterAcceptEvent[0].MskZone[7] = 0x5A; r.Panel.Label = "PANNELLO A"; }, r => r.FilterAcceptEvent[0].MskZone[7] + r.Panel.Label);
+        yield return Caso(17, 18, (ref T_Nodo r) => { r.Dialer.NumTel[1].Numero[3] = 7; r.Dialer.NumTel[1].Tipo = 2; }, r => r.Dialer.NumTel[1].Numero[3] + "/" + r.Dialer.NumTel[1].Tipo);
+        yield return Caso(24, 24, (ref T_Nodo r) => { r.Gruppi[4].Label = "GRUPPO4"; r.Gruppi[4].AutoAlarmDelay = 77; }, r => r.Gruppi[4].Label + r.Gruppi[4].AutoAlarmDelay);
+        yield return Caso(25, 25, (ref T_Nodo r) => r.Dialer.Sms[2].body = "SMS2", r => r.Dialer.Sms[2].body);
+        yield return Caso(21, 22, (ref T_Nodo r) => r.LedModule[0].LedPrg[3].RedMask = 0x1234, r => r.LedModule[0].LedPrg[3].RedMask);
+        yield return Caso(26, 26, (ref T_Nodo r) => r.Display[0].Label[2].Label = "LABEL2", r => r.Display[0].Label[2].Label);
+        yield return Caso(28, 28, (ref T_Nodo r) => r.SnapshotInfo[999].Zone = 999, r => r.SnapshotInfo[999].Zone);
+        yield return Caso(1, 1, (ref T_Nodo r) => r.Zone[700].Label = "ZONA700", r => r.Zone[700].Label);
+        yield return Caso(3, 3, (ref T_Nodo r) => r.ActionList.ActionOfAction[0].Action[4].Label = "AZIONE4", r => r.ActionList.ActionOfAction[0].Action[4].Label);
+        yield return Caso(6, 6, (ref T_Nodo r) => r.Equation[2].Label = "EQ2", r => r.Equation[2].Label);
+        yield return Caso(4, 4, (ref T_Nodo r) => r.Triggers[30].Label = "TRIG30", r => r.Triggers[30].Label);
+        yield return Caso(2, 2, (ref T_Nodo r) =>
+        {
+            // the boards the stand-in's CAN status lists: loop module 1, extinguish module 2
+            r.LoopModulePrg[0].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+            r.LoopModulePrg[0].LoopPrg[1].Label = "LOOP 2";
+            r.LoopModulePrg[0].LoopPrg[0].Device[3].SerialNumber = 0x00A10003;
+            r.LoopModulePrg[0].LoopPrg[0].Device[3].Father = 2;
+            r.LoopModulePrg[0].LoopPrg[1].InimPhy.TD = 1234;
+            r.Extinguish[1].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+            r.Extinguish[1].Label = "EST 2";
+        }, r => r.LoopModulePrg[0].LoopPrg[1].Label + r.LoopModulePrg[0].LoopPrg[0].Device[3].SerialNumber + "/" + r.LoopModulePrg[0].LoopPrg[0].Device[3].Father
+                + "/" + r.LoopModulePrg[0].LoopPrg[1].InimPhy.TD + r.Extinguish[1].Label);
+        yield return Caso(2, 2, (ref T_Nodo r) => { r.Zone[500].Label = "ZONA500"; r.Equation[1].Label = "EQ1"; }, r => r.Zone[500].Label + r.Equation[1].Label);
+    }
+
+    public delegate void Imposta(ref T_Nodo n);
+
+    static object[] Caso(int scrivi, int leggi, Imposta imposta, Func<T_Nodo, object> valore)
+    {
+        return new object[] { scrivi, leggi, imposta, valore };
+    }
+
+    [Theory]
+    [MemberData(nameof(CodiciScritturaLettura))]
+    public void Write_then_Read_gives_back_what_was_written(int scrivi, int leggi, Imposta imposta, Func<T_Nodo, object> valore)
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            imposta(ref ram.LanCluster[Cl].Nodo[Nd]);
+            object atteso = valore(ram.LanCluster[Cl].Nodo[Nd]);
+            Assert.True(comm.Write(scrivi, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0), string.Join(" / ", p.Messaggi));
+            Tag_RAM_Globale letta = NuovaRam(comm);
+            Assert.NotEqual(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
+            Assert.True(comm.Read(leggi, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            Assert.Empty(p.Messaggi);
+            Assert.Equal(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
+        }
+    }
+
+
+    [Fact]
+    public void LeggiImpianto_reads_the_installation_through_Read_0()
+    {
+        if (!PannelloDiProva.CartellaProgramma)
+        {
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(LeggiImpianto_reads_the_installation_through_Read_0), false));
+            return;
+        }
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            // cluster 0 known, reached over its node-1 channel (the stand-in)
+            ram.LanCluster[0].IsPresente = true;
+            ram.LanCluster[0].indexCanaleNodo = 1;
+            ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
+            ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
+            ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+            ram.LanCluster[0].CanaleNodo[1].TimeOut = 500;
+            Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            Assert.Empty(p.Messaggi);
+            Assert.True(ram.LanCluster[0].IsPresente);
+            Assert.Equal("CLUSTER STAND-IN", ram.LanCluster[0].Label);
+            Assert.True(ram.LanCluster[0].Nodo[1].IsPresente);
+            Assert.Equal("FIRE PANEL STAND-IN", ram.LanCluster[0].Nodo[1].Repeater[0].Panel.FirmaRom.FirmaHardware);
+            Assert.Equal(p.Porta.ToString(), ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta);
+            for (int c = 1; c < 20; c++) Assert.False(ram.LanCluster[c].IsPresente);
+        }
+    }
+
+
+    [Fact]
+    public void Read_13_reads_the_events_the_panel_logged()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.Equal(3, Passa(comm, ref ram, 3, 0, 0, null, 0));       // addresses 1..5
+            Assert.Equal(3, Passa(comm, ref ram, 8, 2, 1, null, 0));       // device reset of 2
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Assert.True(comm.Read(13, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            T_Nodo.T_Logger log = ram.LanCluster[Cl].Nodo[Nd].Logger;
+            Assert.Equal(0, log.LastEvent);
+            T_LogElement e = Array.Find(log.Elements, x => x.EventId != 0xFF);
+            Assert.Equal(2, e.EventId);
+            Assert.Equal(2, e.Point);
+            Assert.Equal("DEVICE 002", e.PointLabel);
+            Assert.Single(log.Elements, x => x.EventId != 0xFF);
+        }
+    }
+
+
+    [Fact]
+    public void Write_9_then_Read_9_gives_back_the_network_of_every_node()
+    {
+        if (!PannelloDiProva.CartellaProgramma)
+        {
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(Write_9_then_Read_9_gives_back_the_network_of_every_node), false));
+            return;
+        }
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            ram.LanCluster[0].IsPresente = true;
+            ram.LanCluster[0].indexCanaleNodo = 1;
+            ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
+            ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
+            ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+            Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl));
+            ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label = "CLUSTER 4";
+            ram.LanCluster[0].NetworkPrg[1].MyPort = 5005;
+            Assert.True(comm.Write(9, ref ram, ref pb, 0, 0, 0, 0, 1, 0, ref lbl, 0));
+            ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label = "";
+            ram.LanCluster[0].NetworkPrg[1].MyPort = 0;
+            Assert.True(comm.Read(9, ref ram, ref pb, 0, 0, 0, 0, 1, 0, ref lbl));
+            Assert.Equal("CLUSTER 4", ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label);
+            Assert.Equal(5005, ram.LanCluster[0].NetworkPrg[1].MyPort);
+        }
+    }
+
+    // ---- rules the jobs rest on ----
+
+    static byte[] Parte(byte[] b, int da, int n)
+    {
+        byte[] r = new byte[n];
+        Array.Copy(b, da, r, 0, n);
+        return r;
+    }
+
+    [Fact]
+    public void Frame_layout_and_reply_check()
+    {
+        byte[] dati = { 1, 0, 2 };
+        byte[] f = DrasaliaChannel.CostruisciFrame(1, 0, 3, 4, 0xFE, 0x12345678, 3, dati, 3);
+        Assert.Equal(new byte[] { 0x04, 3, 4, 0xFE, 0x20, 0xFF, 0xFF, 3, 0, 0x78, 0x56, 0x34, 0x12 }, Parte(f, 0, 13));
+        Assert.Equal(DrasaliaChannel.crc8_calc(f, 13, 0), f[13]);
+        Assert.Equal(dati, Parte(f, 14, 3));
+        Assert.Equal(SerialUtils.CalculateCrc(dati, 0, 3), f[17]);
+        Assert.Equal(0x02, DrasaliaChannel.CostruisciFrame(0, 17, 0, 0, 0, 0, 0, null, 0)[0]);
+        Assert.Equal(0xA5, DrasaliaChannel.CostruisciFrame(0, 0, 0, 0, 5, 0, 0, null, 0)[3]);
+
+        // a reply: same header with the status in [4], its data, CRCs
+        byte[] r = DrasaliaChannel.CostruisciFrame(0, 0, 3, 4, 0xFE, 0x12345678, 2, new byte[] { 9, 8 }, 2);
+        r[4] = 0; r[13] = DrasaliaChannel.crc8_calc(r, 13, 0);
+        byte st;
+        Assert.Equal(new byte[] { 9, 8 }, DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
+        Assert.Equal(0, st);
+        r[15] ^= 1;   // data damaged
+        Assert.Null(DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
+        r[15] ^= 1; r[9] ^= 1; r[13] = DrasaliaChannel.crc8_calc(r, 13, 0);   // another address
+        Assert.Null(DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
+    }
+
+    [Fact]
+    public void Long_areas_go_in_800_byte_frames_and_read_back()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+            Snapshot(p.Comm());
+    }
+
+    static void Snapshot(AnchiseComm comm)
+    {
+        Tag_RAM_Globale ram = NuovaRam(comm);
+        // snapshots: 16000 bytes = 20 frames of 800 each way
+        for (int i = 0; i < 1000; i++)
+        {
+            ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone = (ushort)(i * 7);
+            ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port = (ushort)(65535 - i);
+        }
+        ToolStripProgressBar pb = comm.pb;
+        ToolStripLabel lbl = comm.lblRW;
+        Assert.True(comm.Write(28, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0));
+        Assert.Equal(16000, pb.Maximum);
+        Tag_RAM_Globale letta = NuovaRam(comm);
+        Assert.True(comm.Read(28, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
+        for (int i = 0; i < 1000; i++)
+        {
+            Assert.Equal(i * 7, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone);
+            Assert.Equal(65535 - i, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port);
+        }
+    }
+
+    [Fact]
+    public void A_silent_device_times_out_and_the_calls_return_failure()
+    {
+        System.Net.Sockets.TcpListener muto = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        muto.Start();
+        try
+        {
+            DrasaliaSerialTcpSetting canale = new DrasaliaSerialTcpSetting { TipoComm = 2, IPAddress = "127.0.0.1", TimeOut = 200, MaxTent = 2 };
+            canale.SerialeLocale.NumPorta = ((System.Net.IPEndPoint)muto.LocalEndpoint).Port.ToString();
+            DrasaliaChannel ch = new DrasaliaChannel(2, canale);
+            Assert.Equal(0, ch.open(2, "127.0.0.1", 2, 0, 0));
+            byte[] b = new byte[10];
+            DateTime t0 = DateTime.Now;
+            Assert.Equal(0, ch.ReadFrameNew(0, 10, ref b, 0, 0, 0));
+            Assert.InRange((DateTime.Now - t0).TotalMilliseconds, 350, 15000);   // 2 tries of 200 ms, not forever
+            Assert.Equal(0, ch.WriteFrameNew(0, 10, b, 0, 0, 0));
+            Assert.Equal(255, ch.Command(0, 0, 0, new byte[5], 0, 0, 0));
+            ch.close();
+            // nobody listening at all: open reports failure
+            muto.Stop();
+            Assert.True(ch.open(2, "127.0.0.1", 1, 0, 0) < 0);
+        }
+        finally { muto.Stop(); }
+    }
+}
