@@ -161,4 +161,16 @@ public class BaseTests
         Assert.Equal("", StringheFunct.CercaStringa(999, dati.StringheGlobali, 101, true));
         Assert.Equal(3, dati.StringheGlobali.stringhelingua.Count);
     }
+    [Fact]
+    public void MapFileLoadsEachAreaIntoItsOwnAddress()
+    {
+        string fw = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FW", "fw1_00.fw");
+        string file = Path.Combine(Path.GetTempPath(), "map_" + Guid.NewGuid().ToString("N") + ".fw");
+        File.WriteAllText(file, File.ReadAllText(fw).Replace("0xA0CBB800 LoopModulePrg", "0xA0000100 LoopModulePrg"));
+        AnchiseComm.RamMap mappa = new AnchiseComm.RamMap();
+        Assert.True(AnchiseFunction.CaricaFileMap(file, ref mappa));
+        File.Delete(file);
+        Assert.Equal(0xA0000100u, mappa.LoopModulePrg);
+        Assert.Equal(0xA0D15CCCu, mappa.LedModulePrg);
+    }
 }

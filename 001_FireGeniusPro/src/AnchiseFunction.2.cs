@@ -138,7 +138,7 @@ namespace FireGeniusPro
                                    // shorter than two characters makes Substring throw, and the
                                    // catch returns false. A value above uint.MaxValue makes
                                    // ToUInt32 throw in the same way.
-                                   MappaRam.LedModulePrg = Convert.ToUInt32(ConvertAny2Any(tokens[0].Substring(2, tokens[0].Length - 2), 16, 10));
+                                   MappaRam.LoopModulePrg = Convert.ToUInt32(ConvertAny2Any(tokens[0].Substring(2, tokens[0].Length - 2), 16, 10));
                                }
                            }
                        }
