@@ -2,10 +2,9 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 
-using DrasaliaGeneral;
 
 namespace FireGeniusPro {
-    public partial class DrasaliaComm {
+    public partial class AnchiseComm {
         /// <summary>
         /// Legge la configurazione estinzioni del pannello.
         /// </summary>
