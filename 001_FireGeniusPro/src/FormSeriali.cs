@@ -44,11 +44,12 @@ namespace FireGeniusPro
         }
 
         /// <summary>
-        /// The .str files of the Language folder, the same folder CaricaFileLingua reads.
+        /// The .str files of the Language folder beside the program (the folder CaricaFileLingua
+        /// reads; the program's base directory, as for PathDataDB).
         /// </summary>
         public static string[] ElencoLingue()
         {
-            string cartella = Application.StartupPath + "\\Language";
+            string cartella = AppDomain.CurrentDomain.BaseDirectory + "\\Language";
             if (!Directory.Exists(cartella)) return new string[0];
             string[] files = Directory.GetFiles(cartella, "*.str");
             for (int i = 0; i < files.Length; i++)

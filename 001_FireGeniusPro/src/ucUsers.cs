@@ -62,7 +62,7 @@ namespace FireGeniusPro
         /// The new user gets the next IDUSER, the same one InserisciUtente takes from GetMaxID, so
         /// the values can be encrypted with it beforehand.
         /// </summary>
-        public bool AggiungiUtente(string utente, string password, string livello, string pin)
+        public static bool AggiungiUtente(string utente, string password, string livello, string pin)
         {
             int IDUser = -1;
             OleDbConnection miaConn = new OleDbConnection();
@@ -80,7 +80,7 @@ namespace FireGeniusPro
                                             DrasaliaFunction.EncryptString(p + pin));
         }
 
-        public bool ModificaUtente(int IDUser, string utente, string password, string livello)
+        public static bool ModificaUtente(int IDUser, string utente, string password, string livello)
         {
             string p = IDUser.ToString("000");
             return Database.UpdateUtente(utente,
@@ -89,7 +89,7 @@ namespace FireGeniusPro
                                          IDUser);
         }
 
-        public bool EliminaUtente(int IDUser, string utente)
+        public static bool EliminaUtente(int IDUser, string utente)
         {
             return Database.EliminaUtente(utente, IDUser);
         }
