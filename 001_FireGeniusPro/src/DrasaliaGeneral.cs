@@ -2071,6 +2071,8 @@ namespace FireGeniusPro
             nodo.Lan.LanServices.email.user = new byte[100];
             nodo.Lan.LanServices.ntp.server = new byte[100];
             nodo.Lan.TimeZone = new byte[100];
+            nodo.Lan.Espa444.MyAddress = "";
+            nodo.Lan.Espa444.PagerAddress = "";
             nodo.LedModule = new T_Nodo.T_LedModule[7];
             for (int i3 = 0; i3 < 7; i3++)
             {
@@ -2193,11 +2195,14 @@ namespace FireGeniusPro
 
         /// <summary>
         /// The same start for a node loaded from the database: the rows found overwrite these
-        /// values, slots with no rows keep them.
+        /// values, slots with no rows keep them. The panel record, read by LoadPanelPrg before
+        /// the node is found present, is kept.
         /// </summary>
         public static void inizailizzaNodoForDB(ref T_Nodo nodo, globaldatatype DatiGlobali)
         {
+            T_PanelPrg panel = nodo.Panel;
             inizailizzaNodo(ref nodo, DatiGlobali);
+            nodo.Panel = panel;
         }
     }
 

@@ -13,11 +13,6 @@ namespace System.Data.OleDb
 
         public OleDbConnection() { }
 
-        public OleDbConnection(string connectionString)
-        {
-            ConnectionString = connectionString;
-        }
-
         public string ConnectionString
         {
             get { return _connectionString; }
@@ -30,11 +25,6 @@ namespace System.Data.OleDb
             }
         }
 
-        public ConnectionState State
-        {
-            get { return Inner == null ? ConnectionState.Closed : ConnectionState.Open; }
-        }
-
         public void Open()
         {
             if (Inner != null)
@@ -45,6 +35,8 @@ namespace System.Data.OleDb
                 throw new FileNotFoundException("Could not find file '" + file + "'.", file);
             SqliteConnection c = new SqliteConnection("Data Source=" + file + ";Version=3");
             c.Open();
+            // The code saves one statement per row without transactions, as Jet allows; SQLite
+            // would wait for the disk after each one.
             using (SqliteCommand pragma = new SqliteCommand("PRAGMA synchronous=OFF", c))
                 pragma.ExecuteNonQuery();
             Inner = c;
