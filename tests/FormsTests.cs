@@ -5,7 +5,10 @@ using FireGeniusPro;
 using Xunit;
 
 // The missing forms of FireGeniusPro (login, users, language list, project export), through
-// their own code against the program's database (Data/DB_FPRO.mdb beside the tests).
+// their own code against the program's database (Data/DB_FPRO.mdb beside the tests). In the
+// DatabaseTests collection: those tests put the shipped file aside and back, so they don't run
+// beside these.
+[Collection("Database")]
 public class FormsTests
 {
     static DrasaliaGeneral.Tag_RAM_Globale NuovaRam()
