@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using AnchiseGeneral;
 using System.IO;
 using System.Data.SqlClient;
 using System.Data.OleDb;
