@@ -5,6 +5,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
@@ -81,6 +82,20 @@ namespace CrystalDecisions.Windows.Forms
                 dg.DataError += (s, e) => { e.ThrowException = false; };
                 TabPage tp = new TabPage(prefisso + t.TableName);
                 tp.Controls.Add(dg);
+                // Binary columns (the header logo) are shown as pictures above the grid.
+                FlowLayoutPanel immagini = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+                foreach (DataColumn c in t.Columns)
+                    if (c.DataType == typeof(byte[]))
+                        foreach (DataRow r in t.Rows)
+                            try
+                                {
+                                immagini.Controls.Add(new PictureBox { Image = Image.FromStream(new MemoryStream((byte[])r[c])), SizeMode = PictureBoxSizeMode.AutoSize });
+                                }
+                            catch (Exception)
+                                {
+                                }
+                if (immagini.Controls.Count > 0)
+                    tp.Controls.Add(immagini);
                 _tabs.TabPages.Add(tp);
                 }
             }
