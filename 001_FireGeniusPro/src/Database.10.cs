@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using DrasaliaGeneral;
-using FireGeniusPro.Properties;
 
 
 namespace FireGeniusPro
