@@ -1,11 +1,10 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using DrasaliaGeneral;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaComm
+    public partial class AnchiseComm
     {
 
         public bool ScriviPassingCMD(ref Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel,
