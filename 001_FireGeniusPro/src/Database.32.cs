@@ -232,7 +232,8 @@ namespace FireGeniusPro
                 _DatiGlobali = DatiGlobali;
 
 
-                pb.Maximum = 900;
+                // Two steps for each of the 960 node slots, 38 more for a present node.
+                pb.Maximum = 20 * 48 * 40;
                 // The current user is copied out before RamGlobale is rebuilt and written back
                 // right after. The Pin_Panel assigned to each present node further down comes from
                 // this copy.
@@ -398,8 +399,8 @@ namespace FireGeniusPro
                                 }
                             }
                             AssegnaLabel(0, 43);
-                            // The panel's own 32 event filters are read after the repeater loop.
-                            for (int i = 0; i < 32; i++)
+                            // The panel's own filters, one mask slot (0 to 124) per call, after the repeater loop.
+                            for (int i = 0; i < 125; i++)
                             {
                                 LoadFilterAcceptEvent(ref RamGlobale, ID_SOLUZIONE, ID_CLUSTER, ID_NODO, i, miaConn);
                             }

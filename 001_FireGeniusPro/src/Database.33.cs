@@ -35,8 +35,8 @@ namespace FireGeniusPro
                 // The shared global data is replaced for every load with the instance passed in.
                 _DatiGlobali = DatiGlobali;
                 // This is the progress bar range for the whole load. Each step below advances it
-                // by one.
-                pb.Maximum = 940;
+                // by one: two for each of the 960 node slots, 39 more for a present node.
+                pb.Maximum = 20 * 48 * 41;
 
                 DrasaliaGeneral.T_User CurrentUser;
                 CurrentUser = new DrasaliaGeneral.T_User();
@@ -231,8 +231,8 @@ namespace FireGeniusPro
                             }
 
                             AssegnaLabel(0, 43);
-                            // The panel itself has 32 accept-event filters, indexed 0 to 31.
-                            for (int i = 0; i < 32; i++)
+                            // One call per mask slot of the panel's filters, 0 to 124 (zone masks have 125).
+                            for (int i = 0; i < 125; i++)
                                 LoadFilterAcceptEvent(ref RamGlobale, ID_SOLUZIONE, contaCluster, contaNodi, i, Myconn);
 
                             AssegnaLabel(0, 31);
@@ -312,7 +312,7 @@ namespace FireGeniusPro
         /// At most LenMax characters of p are encoded into buffer, starting at offset. Bytes after
         /// the written text are left as they were.
         /// </summary>
-        private static void ScriviStringa(string p, ref byte[] buffer, int LenMax, int offset)
+        private static void ScriviStringa(string p, ref byte[] buffer, int LenMax, int offset = 0)
         {
             // Any exception is swallowed, including one from a null p. The caller always
             // continues, and the buffer may be unchanged.

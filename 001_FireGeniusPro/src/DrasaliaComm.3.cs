@@ -1,20 +1,17 @@
 using System;
 using System.Text;
 using System.Threading;
-using DrasaliaGeneral;
 
-using Modbus.Device;
 
 using System.IO.Ports;
 
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using HLDownload;
 
 namespace FireGeniusPro
 {
-    public partial class DrasaliaComm
+    public partial class AnchiseComm
     {
         /// <summary>
         /// Reads the action-list table of one panel into _SP_RAM. The table is 100 records of 32
