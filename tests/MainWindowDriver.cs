@@ -56,17 +56,25 @@ public sealed class MainWindowDriver
         }
         ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "xunit.console.exe") + "\" \"" + typeof(MainWindowDriver).Assembly.Location
             + "\" -noshadow -method \"" + classe + "." + metodo + "\"")
-        { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = bin };
+        { UseShellExecute = false, WorkingDirectory = bin };
         for (int i = 0; i + 1 < envs.Length; i += 2) psi.EnvironmentVariables[envs[i]] = envs[i + 1];
-        using (Process p = Process.Start(psi))
+        System.Text.StringBuilder output = new System.Text.StringBuilder();
+        psi.RedirectStandardOutput = true;
+        psi.RedirectStandardError = true;
+        using (Process p = new Process { StartInfo = psi })
         {
-            string err = null;
-            Thread t = new Thread(() => err = p.StandardError.ReadToEnd());
-            t.Start();
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            t.Join();
-            if (p.ExitCode != 0 || !output.Contains("Total: 1, Errors: 0, Failed: 0")) throw new Exception("child run failed:\n" + output + err);
+            // read as it comes: a process the child left behind may keep the pipes open
+            p.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            p.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            p.Start();
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
+            bool finito = p.WaitForExit(300000);
+            if (!finito) p.Kill();
+            Thread.Sleep(200);
+            string testo;
+            lock (output) testo = output.ToString();
+            if (!finito || p.ExitCode != 0 || !testo.Contains("Total: 1, Errors: 0, Failed: 0")) throw new Exception("child run failed:\n" + testo);
         }
         return true;
     }

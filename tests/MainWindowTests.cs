@@ -476,4 +476,23 @@ public class MainWindowTests
                 Assert.Equal(riga1, Sql("SELECT RIGA1 FROM REPORT_INT WHERE ID_SOLUZIONE = 1;"));
             });
     }
+
+    [Fact]
+    public void Map_DeviceDialogEditsTheDeviceLabelAndZone()
+    {
+        using (PannelloTcp p = new PannelloTcp())
+            Esegui(d =>
+            {
+                FormMain m = d.Avvia();
+                d.CollegaTcp(p.Porta);
+                d.Clicca("btnLeggiLoop");
+                // a click on the icon of device 001 opens FormDevice on it
+                Control icona = m.pnlMain.Controls[0].Controls.Find("btDevice1", true)[0];
+                d.Quando<FormDevice>(f => { f.txtEtichetta.Text = "Corridoio"; f.numZona.Value = 3; Clicca(f, "btnOk"); });
+                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(icona, new object[] { EventArgs.Empty });
+                Assert.Equal("Corridoio", Loop(m).Device[1].CommonLinePrg.Label);
+                Assert.Equal(3, Loop(m).Device[1].CommonLinePrg.Zona);
+            });
+    }
 }
