@@ -15,7 +15,7 @@ using static FireGeniusPro.DrasaliaGeneral;
 /// <summary>
 /// The report jobs run FormStampe's own load path (the form is shown, not as a dialog) up to the
 /// Crystal Reports stand-in (stubs/CrystalDecisions); what its viewer was given is inspected. A
-/// message box the code shows is closed and recorded, so nothing blocks.
+/// message box the code shows (on the test's thread) is closed and recorded, so nothing blocks.
 /// </summary>
 [Collection("Reports")]
 public class ReportTests : IDisposable
@@ -29,7 +29,9 @@ public class ReportTests : IDisposable
     /// base directory ends with one; the runner's test domain has it without, so it is added
     /// (Mono keeps the setup in SetupInformationNoCopy).
     /// </summary>
-    static ReportTests()
+    static ReportTests() { BaseDirectoryWithSeparator(); }
+
+    internal static void BaseDirectoryWithSeparator()
     {
         var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
         if (!setup.ApplicationBase.EndsWith("/"))
@@ -40,7 +42,7 @@ public class ReportTests : IDisposable
     {
         closer.Tick += (s, e) =>
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox") && !f.InvokeRequired).ToList())
             {
                 var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
@@ -174,6 +176,7 @@ public class ReportTests : IDisposable
     public void AMissingLayoutIsReportedAndNothingIsShown()
     {
         string layout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rpt", "ReportDiagnosi.rpt");
+        File.Delete(layout + ".away");
         File.Move(layout, layout + ".away");
         try
         {
