@@ -1,0 +1,339 @@
+/*
+ * Stand-in for the Windows audio device (winmm.dll, waveOut* API) on Linux/Mono.
+ *
+ * NAudio 1.10.0's WaveOut (used by ucHush.playWave and UserControl1) P/Invokes winmm.dll; Mono
+ * maps that name to this library (dllmap in NAudio.dll.config beside NAudio.dll). It is a plain
+ * device: one output, no sound card. Buffers written with waveOutWrite are consumed on a thread
+ * of the open device: their bytes are counted (waveOutGetPosition) and, when the environment
+ * variable WINMM_STUB_OUT names a file, appended to that file; then the buffer is marked done
+ * and handed back as NAudio expects, so playback proceeds to the end of the stream:
+ *   - CALLBACK_FUNCTION: the callback is called with WOM_DONE and the header;
+ *   - CALLBACK_WINDOW (WaveOut created on a Windows Forms thread): MM_WOM_DONE is posted to the
+ *     window through Mono's Windows Forms message queue (System.Windows.Forms.XplatUI.PostMessage,
+ *     reached with Mono's embedding API), as winmm does on Windows.
+ * Samples are consumed at once, not in real time. With the library present an unused WaveOut
+ * no longer takes the process down in its finalizer (waveOutClose of a null handle is an error
+ * code, not a missing DLL).
+ * Entry points: the ones NAudio's WaveOut calls: waveOutGetNumDevs, waveOutOpen, waveOutClose,
+ * waveOutPrepareHeader, waveOutUnprepareHeader, waveOutWrite, waveOutReset, waveOutPause,
+ * waveOutRestart, waveOutGetPosition, waveOutSetVolume, waveOutGetVolume.
+ */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <pthread.h>
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef uint32_t MMRESULT;
+#define MMSYSERR_NOERROR 0
+#define MMSYSERR_BADDEVICEID 2
+#define MMSYSERR_INVALHANDLE 5
+#define MMSYSERR_NOMEM 7
+#define MMSYSERR_INVALPARAM 11
+#define WAVERR_UNPREPARED 34
+
+#define WHDR_DONE 0x01
+#define WHDR_PREPARED 0x02
+#define WHDR_INQUEUE 0x10
+
+#define CALLBACK_TYPEMASK 0x70000
+#define CALLBACK_WINDOW 0x10000
+#define CALLBACK_FUNCTION 0x30000
+
+#define MM_WOM_DONE 0x3BD
+#define TIME_BYTES 4
+
+typedef struct wavehdr {
+    char *lpData;
+    uint32_t dwBufferLength;
+    uint32_t dwBytesRecorded;
+    uintptr_t dwUser;
+    uint32_t dwFlags;
+    uint32_t dwLoops;
+    struct wavehdr *lpNext;
+    uintptr_t reserved;
+} WAVEHDR;
+
+typedef struct {
+    uint16_t wFormatTag;
+    uint16_t nChannels;
+    uint32_t nSamplesPerSec;
+    uint32_t nAvgBytesPerSec;
+    uint16_t nBlockAlign;
+    uint16_t wBitsPerSample;
+    uint16_t cbSize;
+} WAVEFORMATEX;
+
+typedef struct {
+    uint32_t wType;
+    uint32_t u[2];
+} MMTIME;
+
+typedef void (*WAVECALLBACK)(void *hwo, uint32_t msg, uintptr_t instance, WAVEHDR *hdr, uintptr_t reserved);
+
+typedef struct device {
+    pthread_mutex_t lock;
+    pthread_cond_t cond;
+    pthread_t thread;
+    WAVEHDR *queue[64];   /* buffers written and not yet consumed */
+    int head, count;
+    WAVEHDR *done[64];    /* buffers reset, to hand back without playing */
+    int ndone;
+    int paused, closing;
+    uint64_t bytes;
+    uint32_t volume;
+    uint32_t flags;
+    uintptr_t callback, instance;
+} device;
+
+static uint32_t g_volume = 0xFFFFFFFF;
+
+/* ---- Mono embedding: post MM_WOM_DONE to a Windows Forms window ---- */
+static struct {
+    int tried;
+    void *(*get_root_domain)(void);
+    void *(*thread_attach)(void *);
+    void *(*image_loaded)(const char *);
+    void *(*class_from_name)(void *, const char *, const char *);
+    void *(*method_from_name)(void *, const char *, int);
+    void *(*runtime_invoke)(void *, void *, void **, void **);
+    void *post;
+} mono;
+
+static void *find_post_message(void)
+{
+    if (!mono.tried) {
+        mono.tried = 1;
+        mono.get_root_domain = dlsym(RTLD_DEFAULT, "mono_get_root_domain");
+        mono.thread_attach = dlsym(RTLD_DEFAULT, "mono_thread_attach");
+        mono.image_loaded = dlsym(RTLD_DEFAULT, "mono_image_loaded");
+        mono.class_from_name = dlsym(RTLD_DEFAULT, "mono_class_from_name");
+        mono.method_from_name = dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
+        mono.runtime_invoke = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
+        if (mono.get_root_domain && mono.thread_attach && mono.image_loaded && mono.class_from_name &&
+            mono.method_from_name && mono.runtime_invoke) {
+            mono.thread_attach(mono.get_root_domain());
+            void *image = mono.image_loaded("System.Windows.Forms");
+            void *klass = image ? mono.class_from_name(image, "System.Windows.Forms", "XplatUI") : NULL;
+            mono.post = klass ? mono.method_from_name(klass, "PostMessage", 4) : NULL;
+        }
+    }
+    return mono.post;
+}
+
+static void notify_done(device *d, WAVEHDR *h)
+{
+    uint32_t type = d->flags & CALLBACK_TYPEMASK;
+    if (type == CALLBACK_FUNCTION && d->callback) {
+        ((WAVECALLBACK)d->callback)(d, MM_WOM_DONE, d->instance, h, 0);
+    } else if (type == CALLBACK_WINDOW && d->callback) {
+        void *post = find_post_message();
+        if (post) {
+            intptr_t hwnd = (intptr_t)d->callback, wparam = (intptr_t)d, lparam = (intptr_t)h;
+            int32_t msg = MM_WOM_DONE;
+            void *args[4] = { &hwnd, &msg, &wparam, &lparam };
+            void *exc = NULL;
+            mono.thread_attach(mono.get_root_domain());
+            mono.runtime_invoke(post, NULL, args, &exc);
+        }
+    }
+}
+
+static void consume(device *d, WAVEHDR *h)
+{
+    const char *path = getenv("WINMM_STUB_OUT");
+    if (path && *path && h->lpData && h->dwBufferLength) {
+        FILE *f = fopen(path, "ab");
+        if (f) {
+            fwrite(h->lpData, 1, h->dwBufferLength, f);
+            fclose(f);
+        }
+    }
+    d->bytes += h->dwBufferLength;
+}
+
+static void *device_thread(void *arg)
+{
+    device *d = arg;
+    pthread_mutex_lock(&d->lock);
+    for (;;) {
+        while (!d->closing && d->ndone == 0 && (d->paused || d->count == 0))
+            pthread_cond_wait(&d->cond, &d->lock);
+        if (d->closing)
+            break;
+        WAVEHDR *h;
+        if (d->ndone > 0) {
+            h = d->done[--d->ndone];
+        } else {
+            h = d->queue[d->head];
+            d->head = (d->head + 1) % 64;
+            d->count--;
+            consume(d, h);
+        }
+        h->dwFlags = (h->dwFlags & ~WHDR_INQUEUE) | WHDR_DONE;
+        pthread_mutex_unlock(&d->lock);
+        notify_done(d, h);
+        pthread_mutex_lock(&d->lock);
+    }
+    pthread_mutex_unlock(&d->lock);
+    pthread_mutex_destroy(&d->lock);
+    pthread_cond_destroy(&d->cond);
+    free(d);
+    return NULL;
+}
+
+uint32_t waveOutGetNumDevs(void)
+{
+    return 1;
+}
+
+MMRESULT waveOutOpen(device **phwo, intptr_t device_id, const WAVEFORMATEX *fmt, uintptr_t callback,
+                     uintptr_t instance, uint32_t flags)
+{
+    if (device_id != 0 && device_id != -1)
+        return MMSYSERR_BADDEVICEID;
+    if (!phwo || !fmt)
+        return MMSYSERR_INVALPARAM;
+    device *d = calloc(1, sizeof *d);
+    if (!d)
+        return MMSYSERR_NOMEM;
+    pthread_mutex_init(&d->lock, NULL);
+    pthread_cond_init(&d->cond, NULL);
+    d->callback = callback;
+    d->instance = instance;
+    d->flags = flags;
+    d->volume = g_volume;
+    if (pthread_create(&d->thread, NULL, device_thread, d) != 0) {
+        free(d);
+        return MMSYSERR_NOMEM;
+    }
+    pthread_detach(d->thread);
+    *phwo = d;
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutClose(device *d)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    pthread_mutex_lock(&d->lock);
+    d->closing = 1; /* the device thread frees it */
+    pthread_cond_signal(&d->cond);
+    pthread_mutex_unlock(&d->lock);
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutPrepareHeader(device *d, WAVEHDR *h, uint32_t size)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    if (!h)
+        return MMSYSERR_INVALPARAM;
+    h->dwFlags = (h->dwFlags | WHDR_PREPARED) & ~WHDR_DONE;
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutUnprepareHeader(device *d, WAVEHDR *h, uint32_t size)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    if (!h)
+        return MMSYSERR_INVALPARAM;
+    h->dwFlags &= ~WHDR_PREPARED;
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutWrite(device *d, WAVEHDR *h, uint32_t size)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    if (!h)
+        return MMSYSERR_INVALPARAM;
+    if (!(h->dwFlags & WHDR_PREPARED))
+        return WAVERR_UNPREPARED;
+    pthread_mutex_lock(&d->lock);
+    if (d->count == 64) {
+        pthread_mutex_unlock(&d->lock);
+        return MMSYSERR_NOMEM;
+    }
+    h->dwFlags = (h->dwFlags | WHDR_INQUEUE) & ~WHDR_DONE;
+    d->queue[(d->head + d->count) % 64] = h;
+    d->count++;
+    pthread_cond_signal(&d->cond);
+    pthread_mutex_unlock(&d->lock);
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutReset(device *d)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    pthread_mutex_lock(&d->lock);
+    /* Queued buffers come back done, unplayed; the callbacks run on the device thread. */
+    while (d->count > 0 && d->ndone < 64) {
+        d->done[d->ndone++] = d->queue[d->head];
+        d->head = (d->head + 1) % 64;
+        d->count--;
+    }
+    d->paused = 0;
+    d->bytes = 0;
+    pthread_cond_signal(&d->cond);
+    pthread_mutex_unlock(&d->lock);
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutPause(device *d)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    pthread_mutex_lock(&d->lock);
+    d->paused = 1;
+    pthread_mutex_unlock(&d->lock);
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutRestart(device *d)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    pthread_mutex_lock(&d->lock);
+    d->paused = 0;
+    pthread_cond_signal(&d->cond);
+    pthread_mutex_unlock(&d->lock);
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutGetPosition(device *d, MMTIME *t, uint32_t size)
+{
+    if (!d)
+        return MMSYSERR_INVALHANDLE;
+    if (!t)
+        return MMSYSERR_INVALPARAM;
+    pthread_mutex_lock(&d->lock);
+    t->wType = TIME_BYTES;
+    t->u[0] = (uint32_t)d->bytes;
+    pthread_mutex_unlock(&d->lock);
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutSetVolume(device *d, uint32_t volume)
+{
+    if (d) {
+        pthread_mutex_lock(&d->lock);
+        d->volume = volume;
+        pthread_mutex_unlock(&d->lock);
+    } else {
+        g_volume = volume;
+    }
+    return MMSYSERR_NOERROR;
+}
+
+MMRESULT waveOutGetVolume(device *d, uint32_t *volume)
+{
+    if (!volume)
+        return MMSYSERR_INVALPARAM;
+    *volume = d ? d->volume : g_volume;
+    return MMSYSERR_NOERROR;
+}
