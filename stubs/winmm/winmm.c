@@ -10,7 +10,8 @@
  *   - CALLBACK_FUNCTION: the callback is called with WOM_DONE and the header;
  *   - CALLBACK_WINDOW (WaveOut created on a Windows Forms thread): MM_WOM_DONE is posted to the
  *     window through Mono's Windows Forms message queue (System.Windows.Forms.XplatUI.PostMessage,
- *     reached with Mono's embedding API), as winmm does on Windows.
+ *     reached with Mono's embedding API, in the application domain that opened the device), as
+ *     winmm does on Windows.
  * Samples are consumed at once, not in real time. With the library present an unused WaveOut
  * no longer takes the process down in its finalizer (waveOutClose of a null handle is an error
  * code, not a missing DLL).
@@ -75,70 +76,85 @@ typedef void (*WAVECALLBACK)(void *hwo, uint32_t msg, uintptr_t instance, WAVEHD
 
 typedef struct device {
     pthread_mutex_t lock;
-    pthread_cond_t cond;
-    pthread_t thread;
     WAVEHDR *queue[64];   /* buffers written and not yet consumed */
     int head, count;
     WAVEHDR *done[64];    /* buffers reset, to hand back without playing */
     int ndone;
-    int paused, closing;
+    int paused, closing, running;
     uint64_t bytes;
     uint32_t volume;
     uint32_t flags;
     uintptr_t callback, instance;
+    void *domain; /* Mono application domain of the caller of waveOutOpen (window callback) */
 } device;
 
 static uint32_t g_volume = 0xFFFFFFFF;
 
-/* ---- Mono embedding: post MM_WOM_DONE to a Windows Forms window ---- */
+static void free_device(device *d)
+{
+    pthread_mutex_destroy(&d->lock);
+    free(d);
+}
+
+/* ---- Mono embedding API (the library runs inside the Mono process that loaded it) ---- */
 static struct {
-    int tried;
-    void *(*get_root_domain)(void);
+    int tried, found;
+    void *(*domain_get)(void);
+    int (*domain_set)(void *, int);
     void *(*thread_attach)(void *);
+    void (*thread_detach)(void *);
     void *(*image_loaded)(const char *);
     void *(*class_from_name)(void *, const char *, const char *);
     void *(*method_from_name)(void *, const char *, int);
     void *(*runtime_invoke)(void *, void *, void **, void **);
-    void *post;
+    void *post; /* System.Windows.Forms.XplatUI.PostMessage(hwnd, msg, wparam, lparam) */
 } mono;
 
-static void *find_post_message(void)
+/* Called on the managed thread that opens a device. */
+static int find_mono(void)
 {
     if (!mono.tried) {
         mono.tried = 1;
-        mono.get_root_domain = dlsym(RTLD_DEFAULT, "mono_get_root_domain");
+        mono.domain_get = dlsym(RTLD_DEFAULT, "mono_domain_get");
+        mono.domain_set = dlsym(RTLD_DEFAULT, "mono_domain_set");
         mono.thread_attach = dlsym(RTLD_DEFAULT, "mono_thread_attach");
+        mono.thread_detach = dlsym(RTLD_DEFAULT, "mono_thread_detach");
         mono.image_loaded = dlsym(RTLD_DEFAULT, "mono_image_loaded");
         mono.class_from_name = dlsym(RTLD_DEFAULT, "mono_class_from_name");
         mono.method_from_name = dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
         mono.runtime_invoke = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
-        if (mono.get_root_domain && mono.thread_attach && mono.image_loaded && mono.class_from_name &&
-            mono.method_from_name && mono.runtime_invoke) {
-            mono.thread_attach(mono.get_root_domain());
-            void *image = mono.image_loaded("System.Windows.Forms");
-            void *klass = image ? mono.class_from_name(image, "System.Windows.Forms", "XplatUI") : NULL;
-            mono.post = klass ? mono.method_from_name(klass, "PostMessage", 4) : NULL;
-        }
+        mono.found = mono.domain_get && mono.domain_set && mono.thread_attach && mono.thread_detach &&
+                     mono.image_loaded && mono.class_from_name && mono.method_from_name && mono.runtime_invoke;
     }
-    return mono.post;
+    if (mono.found && !mono.post) {
+        void *image = mono.image_loaded("System.Windows.Forms");
+        void *klass = image ? mono.class_from_name(image, "System.Windows.Forms", "XplatUI") : NULL;
+        mono.post = klass ? mono.method_from_name(klass, "PostMessage", 4) : NULL;
+    }
+    return mono.found;
 }
 
 static void notify_done(device *d, WAVEHDR *h)
 {
     uint32_t type = d->flags & CALLBACK_TYPEMASK;
+    void *thread = NULL;
+    /* The callback runs managed code in the application domain that opened the device; the
+     * device thread leaves Mono again afterwards, so that the domain can be unloaded. */
+    if (d->domain) {
+        thread = mono.thread_attach(d->domain);
+        mono.domain_set(d->domain, 0);
+    }
     if (type == CALLBACK_FUNCTION && d->callback) {
         ((WAVECALLBACK)d->callback)(d, MM_WOM_DONE, d->instance, h, 0);
-    } else if (type == CALLBACK_WINDOW && d->callback) {
-        void *post = find_post_message();
-        if (post) {
-            intptr_t hwnd = (intptr_t)d->callback, wparam = (intptr_t)d, lparam = (intptr_t)h;
-            int32_t msg = MM_WOM_DONE;
-            void *args[4] = { &hwnd, &msg, &wparam, &lparam };
-            void *exc = NULL;
-            mono.thread_attach(mono.get_root_domain());
-            mono.runtime_invoke(post, NULL, args, &exc);
-        }
+    } else if (type == CALLBACK_WINDOW && d->callback && d->domain && mono.post) {
+        intptr_t hwnd = (intptr_t)d->callback, wparam = (intptr_t)d, lparam = (intptr_t)h;
+        int32_t msg = MM_WOM_DONE;
+        void *args[4] = { &hwnd, &msg, &wparam, &lparam };
+        void *exc = NULL;
+        mono.runtime_invoke(mono.post, NULL, args, &exc);
     }
+    if (thread)
+        mono.thread_detach(thread);
 }
 
 static void consume(device *d, WAVEHDR *h)
@@ -154,15 +170,13 @@ static void consume(device *d, WAVEHDR *h)
     d->bytes += h->dwBufferLength;
 }
 
+/* Runs while the device has buffers to consume or hand back, then ends (started again by the
+ * next waveOutWrite/waveOutReset): no thread of the stand-in outlives the playback. */
 static void *device_thread(void *arg)
 {
     device *d = arg;
     pthread_mutex_lock(&d->lock);
-    for (;;) {
-        while (!d->closing && d->ndone == 0 && (d->paused || d->count == 0))
-            pthread_cond_wait(&d->cond, &d->lock);
-        if (d->closing)
-            break;
+    while (!d->closing && (d->ndone > 0 || (!d->paused && d->count > 0))) {
         WAVEHDR *h;
         if (d->ndone > 0) {
             h = d->done[--d->ndone];
@@ -177,11 +191,25 @@ static void *device_thread(void *arg)
         notify_done(d, h);
         pthread_mutex_lock(&d->lock);
     }
+    d->running = 0;
+    int closing = d->closing;
     pthread_mutex_unlock(&d->lock);
-    pthread_mutex_destroy(&d->lock);
-    pthread_cond_destroy(&d->cond);
-    free(d);
+    if (closing)
+        free_device(d);
     return NULL;
+}
+
+/* With the lock held: a thread consumes what is queued. */
+static void wake(device *d)
+{
+    pthread_t t;
+    if (d->running)
+        return;
+    d->running = 1;
+    if (pthread_create(&t, NULL, device_thread, d) == 0)
+        pthread_detach(t);
+    else
+        d->running = 0;
 }
 
 uint32_t waveOutGetNumDevs(void)
@@ -200,16 +228,12 @@ MMRESULT waveOutOpen(device **phwo, intptr_t device_id, const WAVEFORMATEX *fmt,
     if (!d)
         return MMSYSERR_NOMEM;
     pthread_mutex_init(&d->lock, NULL);
-    pthread_cond_init(&d->cond, NULL);
     d->callback = callback;
     d->instance = instance;
     d->flags = flags;
     d->volume = g_volume;
-    if (pthread_create(&d->thread, NULL, device_thread, d) != 0) {
-        free(d);
-        return MMSYSERR_NOMEM;
-    }
-    pthread_detach(d->thread);
+    if (find_mono())
+        d->domain = mono.domain_get();
     *phwo = d;
     return MMSYSERR_NOERROR;
 }
@@ -219,9 +243,11 @@ MMRESULT waveOutClose(device *d)
     if (!d)
         return MMSYSERR_INVALHANDLE;
     pthread_mutex_lock(&d->lock);
-    d->closing = 1; /* the device thread frees it */
-    pthread_cond_signal(&d->cond);
+    d->closing = 1;
+    int running = d->running; /* a running device thread frees it when it ends */
     pthread_mutex_unlock(&d->lock);
+    if (!running)
+        free_device(d);
     return MMSYSERR_NOERROR;
 }
 
@@ -261,7 +287,7 @@ MMRESULT waveOutWrite(device *d, WAVEHDR *h, uint32_t size)
     h->dwFlags = (h->dwFlags | WHDR_INQUEUE) & ~WHDR_DONE;
     d->queue[(d->head + d->count) % 64] = h;
     d->count++;
-    pthread_cond_signal(&d->cond);
+    wake(d);
     pthread_mutex_unlock(&d->lock);
     return MMSYSERR_NOERROR;
 }
@@ -279,7 +305,7 @@ MMRESULT waveOutReset(device *d)
     }
     d->paused = 0;
     d->bytes = 0;
-    pthread_cond_signal(&d->cond);
+    wake(d);
     pthread_mutex_unlock(&d->lock);
     return MMSYSERR_NOERROR;
 }
@@ -300,7 +326,7 @@ MMRESULT waveOutRestart(device *d)
         return MMSYSERR_INVALHANDLE;
     pthread_mutex_lock(&d->lock);
     d->paused = 0;
-    pthread_cond_signal(&d->cond);
+    wake(d);
     pthread_mutex_unlock(&d->lock);
     return MMSYSERR_NOERROR;
 }
