@@ -5,7 +5,8 @@
 // "PANEL SERIAL <path>") on stdout. SERIAL PATH is one end of a pty pair, e.g. made with
 //   socat pty,raw,echo=0,link=/tmp/panel/host pty,raw,echo=0,link=/tmp/panel/dev
 // (then the program's port name is /tmp/panel/host, run with LD_PRELOAD=ptyshim.so).
-// It stops when its standard input closes or on Ctrl-C.
+// It stops when its standard input closes or on Ctrl-C. Flash.cs keeps the flash blocks the
+// sounder/HUSH uploads write (PANEL_FLASH_DIR: where it leaves them for a test).
 using System;
 using System.IO;
 using System.Net;
@@ -19,6 +20,7 @@ namespace PanelStandIn
         static int Main(string[] args)
         {
             Pannello pannello = new Pannello();
+            new Flash().Register(pannello);
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "tcp")
