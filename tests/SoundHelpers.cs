@@ -1,0 +1,230 @@
+// Helpers for the sound tests (HushTests.cs): the panel stand-in on a serial pseudo-terminal,
+// a fresh copy of the program's database, WAV files made on the fly.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Windows.Forms;
+using System.IO;
+using System.IO.Ports;
+using System.Threading;
+using NAudio.Wave;
+
+namespace Tests
+{
+    static class SoundFiles
+    {
+        public static string Root
+        {
+            get
+            {
+                string d = AppDomain.CurrentDomain.BaseDirectory;
+                while (d != null && !Directory.Exists(Path.Combine(d, "stubs"))) d = Path.GetDirectoryName(d.TrimEnd('/'));
+                return d;
+            }
+        }
+
+        public static string TempDir()
+        {
+            string d = Path.Combine(Path.GetTempPath(), "sound-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(d);
+            return d;
+        }
+
+        /// <summary>A fresh copy of the shipped database (with HUSH file system 1).</summary>
+        public static string Database(string dir)
+        {
+            string db = Path.Combine(dir, "DB_FPRO.mdb");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb"), db);
+            return db;
+        }
+
+        /// <summary>
+        /// T_HushFileSystem.Save_Filesystem with a connection of the program's OleDb (the stand-in
+        /// compiled into FireGeniusPro, which the tests cannot name beside System.Data's).
+        /// </summary>
+        public static bool Save(FireGeniusPro.T_HushFileSystem fs, int id)
+        {
+            System.Reflection.MethodInfo m = typeof(FireGeniusPro.T_HushFileSystem).GetMethod("Save_Filesystem");
+            object conn = Activator.CreateInstance(m.GetParameters()[1].ParameterType);
+            return (bool)m.Invoke(fs, new object[] { id, conn });
+        }
+
+        /// <summary>
+        /// Starts a BackgroundWorker outside xunit's synchronization context, so that its progress
+        /// and completion run on pool threads while the test waits for them.
+        /// </summary>
+        public static void OffTestContext(Action start)
+        {
+            SynchronizationContext c = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try { start(); }
+            finally { SynchronizationContext.SetSynchronizationContext(c); }
+        }
+
+        /// <summary>A 16-bit stereo 44.1 kHz sine WAV of the given length.</summary>
+        public static string Wav(string dir, string name, double seconds)
+        {
+            string f = Path.Combine(dir, name);
+            WaveFormat fmt = new WaveFormat(44100, 16, 2);
+            using (WaveFileWriter w = new WaveFileWriter(f, fmt))
+            {
+                int n = (int)(44100 * seconds);
+                for (int i = 0; i < n; i++)
+                {
+                    short s = (short)(12000 * Math.Sin(2 * Math.PI * 440 * i / 44100.0));
+                    w.WriteSample(s / 32768f);
+                    w.WriteSample(s / 32768f);
+                }
+            }
+            return f;
+        }
+    }
+
+    /// <summary>
+    /// The panel stand-in (stubs/Panel, with its flash blocks) on one end of a socat pty pair;
+    /// HostPort is the other end, for the program's SerialPort (the test process runs with the
+    /// stand-in's ptyshim.so preloaded). Uploads leave flash.bin / mcu.bin in Dir.
+    /// </summary>
+    sealed class SerialPanel : IDisposable
+    {
+        public readonly string Dir;
+        public readonly string HostPort;
+        Process socat, panel;
+
+        public SerialPanel(bool device = true)
+        {
+            Dir = SoundFiles.TempDir();
+            HostPort = Path.Combine(Dir, "host");
+            string dev = Path.Combine(Dir, "dev");
+            socat = Start("socat", "pty,raw,echo=0,link=" + HostPort + " pty,raw,echo=0,link=" + dev, null);
+            for (int i = 0; i < 100 && !(File.Exists(HostPort) && File.Exists(dev)); i++) Thread.Sleep(50);
+            if (!device) return;
+            string exe = Path.Combine(SoundFiles.Root, "stubs", "Panel", "bin", "Debug", "net48", "Panel.exe");
+            panel = Start("mono", "\"" + exe + "\" serial \"" + dev + "\"", Dir);
+            string line;
+            while ((line = panel.StandardOutput.ReadLine()) != null && !line.StartsWith("PANEL SERIAL")) { }
+        }
+
+        static Process Start(string file, string args, string flashDir)
+        {
+            ProcessStartInfo si = new ProcessStartInfo(file, args);
+            si.UseShellExecute = false;
+            si.RedirectStandardInput = true;
+            si.RedirectStandardOutput = true;
+            si.EnvironmentVariables.Remove("LD_PRELOAD");
+            if (flashDir != null) si.EnvironmentVariables["PANEL_FLASH_DIR"] = flashDir;
+            return Process.Start(si);
+        }
+
+        public SerialPort Port()
+        {
+            SerialPort p = new SerialPort(HostPort, 115200, Parity.None, 8, StopBits.One);
+            p.ReadTimeout = 500;
+            p.Open();
+            return p;
+        }
+
+        public byte[] Flash { get { return File.ReadAllBytes(Path.Combine(Dir, "flash.bin")); } }
+        public byte[] Mcu { get { return File.ReadAllBytes(Path.Combine(Dir, "mcu.bin")); } }
+
+        public void Dispose()
+        {
+            foreach (Process p in new[] { panel, socat })
+            {
+                if (p == null) continue;
+                try { if (!p.HasExited) p.Kill(); p.WaitForExit(2000); } catch (Exception) { }
+            }
+            try { Directory.Delete(Dir, true); } catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// Runs a scenario on an STA thread under the X display, with a Windows Forms timer (it ticks
+    /// inside modal loops too) that answers the program's dialogs: a file dialog gets the next
+    /// path of Files (Cancel when none is left), a message box is closed and its text kept.
+    /// </summary>
+    sealed class SoundUi
+    {
+        public readonly List<string> Messages = new List<string>();
+        public readonly Queue<string> Files = new Queue<string>();
+        public int FileDialogs;
+        readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+
+        SoundUi()
+        {
+            timer.Tick += (s, e) => Answer();
+            timer.Start();
+        }
+
+        public static void Run(Action<SoundUi> scenario, int timeoutMs = 120000)
+        {
+            Exception failure = null;
+            Thread t = new Thread(() =>
+            {
+                SoundUi ui = new SoundUi();
+                try { scenario(ui); }
+                catch (Exception e) { failure = e; }
+                finally { ui.timer.Stop(); }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.IsBackground = true;
+            t.Start();
+            if (!t.Join(timeoutMs)) throw new TimeoutException("scenario still running");
+            if (failure != null) throw new Exception("scenario failed: " + failure.Message, failure);
+        }
+
+        static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null) return f.GetValue(o);
+            }
+            return null;
+        }
+
+        void Answer()
+        {
+            List<Form> open = new List<Form>();
+            foreach (Form f in Application.OpenForms) open.Add(f);
+            foreach (Form f in open)
+            {
+                if (!f.Visible) continue;
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    Messages.Add((string)Field(f, "msgbox_text") ?? f.Text);
+                    f.DialogResult = DialogResult.OK;
+                    f.Close();
+                    return;
+                }
+                FileDialog owner = Field(f, "owner") as FileDialog;
+                if (owner != null)
+                {
+                    FileDialogs++;
+                    if (Files.Count > 0)
+                    {
+                        ((ComboBox)Field(owner, "fileNameComboBox")).Text = Files.Dequeue();
+                        ((Button)Field(owner, "openSaveButton")).PerformClick();
+                    }
+                    else
+                        ((Button)Field(owner, "cancelButton")).PerformClick();
+                    return;
+                }
+            }
+        }
+
+        /// <summary>Pumps messages until the condition holds or the time runs out.</summary>
+        public bool Wait(Func<bool> condition, int ms = 20000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+    }
+}
