@@ -24,10 +24,19 @@ namespace Tests
             }
         }
 
+        static readonly List<string> made = new List<string>();
+
+        /// <summary>A new temporary folder, removed when the test run ends.</summary>
         public static string TempDir()
         {
             string d = Path.Combine(Path.GetTempPath(), "sound-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(d);
+            lock (made)
+            {
+                if (made.Count == 0)
+                    AppDomain.CurrentDomain.DomainUnload += (s, e) => { lock (made) foreach (string m in made) try { Directory.Delete(m, true); } catch (Exception) { } };
+                made.Add(d);
+            }
             return d;
         }
 
