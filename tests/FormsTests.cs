@@ -51,6 +51,28 @@ public class FormsTests
     }
 
     [Fact]
+    public void Users_AddChangeDelete_AsTheLoginChecksThem()
+    {
+        var ram = NuovaRam();
+        var login = new FormLogin(ref ram, new globaldatatype());
+
+        Assert.True(ucUsers.AggiungiUtente("prova", "p1", "AD", "1234"));
+        Assert.True(login.ControllaUtente("prova", "p1"));
+        Assert.Equal("AD", ram.CurrentUser.LVLUSER);
+        Assert.Equal("1234", ram.CurrentUser.Pin_Panel);
+        int id = ram.CurrentUser.IDUser;
+
+        Assert.True(ucUsers.ModificaUtente(id, "prova", "p2", "AM"));
+        Assert.False(login.ControllaUtente("prova", "p1"));
+        Assert.True(login.ControllaUtente("prova", "p2"));
+        Assert.Equal("AM", ram.CurrentUser.LVLUSER);
+
+        Assert.True(ucUsers.EliminaUtente(id, "prova"));
+        Assert.False(login.ControllaUtente("prova", "p2"));
+        Assert.True(login.ControllaUtente("admin", "admin"));
+    }
+
+    [Fact]
     public void ExportProject_KeepsOnlyThatProject()
     {
         string dir = Path.Combine(Path.GetTempPath(), "fgp-export-" + Guid.NewGuid().ToString("N"));
