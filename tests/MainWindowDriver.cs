@@ -120,9 +120,15 @@ public sealed class MainWindowDriver
     }
 
     /// <summary>When a form of type T opens, act on it (steps run in the order given).</summary>
-    public MainWindowDriver Quando<T>(Action<T> azione) where T : Form
+    public MainWindowDriver Quando<T>(Action<T> azione) where T : Form { return Quando<T>(() => true, azione); }
+
+    /// <summary>
+    /// As above, once the condition holds too: a form that stays open under a message box (e.g.
+    /// FormLogin after a refusal) is visible before the box is, so its next step waits on the box.
+    /// </summary>
+    public MainWindowDriver Quando<T>(Func<bool> pronto, Action<T> azione) where T : Form
     {
-        passi.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && f.Visible, f => azione((T)f)));
+        passi.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && f.Visible && pronto(), f => azione((T)f)));
         return this;
     }
 

@@ -53,7 +53,7 @@ public class MainWindowTests
         {
             bool ancoraAperta = false;
             d.Quando<FormLogin>(f => { f.txtUtente.Text = "admin"; f.txtPassword.Text = "sbagliata"; Clicca(f, "btnOk"); })
-             .Quando<FormLogin>(f => { ancoraAperta = true; Clicca(f, "btnAnnulla"); });
+             .Quando<FormLogin>(() => d.Messaggi.Count > 0, f => { ancoraAperta = true; Clicca(f, "btnAnnulla"); });
             d.Main = new FormMain();
             d.Mostra();
             // refused with a message and asked again, then Cancel ends the program
