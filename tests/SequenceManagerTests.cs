@@ -274,9 +274,17 @@ public class SequenceManagerTests
             int hidden = 0;
             bar.VisibleChanged += (s, e) => { if (!bar.Visible) hidden++; };
 
+            // The worker's completion comes back through the context current at RunWorkerAsync,
+            // as the program's UI thread has it. Mono's own WindowsFormsSynchronizationContext posts
+            // to a control of whichever thread first made one (maybe an earlier test's thread, not
+            // pumped here), so this thread's own context is set, after the controls are made
+            // (each Control constructor may install Mono's).
+            System.Threading.SynchronizationContext prima = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new ContestoUi());
             // A port that is not open: the first sector erase fails and the transfer ends.
             WELLAVEX2000BackgroundWorker worker = new WELLAVEX2000BackgroundWorker(port, image, bar);
-            worker.StartTransfer(0, 1234);
+            try { worker.StartTransfer(0, 1234); }
+            finally { System.Threading.SynchronizationContext.SetSynchronizationContext(prima); }
             Assert.True(bar.Visible);
             Assert.Equal(8388608, bar.Maximum);
 
