@@ -209,6 +209,18 @@ public class CommTests
         yield return Caso(3, 3, (ref T_Nodo r) => r.ActionList.ActionOfAction[0].Action[4].Label = "AZIONE4", r => r.ActionList.ActionOfAction[0].Action[4].Label);
         yield return Caso(6, 6, (ref T_Nodo r) => r.Equation[2].Label = "EQ2", r => r.Equation[2].Label);
         yield return Caso(4, 4, (ref T_Nodo r) => r.Triggers[30].Label = "TRIG30", r => r.Triggers[30].Label);
+        yield return Caso(29, 27, (ref T_Nodo r) =>
+        {
+            // lamp test of loop module 0: both lamp groups (the second at 4096), every field
+            r.LoopModulePrg[0].DeviceInfoBackup[0].Lamp[5].DeployDateTime = 0x12345678;
+            r.LoopModulePrg[0].DeviceInfoBackup[0].Lamp[5].Status = 3;
+            r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].AutonomyDateTime = 0xA1B2C3D4;
+            r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].FunctionalDateTime = 7;
+            r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].Autonomy = 90;
+            r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].Future = 0x0102;
+        }, r => r.LoopModulePrg[0].DeviceInfoBackup[0].Lamp[5].DeployDateTime + "/" + r.LoopModulePrg[0].DeviceInfoBackup[0].Lamp[5].Status
+                + "/" + r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].AutonomyDateTime + "/" + r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].FunctionalDateTime
+                + "/" + r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].Autonomy + "/" + r.LoopModulePrg[0].DeviceInfoBackup[1].Lamp[240].Future);
         yield return Caso(2, 2, (ref T_Nodo r) =>
         {
             // the boards the stand-in's CAN status lists: loop module 1, extinguish module 2
@@ -305,6 +317,24 @@ public class CommTests
             Assert.Equal(2, e.Point);
             Assert.Equal("DEVICE 002", e.PointLabel);
             Assert.Single(log.Elements, x => x.EventId != 0xFF);
+        }
+    }
+
+
+    [Fact]
+    public void Read_30_reads_the_error_counters_of_the_loop_devices()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            ToolStripProgressBar pb = comm.pb;
+            ToolStripLabel lbl = comm.lblRW;
+            Assert.True(comm.Read(30, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            Assert.Empty(p.Messaggi);
+            // the stand-in's loop-1 devices at logical addresses 1, 2, 3, 7 (the one at 0 has none)
+            T_Lamp[] l = ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].DeviceInfoBackup[0].Lamp;
+            Assert.Equal(new uint[] { 10000, 1, 4, 70000 }, new[] { l[1].ErrorCounter, l[2].ErrorCounter, l[3].ErrorCounter, l[7].ErrorCounter });
         }
     }
 

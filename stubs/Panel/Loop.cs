@@ -10,6 +10,7 @@ namespace PanelStandIn
         public uint Seriale;
         public byte Tipo, Logico, Info, Stato0, Stato1, Sporco, Potenza, TempId;
         public ushort Allarmi;
+        public uint Errori;            // communication errors the module counted for the device
         public readonly Dictionary<int, byte> Registri = new Dictionary<int, byte>();
     }
 
@@ -20,11 +21,13 @@ namespace PanelStandIn
     /// and puts the reply in the same block: [0]=3 done / 2 error, [1..7] echoed, [8..263]
     /// payload, [264] error counter, [265] byte counter. Commands 2 (read loop) and 3 (read and
     /// sort) also fill the scan table at 10013 (240 x {serial BE, father, logical, type, info},
-    /// address mask, doubles, phase, current, index, errors).
+    /// address mask, doubles, phase, current, index, errors). The module's error counters are
+    /// read at 0xC2E4 with loc 1 (2 x 241 x 4 bytes LE, at 0 and 1024, by logical address; the
+    /// second group, the module's other loop, holds no devices here).
     /// </summary>
     public class Loop
     {
-        public const uint IndComando = 0xFE06, IndValori = 0xFE00, IndScansione = 10013;
+        public const uint IndComando = 0xFE06, IndValori = 0xFE00, IndScansione = 10013, IndErrori = 0xC2E4;
         public readonly List<Dispositivo> Dispositivi = new List<Dispositivo>();
         public ushort Tensione = 24000, Resistenza = 12;
         /// <summary>Logs an event (code, logical address, label) in the panel's logger.</summary>
@@ -35,16 +38,26 @@ namespace PanelStandIn
         {
             if (!conDispositivi) return;
             // wiring order; one device still without a logical address (0)
-            Aggiungi(0x00A10001, 1, 3, 0);
-            Aggiungi(0x00A10002, 2, 1, 0);
-            Aggiungi(0x00A10003, 3, 0, 0);
-            Aggiungi(0x00A10004, 5, 7, 0x0D);
-            Aggiungi(0x00A10005, 1, 2, 0);
+            Aggiungi(0x00A10001, 1, 3, 0, 4);
+            Aggiungi(0x00A10002, 2, 1, 0, 10000);
+            Aggiungi(0x00A10003, 3, 0, 0, 0);
+            Aggiungi(0x00A10004, 5, 7, 0x0D, 70000);
+            Aggiungi(0x00A10005, 1, 2, 0, 1);
         }
 
-        void Aggiungi(uint s, byte tipo, byte logico, byte info)
+        void Aggiungi(uint s, byte tipo, byte logico, byte info, uint errori)
         {
-            Dispositivi.Add(new Dispositivo { Seriale = s, Tipo = tipo, Logico = logico, Info = info, TempId = (byte)(s & 0xFF) });
+            Dispositivi.Add(new Dispositivo { Seriale = s, Tipo = tipo, Logico = logico, Info = info, TempId = (byte)(s & 0xFF), Errori = errori });
+        }
+
+        /// <summary>The error-counter block (2048 bytes at 0xC2E4, loc 1) from the devices.</summary>
+        public byte[] ContaErrori()
+        {
+            byte[] t = new byte[2048];
+            foreach (Dispositivo d in Dispositivi)
+                if (d.Logico != 0 && d.Logico <= 240)
+                    for (int b = 0; b < 4; b++) t[d.Logico * 4 + b] = (byte)(d.Errori >> (8 * b));
+            return t;
         }
 
         public ushort Corrente { get { return (ushort)(3 + 2 * Dispositivi.Count); } }

@@ -202,6 +202,8 @@ namespace PanelStandIn
             switch (op)
             {
                 case 0: // read
+                    if (loc == 1 && cmd >= Principale && cmd <= (Principale | 7) && addr < Loop.IndErrori + 2048 && addr + n > Loop.IndErrori)
+                        Mem.Scrivi(cl, pn, cmd, loc, Loop.IndErrori, Moduli[cmd & 7].ContaErrori(), 0, 2048);
                     return Risposta(f, 0, Mem.Leggi(cl, pn, cmd, loc, addr, n));
                 case 1: // write
                     Mem.Scrivi(cl, pn, cmd, loc, addr, f, dati, nDati - nArgs);
