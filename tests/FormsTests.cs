@@ -101,4 +101,38 @@ public class FormsTests
             Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void FirmwareUpdate_WritesTheImageToTheInterface()
+    {
+        // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
+        if (!PannelloDiProva.ShimAttivo)
+        {
+            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(FormsTests) + "." + nameof(FirmwareUpdate_WritesTheImageToTheInterface), true));
+            return;
+        }
+        byte[] immagine = new byte[1000];   // not a whole number of 256-byte pages
+        new Random(7).NextBytes(immagine);
+        using (var pannello = new Tests.SerialPanel())
+        {
+            string file = Path.Combine(pannello.Dir, "fw.bin");
+            File.WriteAllBytes(file, immagine);
+            MainWindowDriver.Esegui(d =>
+            {
+                var f = new FormUpdate();
+                f.Show();
+                f.cmbPorte.Text = pannello.HostPort;
+                f.txtFile.Text = file;
+                MainWindowDriver.Clicca(f, "btnAggiorna");
+                Assert.True(d.Attendi(() => MainWindowDriver.Campo<System.Windows.Forms.Button>(f, "btnChiudi").Enabled, 60000));
+                Assert.Equal("Scrittura completata!", f.tsMessaggio.Text);
+                Assert.Empty(d.Messaggi);
+                // the bar counts the whole pages sent: a maximum of 1000 refuses the last page's 1024
+                Assert.Equal(1024, f.tsPB.Maximum);
+                f.Close();
+            });
+            byte[] scritto = File.ReadAllBytes(Path.Combine(pannello.Dir, "firmware.bin"));
+            Assert.Equal(immagine, System.Linq.Enumerable.Take(scritto, immagine.Length));
+        }
+    }
 }

@@ -66,7 +66,9 @@ namespace FireGeniusPro
             btnChiudi.Enabled = false;
             tsMessaggio.Text = "";
 
-            mVadTask = new VADBackgroundWorker(tsPB, mSerialPort, txtFile.Text, (int)new FileInfo(txtFile.Text).Length);
+            // The worker sends whole 256-byte pages and moves the bar by 256 each: the length is
+            // rounded up to whole pages, so the last page stays within the bar's maximum.
+            mVadTask = new VADBackgroundWorker(tsPB, mSerialPort, txtFile.Text, ((int)new FileInfo(txtFile.Text).Length + 255) / 256 * 256);
             mVadTask.ProgressChanged += new ProgressChangedEventHandler(mVadTask_ProgressChanged);
             mVadTask.RunWorkerCompleted += new RunWorkerCompletedEventHandler(mVadTask_RunWorkerCompleted);
             mVadTask.StartTransfer();

@@ -84,6 +84,10 @@ namespace PanelStandIn
         /// (0x01/0x02, 0x20/0x21) go here.</summary>
         public readonly Dictionary<byte, Func<byte[], int, byte[]>> AltriComandi = new Dictionary<byte, Func<byte[], int, byte[]>>();
 
+        /// <summary>Frames told apart by byte 0 alone, whatever their length: the VAD firmware
+        /// flash commands (Vad.cs).</summary>
+        public readonly Dictionary<byte, Func<byte[], int, byte[]>> ComandiVad = new Dictionary<byte, Func<byte[], int, byte[]>>();
+
         public Pannello()
         {
             byte[] label = new byte[22];
@@ -178,6 +182,8 @@ namespace PanelStandIn
             lock (this)
             {
                 if (DateTime.Now < finoA) return null;
+                Func<byte[], int, byte[]> v;
+                if (len >= 2 && ComandiVad.TryGetValue(f[0], out v)) return v(f, len);
                 if (len < 15) return null;
                 if ((f[3] & 0xA0) != 0xA0)
                 {

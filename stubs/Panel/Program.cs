@@ -6,9 +6,12 @@
 //   socat pty,raw,echo=0,link=/tmp/panel/host pty,raw,echo=0,link=/tmp/panel/dev
 // (then the program's port name is /tmp/panel/host, run with LD_PRELOAD=ptyshim.so).
 // It stops when its standard input closes or on Ctrl-C. Flash.cs keeps the flash blocks the
-// sounder/HUSH uploads write (PANEL_FLASH_DIR: where it leaves them for a test).
+// sounder/HUSH uploads write (PANEL_FLASH_DIR: where it leaves them for a test); Vad.cs the
+// interface's firmware flash the firmware update writes.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -21,6 +24,7 @@ namespace PanelStandIn
         {
             Pannello pannello = new Pannello();
             new Flash().Register(pannello);
+            new Vad().Register(pannello);
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "tcp")
@@ -53,18 +57,32 @@ namespace PanelStandIn
             }
         }
 
-        /// <summary>Frames end with 0x00; each decoded frame gets at most one reply.</summary>
+        /// <summary>Frames end with 0x00, or after 20 ms with no byte (the VAD requests carry
+        /// no 0x00); each decoded frame gets at most one reply.</summary>
         static void Sessione(Stream s, Pannello p)
         {
             MemoryStream frame = new MemoryStream();
-            byte[] buf = new byte[4096];
+            BlockingCollection<byte[]> arrivi = new BlockingCollection<byte[]>();
+            new Thread(() =>
+            {
+                byte[] b = new byte[4096];
+                int n;
+                try { while ((n = s.Read(b, 0, b.Length)) > 0) arrivi.Add(b.Take(n).ToArray()); }
+                catch (IOException) { }
+                catch (ObjectDisposedException) { }
+                arrivi.CompleteAdding();
+            }) { IsBackground = true }.Start();
             try
             {
                 while (true)
                 {
-                    int n = s.Read(buf, 0, buf.Length);
-                    if (n <= 0) return;
-                    for (int i = 0; i < n; i++)
+                    byte[] buf;
+                    if (!arrivi.TryTake(out buf, frame.Length > 0 ? 20 : -1))
+                    {
+                        if (arrivi.IsCompleted) return;
+                        buf = new byte[1];   // idle gap: the frame ends as on a 0x00
+                    }
+                    for (int i = 0; i < buf.Length; i++)
                     {
                         if (buf[i] != 0) { frame.WriteByte(buf[i]); continue; }
                         if (frame.Length == 0) continue;
