@@ -12,6 +12,11 @@ using SounderSequenceManager;
 using Xunit;
 using static FireGeniusPro.DrasaliaGeneral;
 
+// Every test class shares one X display, Application.OpenForms (each class closes the message
+// boxes it finds there) and the program's database file, so the classes run one at a time: in
+// parallel a class closed and recorded another's message boxes.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The report jobs run FormStampe's own load path (the form is shown, not as a dialog) up to the
 /// Crystal Reports stand-in (stubs/CrystalDecisions); what its viewer was given is inspected. A
