@@ -199,7 +199,8 @@ namespace Tests
             foreach (Form f in Application.OpenForms) open.Add(f);
             foreach (Form f in open)
             {
-                if (!f.Visible) continue;
+                // only the dialogs of this scenario's thread (other tests answer their own)
+                if (!f.Visible || f.InvokeRequired) continue;
                 if (f.GetType().Name == "MessageBoxForm")
                 {
                     Messages.Add((string)Field(f, "msgbox_text") ?? f.Text);
