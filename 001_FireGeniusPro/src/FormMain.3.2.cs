@@ -11,7 +11,6 @@ using FireGeniusPro;
 
 
 
-using DrasaliaGeneral;
 
 
 
@@ -64,7 +63,7 @@ namespace FireGeniusPro
             {
                 cmd = 16;
                 this.tsPilotaggio.Image = this.imageList1.Images[0];
-                this.tsPilotaggio.Text = global::FireGeniusPro.StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 115, true);
+                this.tsPilotaggio.Text = StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 115, true);
             }
             else if (item.Tag.ToString() == "2")
             {
@@ -76,7 +75,7 @@ namespace FireGeniusPro
             {
                 cmd = 19;
                 this.tsPilotaggio.Image = this.imageList1.Images[3];
-                this.tsPilotaggio.Text = global::FireGeniusPro.StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 118, true);
+                this.tsPilotaggio.Text = StringheFunct.CercaStringa(100, this._DatiGlobali.StringheGlobali, 118, true);
             }
 
                     

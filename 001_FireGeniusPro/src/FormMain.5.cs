@@ -13,7 +13,6 @@ using FireGeniusPro;
 
 using System.IO;
 
-using DrasaliaGeneral;
 
 
 using System.Data.OleDb;
