@@ -267,13 +267,33 @@ namespace Tests
             return sounder.UpdateFileSystemPhysical(ref len);
         }
 
+        /// <summary>ManageSiren as ucSirene.LeggiSirena drives it; its result and tsInfo1's text.</summary>
+        static int ReadSounder(SerialPanel panel, string file, out string message)
+        {
+            FormMain main = null;
+            ManageSiren reader = new ManageSiren(ref main);
+            reader.myPort = panel.Port();
+            int dataSent = 5, finish = 5;
+            reader.WELLAVEX2000Worker(file, ref dataSent, ref finish, 0);
+            Assert.Equal(0, dataSent + finish);
+            ToolStripProgressBar bar = new ToolStripProgressBar();
+            ToolStripLabel info = new ToolStripLabel();
+            SoundFiles.OffTestContext(() => reader.StartTransfer(ref bar, ref info));
+            DateTime end = DateTime.Now.AddMinutes(2);
+            while ((reader.IsBusy || info.Text == "") && DateTime.Now < end) Thread.Sleep(100);
+            Assert.False(bar.Visible);
+            Assert.False(reader.myPort.IsOpen);
+            message = info.Text;
+            return reader.Finish;
+        }
+
         [Fact]
-        public void SounderImageWrittenToBlockZeroOfTheDevice()
+        public void SounderImageWrittenToBlockZeroAndReadBack()
         {
             // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
             if (!PannelloDiProva.ShimAttivo)
             {
-                Assert.Equal(0, PannelloDiProva.Riesegui("Tests.SounderTests.SounderImageWrittenToBlockZeroOfTheDevice", true));
+                Assert.Equal(0, PannelloDiProva.Riesegui("Tests.SounderTests.SounderImageWrittenToBlockZeroAndReadBack", true));
                 return;
             }
             string file = SounderImage(out uint len, out byte[] wave);
@@ -297,6 +317,15 @@ namespace Tests
                 Assert.Equal("FSOK", System.Text.Encoding.ASCII.GetString(mcu, 0, 4));
                 Assert.Equal(new byte[4], mcu.Skip(4).Take(4));
                 Assert.Equal(new byte[] { 0xAA, 0, 0, 0 }.Concat(BitConverter.GetBytes(len)), mcu.Skip(16).Take(8));
+
+                // read sounder (ManageSiren): block 0 read back equals the image...
+                Assert.Equal(1, ReadSounder(panel, file, out string message));
+                Assert.Equal("Reading completed!", message);
+                // ...and a project whose image differs is reported at the first differing byte
+                image[0x2000 + 5] ^= 0xFF;
+                File.WriteAllBytes(file, image);
+                Assert.Equal(-1, ReadSounder(panel, file, out message));
+                Assert.Equal("Data error! 0x002005", message);
             }
             File.Delete(file);
         }
