@@ -16,27 +16,32 @@ namespace Tests
     /// The HUSH tab (ucHush) as the main window builds it: load, play and delete a message, the
     /// space limit, save, write to the device.
     /// </summary>
-    /// <remarks>In the main window's collection: no other test runs beside them (Windows Forms on
+    /// <remarks>Each test starts the main window through the login (MainWindowDriver) and opens
+    /// the view with the HUSH tab. In the main window's collection: no other test runs beside them (Windows Forms on
     /// several threads under Mono, modal dialogs, the shared HUSH_FILE_SYSTEM.bin).</remarks>
     [Collection("MainWindow")]
     public class HushTabTests
     {
         const byte USR = 11;
 
-        /// <summary>ucHush made the way FormMain makes it (FormMain.6.cs), shown in a form.</summary>
-        static ucHush Hush(out FormMain main)
+        /// <summary>
+        /// The HUSH view as a user opens it: the main window started behind the login, the HUSH
+        /// tab, archive 1 chosen in the archive dialog; the ucHush the tab put into pnlMain.
+        /// </summary>
+        static ucHush Hush(MainWindowDriver d, out FormMain main)
         {
-            main = new FormMain();
-            string lingua = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "italiano.str");
-            if (File.Exists(lingua))
-                StringheFunct.LoadStringheInd(lingua, 0, 9999999, ref main._DatiGlobali.StringheGlobali);
-            ucHush hush = new ucHush(ref main, ref main._Ram_Globale, main.A);
-            // the view's tag, which the main window reads when the progress bar hides again
-            main.pnlMain.Tag = "ucHush";
-            Form host = new Form();
-            host.Controls.Add(hush);
-            host.Show();
-            return hush;
+            main = d.Avvia();
+            d.Quando<FormArchivio>(f =>
+            {
+                DataGridView g = MainWindowDriver.Campo<DataGridView>(f, "dgArchivio");
+                g.ClearSelection();
+                foreach (DataGridViewRow r in g.Rows)
+                    if ("1".Equals(r.Cells[1].Value)) r.Selected = true;
+                MainWindowDriver.Clicca(f, "btnOk");
+            });
+            d.Clicca("tsHush");
+            Assert.Equal("ucHush", main.pnlMain.Tag);
+            return (ucHush)main.pnlMain.Controls[0];
         }
 
         static void Click(ucHush hush, string name)
@@ -59,10 +64,10 @@ namespace Tests
         public void LoadedMessagesGetTheirSlotRecipesAndDeleteClearsThem()
         {
             string[] recipes = { "AS", "AT", "AT", "AT", "ASASAT", "AS", "AS" };
-            SoundUi.Run(ui =>
+            SoundUi.Run((d, ui) =>
             {
                 string wav = SoundFiles.Wav(SoundFiles.TempDir(), "msg.wav", 0.2);
-                ucHush hush = Hush(out FormMain main);
+                ucHush hush = Hush(d, out FormMain main);
                 for (int id = 0; id < 7; id++)
                 {
                     ui.Files.Enqueue(wav);
@@ -78,7 +83,7 @@ namespace Tests
                 I_Slot audio = hush.ush.Get_Sequence_Slots(4, USR)[2], silence = hush.ush.Get_Sequence_Slots(4, USR)[3];
                 Assert.Equal(194, audio.Resource_ID);
                 Assert.Equal(0x14, silence.Counter);
-                Assert.Empty(ui.Messages);
+                Assert.Empty(d.Messaggi);
 
                 for (int id = 0; id < 7; id++)
                 {
@@ -93,18 +98,18 @@ namespace Tests
         [Fact]
         public void UnreadableWaveIsReportedAndLeavesTheMessageWithoutSlots()
         {
-            SoundUi.Run(ui =>
+            SoundUi.Run((d, ui) =>
             {
                 string dir = SoundFiles.TempDir();
                 string bad = Path.Combine(dir, "rotto.wav");
                 File.WriteAllText(bad, "not a wave file");
-                ucHush hush = Hush(out FormMain main);
+                ucHush hush = Hush(d, out FormMain main);
                 ui.Files.Enqueue(SoundFiles.Wav(dir, "msg.wav", 0.1));
                 ui.Files.Enqueue(bad);
                 Click(hush, "btnCarica2");
                 Click(hush, "btnCarica2");
 
-                Assert.Equal(new[] { "Errore durante l'apertura del file!" }, ui.Messages);
+                Assert.Equal(new[] { "Errore durante l'apertura del file!" }, d.Messaggi);
                 Assert.Equal("", Recipe(hush, 2));
             });
         }
@@ -112,19 +117,19 @@ namespace Tests
         [Fact]
         public void PlayedMessageReachesTheAudioDevice()
         {
-            SoundUi.Run(ui =>
+            SoundUi.Run((d, ui) =>
             {
                 string dir = SoundFiles.TempDir();
                 string output = Path.Combine(dir, "played.raw");
                 Environment.SetEnvironmentVariable("WINMM_STUB_OUT", output);
-                ucHush hush = Hush(out FormMain main);
+                ucHush hush = Hush(d, out FormMain main);
                 ui.Files.Enqueue(SoundFiles.Wav(dir, "msg.wav", 0.5));
                 Click(hush, "btnCarica3");
                 byte[] samples = hush.ush.Get_File(193);
 
                 Click(hush, "btnTest3");
 
-                Assert.True(ui.Wait(() => File.Exists(output) && new FileInfo(output).Length >= samples.Length), File.Exists(output) ? "played " + new FileInfo(output).Length : "nothing played");
+                Assert.True(d.Attendi(() => File.Exists(output) && new FileInfo(output).Length >= samples.Length), File.Exists(output) ? "played " + new FileInfo(output).Length : "nothing played");
                 Assert.Equal(samples, File.ReadAllBytes(output).Take(samples.Length));
                 Environment.SetEnvironmentVariable("WINMM_STUB_OUT", null);
             });
@@ -133,17 +138,17 @@ namespace Tests
         [Fact]
         public void LoadIsRefusedWhenTheUserMessagesExceedTheUserArea()
         {
-            SoundUi.Run(ui =>
+            SoundUi.Run((d, ui) =>
             {
-                ucHush hush = Hush(out FormMain main);
+                ucHush hush = Hush(d, out FormMain main);
                 hush.ush.Update_File(190, new byte[2228223]);
                 hush.ush.Update_File(196, new byte[1]);
                 Assert.True(hush.CalcolaSpace());
-                Assert.Empty(ui.Messages);
+                Assert.Empty(d.Messaggi);
 
                 hush.ush.Update_File(196, new byte[2]);
                 Click(hush, "btnCarica1");
-                Assert.Single(ui.Messages);
+                Assert.Single(d.Messaggi);
                 Assert.Equal(0, ui.FileDialogs);
             });
         }
@@ -151,11 +156,11 @@ namespace Tests
         [Fact]
         public void SavedProjectKeepsTheMessagesAndTheUserLanguage()
         {
-            SoundUi.Run(ui =>
+            SoundUi.Run((d, ui) =>
             {
                 string dir = SoundFiles.TempDir();
                 string db = SoundFiles.Database(dir);
-                ucHush hush = Hush(out FormMain main);
+                ucHush hush = Hush(d, out FormMain main);
                 hush.ush = new T_HushFileSystem(db, 1);
                 ui.Files.Enqueue(SoundFiles.Wav(dir, "msg.wav", 0.1));
                 Click(hush, "btnCarica5");
@@ -181,12 +186,12 @@ namespace Tests
                 Assert.Equal(0, PannelloDiProva.Riesegui("Tests.HushTabTests.WrittenHushGoesToBlockOneOfTheDevice", true));
                 return;
             }
-            SoundUi.Run(ui =>
+            SoundUi.Run((d, ui) =>
             {
                 using (SerialPanel panel = new SerialPanel())
                 {
                     string dir = SoundFiles.TempDir();
-                    ucHush hush = Hush(out FormMain main);
+                    ucHush hush = Hush(d, out FormMain main);
                     ui.Files.Enqueue(SoundFiles.Wav(dir, "msg.wav", 0.3));
                     Click(hush, "btnCarica0");
                     hush.Controls.Find("txtCodiceLingua", true)[0].Text = "HSH";
@@ -196,8 +201,8 @@ namespace Tests
                     hush.ScriviHush();
 
                     string mcu = Path.Combine(panel.Dir, "mcu.bin");
-                    Assert.True(ui.Wait(() => File.Exists(mcu) && File.ReadAllBytes(mcu)[16] == 0xAA || ui.Messages.Count > 0, 100000));
-                    Assert.Empty(ui.Messages);
+                    Assert.True(d.Attendi(() => File.Exists(mcu) && File.ReadAllBytes(mcu)[16] == 0xAA || d.Messaggi.Count > 0, 100000));
+                    Assert.Empty(d.Messaggi);
                     byte[] image = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HUSH_FILE_SYSTEM.bin"));
                     Assert.True(panel.Flash.Skip(0x800000).SequenceEqual(image));
                     Assert.Equal("HSH", System.Text.Encoding.ASCII.GetString(image, 11 * 256 + 1, 3));

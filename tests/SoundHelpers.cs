@@ -1,4 +1,4 @@
-// Helpers for the sound tests (HushTests.cs): the panel stand-in on a serial pseudo-terminal,
+// Helpers for the sound tests (HushTests.cs, HushTabTests.cs): the panel stand-in on a serial pseudo-terminal,
 // a fresh copy of the program's database, WAV files made on the fly.
 using System;
 using System.Collections.Generic;
@@ -149,13 +149,13 @@ namespace Tests
     }
 
     /// <summary>
-    /// Runs a scenario on an STA thread under the X display, with a Windows Forms timer (it ticks
-    /// inside modal loops too) that answers the program's dialogs: a file dialog gets the next
-    /// path of Files (Cancel when none is left), a message box is closed and its text kept.
+    /// Runs a scenario of the main window (MainWindowDriver.Esegui: its STA thread, the login, the
+    /// message boxes it answers and records) with a Windows Forms timer on the same thread (it
+    /// ticks inside modal loops too) that answers the program's file dialogs: each gets the next
+    /// path of Files (Cancel when none is left).
     /// </summary>
     sealed class SoundUi
     {
-        public readonly List<string> Messages = new List<string>();
         public readonly Queue<string> Files = new Queue<string>();
         public int FileDialogs;
         readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -166,21 +166,14 @@ namespace Tests
             timer.Start();
         }
 
-        public static void Run(Action<SoundUi> scenario, int timeoutMs = 120000)
+        public static void Run(Action<MainWindowDriver, SoundUi> scenario, int timeoutMs = 120000)
         {
-            Exception failure = null;
-            Thread t = new Thread(() =>
+            MainWindowDriver.Esegui(d =>
             {
                 SoundUi ui = new SoundUi();
-                try { scenario(ui); }
-                catch (Exception e) { failure = e; }
+                try { scenario(d, ui); }
                 finally { ui.timer.Stop(); }
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.IsBackground = true;
-            t.Start();
-            if (!t.Join(timeoutMs)) throw new TimeoutException("scenario still running");
-            if (failure != null) throw new Exception("scenario failed: " + failure.Message, failure);
+            }, timeoutMs);
         }
 
         static object Field(object o, string name)
@@ -201,13 +194,6 @@ namespace Tests
             {
                 // only the dialogs of this scenario's thread (other tests answer their own)
                 if (!f.Visible || f.InvokeRequired) continue;
-                if (f.GetType().Name == "MessageBoxForm")
-                {
-                    Messages.Add((string)Field(f, "msgbox_text") ?? f.Text);
-                    f.DialogResult = DialogResult.OK;
-                    f.Close();
-                    return;
-                }
                 FileDialog owner = Field(f, "owner") as FileDialog;
                 if (owner != null)
                 {
@@ -222,19 +208,6 @@ namespace Tests
                     return;
                 }
             }
-        }
-
-        /// <summary>Pumps messages until the condition holds or the time runs out.</summary>
-        public bool Wait(Func<bool> condition, int ms = 20000)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!condition())
-            {
-                if (DateTime.Now > end) return false;
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return true;
         }
     }
 }
