@@ -15,6 +15,7 @@ public sealed class PannelloDiProva : IDisposable
     public int Porta;
     public string PortaSeriale;   // host end of the pty pair
     Process pannello, socat;
+    Thread chiusore;
     string cartellaPty;
     volatile bool finito;
 
@@ -27,6 +28,7 @@ public sealed class PannelloDiProva : IDisposable
         while (!finito)
         {
             Thread.Sleep(300);
+            if (finito) break;
             try
             {
                 foreach (Form f in Application.OpenForms)
@@ -82,7 +84,8 @@ public sealed class PannelloDiProva : IDisposable
     {
         Costruisci();
         PannelloDiProva t = new PannelloDiProva();
-        new Thread(t.ChiudiMessaggi) { IsBackground = true }.Start();
+        t.chiusore = new Thread(t.ChiudiMessaggi) { IsBackground = true };
+        t.chiusore.Start();
         string args = "tcp 0";
         if (seriale)
         {
@@ -161,7 +164,10 @@ public sealed class PannelloDiProva : IDisposable
 
     public void Dispose()
     {
+        // the closer ends before the next test shows its own message boxes (a sweep after the
+        // stand-in was disposed closed another test's box unrecorded)
         finito = true;
+        chiusore.Join();
         try { pannello.StandardInput.Close(); if (!pannello.WaitForExit(3000)) pannello.Kill(); } catch (Exception) { }
         try { if (socat != null && !socat.HasExited) socat.Kill(); } catch (Exception) { }
         try { if (cartellaPty != null) Directory.Delete(cartellaPty, true); } catch (Exception) { }
