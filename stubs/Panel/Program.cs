@@ -80,6 +80,7 @@ namespace PanelStandIn
                     if (!arrivi.TryTake(out buf, frame.Length > 0 ? 20 : -1))
                     {
                         if (arrivi.IsCompleted) return;
+                        if (PaginaVadIncompleta(frame)) continue;   // a pause inside a page program
                         buf = new byte[1];   // idle gap: the frame ends as on a 0x00
                     }
                     for (int i = 0; i < buf.Length; i++)
@@ -101,6 +102,16 @@ namespace PanelStandIn
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
+        }
+
+        /// <summary>True while the bytes so far decode to the start of a VAD page program (0x25,
+        /// 262 bytes): a line that pauses inside it doesn't end the frame.</summary>
+        static bool PaginaVadIncompleta(MemoryStream frame)
+        {
+            byte[] enc = frame.ToArray();
+            byte[] plain = new byte[enc.Length];
+            int len = FireGeniusPro.SerialUtils.COBS_Decode(enc, enc.Length, plain);
+            return len > 0 && plain[0] == 0x25 && len < 262;
         }
     }
 }
