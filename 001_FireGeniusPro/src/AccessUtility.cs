@@ -31,20 +31,7 @@ namespace FireGeniusPro
                     int id = Convert.ToInt32(r["ID_PROGETTO"]);
                     Database.ElminaProgetto(id, miaConn);
 
-                    //SIRENA
-                    Database.EliminaSIRENA_FS(id, "FILESYSTEM", miaConn);
-                    Database.EliminaSIRENA_FS(id, "FILE", miaConn);
-                    Database.EliminaSIRENA_FS(id, "FILE_BIN", miaConn);
-                    Database.EliminaSIRENA_FS(id, "SEQUENCE_SLOT", miaConn);
-                    Database.EliminaSIRENA_FS(id, "TONE_SLOT", miaConn);
-
-                    //HUSH
-                    Database.EliminaHUSH_FS(id, "FILE_HS", miaConn);
-                    Database.EliminaHUSH_FS(id, "FILESYSTEM_HS", miaConn);
-                    Database.EliminaHUSH_FS(id, "LANGUAGE_HS", miaConn);
-                    Database.EliminaHUSH_FS(id, "RESOURCE_HS", miaConn);
-                    Database.EliminaHUSH_FS(id, "SEQ_SLOT_HS", miaConn);
-                    Database.EliminaHUSH_FS(id, "SEQUENCE_HS", miaConn);
+                    Database.EliminaFileSystemProgetto(id, miaConn);
                 }
 
                 // DEVICE and COMMONLINE rows of solutions that have no project row.

@@ -752,6 +752,28 @@ namespace FireGeniusPro
 
 
         /// <summary>
+        /// Deletes the project's sounder and voice-unit (HUSH) file-system rows, table by table:
+        /// deleting a project (FormProgetto) and exporting one (AccessUtility) both do this.
+        /// </summary>
+        public static void EliminaFileSystemProgetto(int id, OleDbConnection miaConn)
+        {
+            //SIRENA
+            Database.EliminaSIRENA_FS(id, "FILESYSTEM", miaConn);
+            Database.EliminaSIRENA_FS(id, "FILE", miaConn);
+            Database.EliminaSIRENA_FS(id, "FILE_BIN", miaConn);
+            Database.EliminaSIRENA_FS(id, "SEQUENCE_SLOT", miaConn);
+            Database.EliminaSIRENA_FS(id, "TONE_SLOT", miaConn);
+
+            //HUSH
+            Database.EliminaHUSH_FS(id, "FILE_HS", miaConn);
+            Database.EliminaHUSH_FS(id, "FILESYSTEM_HS", miaConn);
+            Database.EliminaHUSH_FS(id, "LANGUAGE_HS", miaConn);
+            Database.EliminaHUSH_FS(id, "RESOURCE_HS", miaConn);
+            Database.EliminaHUSH_FS(id, "SEQ_SLOT_HS", miaConn);
+            Database.EliminaHUSH_FS(id, "SEQUENCE_HS", miaConn);
+        }
+
+        /// <summary>
         /// Loads rows of Tabella for a project. A negative FILESYSTEM_Id drops the FS_ID filter and
         /// returns all filesystems. On failure, a message box is shown and null is returned, so
         /// callers must check for null.
