@@ -38,8 +38,7 @@ public class DatabaseTests : IDisposable
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
             {
-                var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                messages.Add(MainWindowDriver.TestoMessaggio(f));
                 f.Close();
             }
         };

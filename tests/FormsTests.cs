@@ -22,7 +22,7 @@ public class FormsTests
     }
 
     // Test data and checks go through the sqlite3 tool: the OleDb stand-in is the program's.
-    static string Sql(string db, string sql)
+    internal static string Sql(string db, string sql)
     {
         var psi = new ProcessStartInfo("sqlite3", "-batch \"" + db + "\"")
         {

@@ -231,7 +231,7 @@ public sealed class MainWindowDriver
     int attese;
     Exception erroreInPasso;
 
-    static string TestoMessaggio(Form f)
+    internal static string TestoMessaggio(Form f)
     {
         FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
         return fi != null ? (string)fi.GetValue(f) : f.Text;

@@ -18,18 +18,7 @@ public class MainWindowTests
     // Test rows go in through the sqlite3 tool: the OleDb stand-in is the program's own.
     static string Sql(string sql)
     {
-        var psi = new System.Diagnostics.ProcessStartInfo("sqlite3", "-batch \"" + System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb") + "\"")
-        {
-            RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
-        };
-        using (var p = System.Diagnostics.Process.Start(psi))
-        {
-            p.StandardInput.Write(sql);
-            p.StandardInput.Close();
-            string o = p.StandardOutput.ReadToEnd().Trim();
-            p.WaitForExit();
-            return o;
-        }
+        return FormsTests.Sql(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb"), sql);
     }
 
     [Fact]

@@ -34,8 +34,7 @@ public sealed class PannelloDiProva : IDisposable
                 foreach (Form f in Application.OpenForms)
                 {
                     if (f.GetType().Name != "MessageBoxForm") continue;
-                    System.Reflection.FieldInfo fi = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    lock (Messaggi) Messaggi.Add(fi == null ? f.Text : (string)fi.GetValue(f));
+                    lock (Messaggi) Messaggi.Add(MainWindowDriver.TestoMessaggio(f));
                     f.BeginInvoke(new Action(f.Close));
                 }
             }

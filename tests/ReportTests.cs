@@ -49,8 +49,7 @@ public class ReportTests : IDisposable
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox") && !f.InvokeRequired).ToList())
             {
-                var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                messages.Add(MainWindowDriver.TestoMessaggio(f));
                 f.Close();
             }
         };
