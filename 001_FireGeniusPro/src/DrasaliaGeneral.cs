@@ -103,7 +103,8 @@ namespace FireGeniusPro
 
             /// <summary>
             /// Builds the whole installation: 20 clusters of 48 nodes, each cluster with its 48
-            /// network records and 48 link settings, 1000 user slots. Only node 1 of cluster 0,
+            /// network records and 48 link settings (channel 1 current, as the network read sets it
+            /// for a cluster it finds), 1000 user slots. Only node 1 of cluster 0,
             /// the panel the main window works on, is initialised here; the other nodes are
             /// initialised by inizailizzaNodo when a read or a load finds them.
             /// </summary>
@@ -115,6 +116,7 @@ namespace FireGeniusPro
                     LanCluster[c].Nodo = new T_Nodo[48];
                     LanCluster[c].NetworkPrg = new T_LanCluster.T_NetworkPrg[48];
                     LanCluster[c].CanaleNodo = new DrasaliaSerialTcpSetting[48];
+                    LanCluster[c].indexCanaleNodo = 1;
                     for (int n = 0; n < 48; n++)
                     {
                         LanCluster[c].NetworkPrg[n].ClusterPrg = new T_ClusterPrg[20];

@@ -25,10 +25,14 @@ namespace FireGeniusPro
             _DatiGlobali = _main._DatiGlobali;
             // TYPE 1 builds the full grid with models, description and info icon. Any other value
             // uses the HUSH layout, which only loads rows when TYPE is 2.
-            if (TYPE == 1)
-                riemiArchivioMetodo(ref dgArchivio, TYPE);
-            else
-                riemiArchivioMetodo_HUSH(ref dgArchivio, TYPE);
+            // Filled once the form loads: the grid's columns are bound, and kept, only from then.
+            Load += (s, e) =>
+            {
+                if (TYPE == 1)
+                    riemiArchivioMetodo(ref dgArchivio, TYPE);
+                else
+                    riemiArchivioMetodo_HUSH(ref dgArchivio, TYPE);
+            };
 
             btnOk.Text  = StringheFunct.CercaStringa(122, _DatiGlobali.StringheGlobali, 117, true);
             btnAnnulla.Text  = StringheFunct.CercaStringa(122, _DatiGlobali.StringheGlobali, 118, true);
@@ -144,6 +148,9 @@ namespace FireGeniusPro
                 // Binding auto-generates grid columns in DataTable order. All the index-based
                 // settings below depend on the column order built above.
                 dg.DataSource = ds.Tables[0];
+                // Mono's grid makes no column for the icon's byte[] field: the info column is added.
+                if (TYPE == 1 && !dg.Columns.Contains("Img"))
+                    dg.Columns.Add(new DataGridViewImageColumn { Name = "Img", DataPropertyName = "Img" });
 
                 // dimensioni Colonne fiksse
                 dg.Columns[0].Width = 80;

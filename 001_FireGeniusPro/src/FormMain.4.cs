@@ -368,12 +368,14 @@ namespace FireGeniusPro
                     bgw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_CompleteWellavex);
                     bgw.RunWorkerAsync();
                 }
-                else Close();                                           // ALTRIMENTI CHIUDE IL PROGRAMMA
+                // Closed once the load has returned: Mono disposes a form closed inside its Load,
+                // and Application.Run then fails to show it.
+                else BeginInvoke(new MethodInvoker(Close));             // ALTRIMENTI CHIUDE IL PROGRAMMA
             }
             catch (Exception Ex)
             {
                 // A start that fails before the login has succeeded closes the program too.
-                if (!LoginOk) Close();
+                if (!LoginOk) BeginInvoke(new MethodInvoker(Close));
             }
         }
         /// <summary>

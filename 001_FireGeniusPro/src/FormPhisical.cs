@@ -215,7 +215,7 @@ namespace FireGeniusPro
         {
             ImpostaLingua();
             riempiComboLogici(ref cmbLogico);
-            cmbLogico.SelectedValue = LogicAdd;
+            cmbLogico.SelectedValue = (int)LogicAdd;
 
             // The parent-module choice is offered only on loop Type 3, and only when at least one
             // enrolled Type 20 device exists.

@@ -36,7 +36,11 @@ namespace FireGeniusPro
                     WaveFileReader fileReader = new WaveFileReader(filename);
                     // NAudio's managed resampler in place of MediaFoundationResampler, which needs
                     // Windows' Media Foundation: mono float samples at samplefreq, then 8-bit.
-                    ISampleProvider source = fileReader.ToSampleProvider();
+                    // A file in the extensible format is read as the PCM or float format it holds.
+                    WaveStream pcm = fileReader;
+                    if (fileReader.WaveFormat is WaveFormatExtensible extensible)
+                        pcm = new RawSourceWaveStream(fileReader, extensible.ToStandardWaveFormat());
+                    ISampleProvider source = pcm.ToSampleProvider();
                     if (source.WaveFormat.Channels == 2)
                         source = new StereoToMonoSampleProvider(source);
                     WdlResamplingSampleProvider resampler = new WdlResamplingSampleProvider(source, destFormat.SampleRate);
