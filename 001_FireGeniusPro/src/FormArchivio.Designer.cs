@@ -48,7 +48,7 @@ namespace FireGeniusPro
             this.dgArchivio.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dgArchivio.Size = new System.Drawing.Size(523, 541);
             this.dgArchivio.TabIndex = 56;
-            this.dgArchivio.CellContentDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgArchivio_CellContentDoubleClick);
+            this.dgArchivio.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgArchivio_CellContentDoubleClick);
             // 
             // spcMain
             // 

@@ -316,8 +316,9 @@ namespace FireGeniusPro
         {
             DataGridView dgv = (DataGridView)(sender);
             // Column 6 is the Img column, which exists only in the TYPE 1 layout. Cells 4 and 5
-            // are the hidden MODELS and DESCRIPTION columns.
-            if (e.ColumnIndex == 6)
+            // are the hidden MODELS and DESCRIPTION columns. Wired to the cell's double click
+            // (Mono raises no content double click; a header's row index is -1).
+            if (e.ColumnIndex == 6 && e.RowIndex >= 0)
             {
                 FormInfo frmInfo = new FormInfo(_DatiGlobali);
                 frmInfo.txtModels.Text = dgv.Rows[e.RowIndex].Cells[4].Value.ToString();

@@ -36,10 +36,14 @@ namespace FireGeniusPro
                     WaveFileReader fileReader = new WaveFileReader(filename);
                     // NAudio's managed resampler in place of MediaFoundationResampler, which needs
                     // Windows' Media Foundation: mono float samples at samplefreq, then 8-bit.
-                    // A file in the extensible format is read as the PCM or float format it holds.
+                    // A file in the extensible format is read as the PCM or float format it holds
+                    // (the sub-format's tag follows the valid bits and the channel mask).
                     WaveStream pcm = fileReader;
-                    if (fileReader.WaveFormat is WaveFormatExtensible extensible)
-                        pcm = new RawSourceWaveStream(fileReader, extensible.ToStandardWaveFormat());
+                    WaveFormat format = fileReader.WaveFormat;
+                    if (format.Encoding == WaveFormatEncoding.Extensible)
+                        pcm = new RawSourceWaveStream(fileReader, ((WaveFormatExtraData)format).ExtraData[6] == (int)WaveFormatEncoding.IeeeFloat
+                            ? WaveFormat.CreateIeeeFloatWaveFormat(format.SampleRate, format.Channels)
+                            : new WaveFormat(format.SampleRate, format.BitsPerSample, format.Channels));
                     ISampleProvider source = pcm.ToSampleProvider();
                     if (source.WaveFormat.Channels == 2)
                         source = new StereoToMonoSampleProvider(source);
