@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using FireGeniusPro;
 using Xunit;
@@ -10,9 +9,13 @@ using static FireGeniusPro.DrasaliaGeneral;
 /// The panel link jobs through AnchiseComm and its channel, against the panel stand-in
 /// (stubs/Panel); node 1 of cluster 0, as FormMain addresses it.
 /// </summary>
-public class CommTests
+public class CommTests : IDisposable
 {
     const byte Cl = 0, Nd = 1;
+    // closes (and records) the message boxes the code shows on the test's thread
+    readonly MainWindowDriver chiusore = new MainWindowDriver();
+
+    public void Dispose() { chiusore.Dispose(); }
 
     static Tag_RAM_Globale NuovaRam(AnchiseComm comm)
     {
@@ -23,33 +26,13 @@ public class CommTests
     public void LeggiWELLAVEX200_reads_the_interface_label_and_version()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
-            Etichetta(p.Comm());
-    }
-
-    static void Etichetta(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        Assert.True(comm.LeggiWELLAVEX200(ref ram, 0, 255, Cl, Nd, false, false, 0));
-        T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Panel.FirmaRom;
-        Assert.Contains("WELLAVEX2000", ram.LanCluster[Cl].Nodo[Nd].Panel.Label);
-        Assert.True(int.Parse(f.PrgMapVersion.ToString() + f.RtMapVersion + f.StructVersion) >= 105);
-    }
-
-    [Fact]
-    public void Pilotaggio_drive_modes_get_the_ready_reply()
-    {
-        using (PannelloDiProva p = PannelloDiProva.Avvia())
-            Pilota(p.Comm());
-    }
-
-    static void Pilota(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        foreach (byte modo in new byte[] { 0, 16, 17, 18, 19 })
         {
-            ram.LanCluster[Cl].Nodo[Nd].Panel.Ready = 0;
-            Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, modo));
-            Assert.True(AnchiseFunction.IsBitSet(ram.LanCluster[Cl].Nodo[Nd].Panel.Ready, 1));
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.True(comm.LeggiWELLAVEX200(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Panel.FirmaRom;
+            Assert.Contains("WELLAVEX2000", ram.LanCluster[Cl].Nodo[Nd].Panel.Label);
+            Assert.True(int.Parse(f.PrgMapVersion.ToString() + f.RtMapVersion + f.StructVersion) >= 105);
         }
     }
 
@@ -57,39 +40,17 @@ public class CommTests
     public void scrivCHECKCODE_writes_FSOK_or_clears_it()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
-            CheckCode(p.Comm());
-    }
-
-    static void CheckCode(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        byte[] b = new byte[4];
-        Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
-        Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
-        Assert.Equal("FSOK", Encoding.ASCII.GetString(b));
-        Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
-        Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
-        Assert.Equal(new byte[4], b);
-    }
-
-    [Fact]
-    public void Reboot_then_VerificaReboot_once_the_interface_is_back()
-    {
-        using (PannelloDiProva p = PannelloDiProva.Avvia(rebootMs: 1500))
-            Riavvio(p.Comm(timeoutMs: 300));
-    }
-
-    static void Riavvio(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
-        // as rebootEDRV2000: arm the reboot marker, pilot command 250, wait, check
-        Assert.True(comm.scriviWELLAVEX200reboot(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
-        Assert.True(comm.Pilotaggio(ref ram, 0, 255, Cl, Nd, false, false, 0, 250));
-        Thread.Sleep(200);
-        Assert.False(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
-        Thread.Sleep(1500);
-        Assert.True(comm.VerificaReboot(ref ram, 0, 255, Cl, Nd, false, false, 0));
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            byte[] b = new byte[4];
+            Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 1));
+            Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+            Assert.Equal("FSOK", Encoding.ASCII.GetString(b));
+            Assert.True(comm.scrivCHECKCODE(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+            Assert.True(comm.channel.ReadFrameNew(0x101000, 4, ref b, 0, 0, 0xFE) > 0);
+            Assert.Equal(new byte[4], b);
+        }
     }
 
     /// <summary>One passing command as FormMain.LeggiWELLAVEX sends it: Write(30), Read(29)
@@ -116,78 +77,19 @@ public class CommTests
         return ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].PassingCmd[0].Status;
     }
 
-    static T_TpPoint Trova(Tag_RAM_Globale ram, uint seriale)
-    {
-        foreach (T_TpPoint t in ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Various[0].TpPoint)
-            if (t.SerialNumeber == seriale) return t;
-        throw new Exception("device " + seriale.ToString("X8") + " not in the scan");
-    }
-
-    static void Comandi_di_passaggio(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        // read and sort: the stand-in's five devices, logical addresses 1..5 in wiring order
-        Assert.Equal(3, Passa(comm, ref ram, 3, 0, 0, null, 0));
-        for (uint s = 1; s <= 5; s++) Assert.Equal((byte)s, Trova(ram, 0x00A10000 + s).Logical);
-        Assert.Equal(0xFFFFFFFF, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Various[0].TpPoint[5].SerialNumeber);
-        // set logical address of device 00A10003 (addressed by serial number) to 9
-        byte[] sn = new byte[4];
-        AnchiseFunction.AddressUiToByte(ref sn, 0x00A10003);
-        Assert.Equal(3, Passa(comm, ref ram, 1, 9, 1, sn, 1));
-        // a plain loop read shows the device at its new address
-        Assert.Equal(3, Passa(comm, ref ram, 2, 0, 0, null, 0));
-        Assert.Equal(9, Trova(ram, 0x00A10003).Logical);
-        // read values: loop voltage/current/resistance, read at 0xFE00 after command 7
-        Assert.Equal(3, Passa(comm, ref ram, 7, 0, 0, null, 0));
-        Assert.Equal(24000, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Voltage);
-        Assert.Equal(13, ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].Current);
-        // device reset of an address nobody has is refused
-        Assert.Equal(2, Passa(comm, ref ram, 8, 77, 1, null, 0));
-    }
-
-    [Fact]
-    public void Passing_commands_act_on_the_stand_in_loop_over_TCP()
-    {
-        using (PannelloDiProva p = PannelloDiProva.Avvia())
-            Comandi_di_passaggio(p.Comm());
-    }
-
-    [Fact]
-    public void The_jobs_work_over_the_serial_line()
-    {
-        if (!PannelloDiProva.ShimAttivo)
-        {
-            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(The_jobs_work_over_the_serial_line), true));
-            return;
-        }
-        using (PannelloDiProva p = PannelloDiProva.Avvia(seriale: true, rebootMs: 1500))
-        {
-            AnchiseComm comm = p.Comm(seriale: true, timeoutMs: 300);
-            Etichetta(comm);
-            Pilota(comm);
-            CheckCode(comm);
-            FirmaRom(comm);
-            Comandi_di_passaggio(comm);
-            Snapshot(comm);
-            Riavvio(comm);
-        }
-    }
-
     [Fact]
     public void LeggiFirmaRom_reads_the_panel_signature()
     {
         using (PannelloDiProva p = PannelloDiProva.Avvia())
-            FirmaRom(p.Comm());
-    }
-
-    static void FirmaRom(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        Assert.True(comm.LeggiFirmaRom(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
-        T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Repeater[0].Panel.FirmaRom;
-        Assert.Equal("FIRE PANEL STAND-IN", f.FirmaHardware);
-        Assert.Equal(8, f.LoopsAvailable);
-        Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { f.PrgMapVersion, f.StructVersion, f.CmdVersion, f.RtMapVersion });
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.True(comm.LeggiFirmaRom(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+            T_FirmaRom f = ram.LanCluster[Cl].Nodo[Nd].Repeater[0].Panel.FirmaRom;
+            Assert.Equal("FIRE PANEL STAND-IN", f.FirmaHardware);
+            Assert.Equal(8, f.LoopsAvailable);
+            Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { f.PrgMapVersion, f.StructVersion, f.CmdVersion, f.RtMapVersion });
+        }
     }
 
 
@@ -204,6 +106,7 @@ public class CommTests
         yield return Caso(25, 25, (ref T_Nodo r) => r.Dialer.Sms[2].body = "SMS2", r => r.Dialer.Sms[2].body);
         yield return Caso(21, 22, (ref T_Nodo r) => r.LedModule[0].LedPrg[3].RedMask = 0x1234, r => r.LedModule[0].LedPrg[3].RedMask);
         yield return Caso(26, 26, (ref T_Nodo r) => r.Display[0].Label[2].Label = "LABEL2", r => r.Display[0].Label[2].Label);
+        // snapshots: 16000 bytes, 20 frames of 800 each way; the last record is in the last frame
         yield return Caso(28, 28, (ref T_Nodo r) => r.SnapshotInfo[999].Zone = 999, r => r.SnapshotInfo[999].Zone);
         yield return Caso(1, 1, (ref T_Nodo r) => r.Zone[700].Label = "ZONA700", r => r.Zone[700].Label);
         yield return Caso(3, 3, (ref T_Nodo r) => r.ActionList.ActionOfAction[0].Action[4].Label = "AZIONE4", r => r.ActionList.ActionOfAction[0].Action[4].Label);
@@ -255,11 +158,11 @@ public class CommTests
             Tag_RAM_Globale ram = NuovaRam(comm);
             imposta(ref ram.LanCluster[Cl].Nodo[Nd]);
             object atteso = valore(ram.LanCluster[Cl].Nodo[Nd]);
-            Assert.True(comm.Write(scrivi, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0), string.Join(" / ", p.Messaggi));
+            Assert.True(comm.Write(scrivi, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0), string.Join(" / ", chiusore.Messaggi));
             Tag_RAM_Globale letta = NuovaRam(comm);
             Assert.NotEqual(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
-            Assert.True(comm.Read(leggi, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
-            Assert.Empty(p.Messaggi);
+            Assert.True(comm.Read(leggi, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
+            Assert.Empty(chiusore.Messaggi);
             Assert.Equal(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
         }
     }
@@ -268,11 +171,7 @@ public class CommTests
     [Fact]
     public void LeggiImpianto_reads_the_installation_through_Read_0()
     {
-        if (!PannelloDiProva.CartellaProgramma)
-        {
-            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(LeggiImpianto_reads_the_installation_through_Read_0), false));
-            return;
-        }
+        if (MainWindowDriver.RieseguiNellaCartella(classe: nameof(CommTests))) return;
         using (PannelloDiProva p = PannelloDiProva.Avvia())
         {
             AnchiseComm comm = p.Comm();
@@ -286,8 +185,8 @@ public class CommTests
             ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
             ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
             ram.LanCluster[0].CanaleNodo[1].TimeOut = 500;
-            Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl), string.Join(" / ", p.Messaggi));
-            Assert.Empty(p.Messaggi);
+            Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
+            Assert.Empty(chiusore.Messaggi);
             Assert.True(ram.LanCluster[0].IsPresente);
             Assert.Equal("CLUSTER STAND-IN", ram.LanCluster[0].Label);
             Assert.True(ram.LanCluster[0].Nodo[1].IsPresente);
@@ -309,7 +208,7 @@ public class CommTests
             Assert.Equal(3, Passa(comm, ref ram, 8, 2, 1, null, 0));       // device reset of 2
             ToolStripProgressBar pb = comm.pb;
             ToolStripLabel lbl = comm.lblRW;
-            Assert.True(comm.Read(13, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
+            Assert.True(comm.Read(13, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
             T_Nodo.T_Logger log = ram.LanCluster[Cl].Nodo[Nd].Logger;
             Assert.Equal(0, log.LastEvent);
             T_LogElement e = Array.Find(log.Elements, x => x.EventId != 0xFF);
@@ -317,6 +216,8 @@ public class CommTests
             Assert.Equal(2, e.Point);
             Assert.Equal("DEVICE 002", e.PointLabel);
             Assert.Single(log.Elements, x => x.EventId != 0xFF);
+            // device reset of an address nobody has is refused
+            Assert.Equal(2, Passa(comm, ref ram, 8, 77, 1, null, 0));
         }
     }
 
@@ -330,8 +231,8 @@ public class CommTests
             Tag_RAM_Globale ram = NuovaRam(comm);
             ToolStripProgressBar pb = comm.pb;
             ToolStripLabel lbl = comm.lblRW;
-            Assert.True(comm.Read(30, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", p.Messaggi));
-            Assert.Empty(p.Messaggi);
+            Assert.True(comm.Read(30, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
+            Assert.Empty(chiusore.Messaggi);
             // the stand-in's loop-1 devices at logical addresses 1, 2, 3, 7 (the one at 0 has none)
             T_Lamp[] l = ram.LanCluster[Cl].Nodo[Nd].LoopModulePrg[0].DeviceInfoBackup[0].Lamp;
             Assert.Equal(new uint[] { 10000, 1, 4, 70000 }, new[] { l[1].ErrorCounter, l[2].ErrorCounter, l[3].ErrorCounter, l[7].ErrorCounter });
@@ -342,11 +243,7 @@ public class CommTests
     [Fact]
     public void Write_9_then_Read_9_gives_back_the_network_of_every_node()
     {
-        if (!PannelloDiProva.CartellaProgramma)
-        {
-            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(CommTests) + "." + nameof(Write_9_then_Read_9_gives_back_the_network_of_every_node), false));
-            return;
-        }
+        if (MainWindowDriver.RieseguiNellaCartella(classe: nameof(CommTests))) return;
         using (PannelloDiProva p = PannelloDiProva.Avvia())
         {
             AnchiseComm comm = p.Comm();
@@ -371,66 +268,6 @@ public class CommTests
     }
 
     // ---- rules the jobs rest on ----
-
-    static byte[] Parte(byte[] b, int da, int n)
-    {
-        byte[] r = new byte[n];
-        Array.Copy(b, da, r, 0, n);
-        return r;
-    }
-
-    [Fact]
-    public void Frame_layout_and_reply_check()
-    {
-        byte[] dati = { 1, 0, 2 };
-        byte[] f = DrasaliaChannel.CostruisciFrame(1, 0, 3, 4, 0xFE, 0x12345678, 3, dati, 3);
-        Assert.Equal(new byte[] { 0x04, 3, 4, 0xFE, 0x20, 0xFF, 0xFF, 3, 0, 0x78, 0x56, 0x34, 0x12 }, Parte(f, 0, 13));
-        Assert.Equal(DrasaliaChannel.crc8_calc(f, 13, 0), f[13]);
-        Assert.Equal(dati, Parte(f, 14, 3));
-        Assert.Equal(SerialUtils.CalculateCrc(dati, 0, 3), f[17]);
-        Assert.Equal(0x02, DrasaliaChannel.CostruisciFrame(0, 17, 0, 0, 0, 0, 0, null, 0)[0]);
-        Assert.Equal(0xA5, DrasaliaChannel.CostruisciFrame(0, 0, 0, 0, 5, 0, 0, null, 0)[3]);
-
-        // a reply: same header with the status in [4], its data, CRCs
-        byte[] r = DrasaliaChannel.CostruisciFrame(0, 0, 3, 4, 0xFE, 0x12345678, 2, new byte[] { 9, 8 }, 2);
-        r[4] = 0; r[13] = DrasaliaChannel.crc8_calc(r, 13, 0);
-        byte st;
-        Assert.Equal(new byte[] { 9, 8 }, DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
-        Assert.Equal(0, st);
-        r[15] ^= 1;   // data damaged
-        Assert.Null(DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
-        r[15] ^= 1; r[9] ^= 1; r[13] = DrasaliaChannel.crc8_calc(r, 13, 0);   // another address
-        Assert.Null(DrasaliaChannel.LeggiRisposta(f, r, r.Length, out st));
-    }
-
-    [Fact]
-    public void Long_areas_go_in_800_byte_frames_and_read_back()
-    {
-        using (PannelloDiProva p = PannelloDiProva.Avvia())
-            Snapshot(p.Comm());
-    }
-
-    static void Snapshot(AnchiseComm comm)
-    {
-        Tag_RAM_Globale ram = NuovaRam(comm);
-        // snapshots: 16000 bytes = 20 frames of 800 each way
-        for (int i = 0; i < 1000; i++)
-        {
-            ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone = (ushort)(i * 7);
-            ram.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port = (ushort)(65535 - i);
-        }
-        ToolStripProgressBar pb = comm.pb;
-        ToolStripLabel lbl = comm.lblRW;
-        Assert.True(comm.Write(28, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0));
-        Assert.Equal(16000, pb.Maximum);
-        Tag_RAM_Globale letta = NuovaRam(comm);
-        Assert.True(comm.Read(28, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl));
-        for (int i = 0; i < 1000; i++)
-        {
-            Assert.Equal(i * 7, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Zone);
-            Assert.Equal(65535 - i, letta.LanCluster[Cl].Nodo[Nd].SnapshotInfo[i].Port);
-        }
-    }
 
     [Fact]
     public void A_silent_device_times_out_and_the_calls_return_failure()

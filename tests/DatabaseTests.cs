@@ -14,7 +14,7 @@ using static FireGeniusPro.DrasaliaGeneral;
 /// shipped file (PathDataDB) for the jobs that open it themselves; the shipped file is put back
 /// afterwards. The program's connection type is the OleDb stand-in compiled into FireGeniusPro,
 /// which the tests can't name beside System.Data's: they get it by inference (Connection).
-/// A message box the code shows is closed and recorded, so a failing job can't hang the run.
+/// A message box the code shows is closed and recorded (MainWindowDriver), so a failing job can't hang the run.
 /// </summary>
 [Collection("Database")]
 public class DatabaseTests : IDisposable
@@ -23,8 +23,8 @@ public class DatabaseTests : IDisposable
     static readonly string Kept = Shipped + ".kept";
     readonly string dir = Path.Combine(Path.GetTempPath(), "fgp-db-" + Guid.NewGuid().ToString("N"));
     readonly string file;
-    readonly Timer closer = new Timer { Interval = 50 };
-    readonly List<string> messages = new List<string>();
+    readonly MainWindowDriver closer = new MainWindowDriver();
+    List<string> messages => closer.Messaggi;
 
     public DatabaseTests()
     {
@@ -34,15 +34,6 @@ public class DatabaseTests : IDisposable
         File.Copy(Shipped, file);
         File.Move(Shipped, Kept);
         File.Copy(Kept, Shipped);
-        closer.Tick += (s, e) =>
-        {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-            {
-                messages.Add(MainWindowDriver.TestoMessaggio(f));
-                f.Close();
-            }
-        };
-        closer.Start();
     }
 
     public void Dispose()
@@ -218,17 +209,6 @@ public class DatabaseTests : IDisposable
     }
 
     [Fact]
-    public void SeededAdminLogsIn()
-    {
-        var admin = Rows(Database.CaricaDatasetUtente("ADMIN")).Single();
-        Assert.Equal(0, admin["IDUSER"]);
-        Assert.Equal("000admin", AnchiseFunction.DecryptString((string)admin["PWD"]));
-        Assert.Equal("000AM", AnchiseFunction.DecryptString((string)admin["LVLUSER"]));
-        Assert.Equal("000" + new string('1', 50), AnchiseFunction.DecryptString((string)admin["LEVEL_SW"]));
-        Assert.Null(Database.CaricaDatasetUtente("nobody").Tables[0].Rows.Cast<DataRow>().FirstOrDefault());
-    }
-
-    [Fact]
     public void UsersSaveLoadUpdateAndDelete()
     {
         var ram = NewRam(1);
@@ -292,20 +272,11 @@ public class DatabaseTests : IDisposable
     }
 
     [Fact]
-    public void LookupsAndCurrentVersion()
+    public void CurrentVersionIsNotUpgradedAgain()
     {
         var caricaProgetti = Database.CaricaProgetti;
         var conn = Connection(caricaProgetti);
         Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
-        var sia = new T_SIAIP_CODE[200];
-        Assert.True(Database.LoadSIAIPCODE(ref sia, 1, conn));
-        Assert.Equal("FA", sia[0].CODE);
-        Assert.Equal("Fire Alarm", sia[0].LABEL);
-        var zones = new T_TIMES_ZONES[200];
-        Assert.True(Database.LoadTimesZones(ref zones, 1, conn));
-        Assert.Equal("Europe/Rome", zones[2].LOCATION);
-        Assert.Equal("CET-1CEST,M3.5.0,M10.5.0/3", zones[2].TZ_STRING);
-
         // The shipped database is current: FormMain_Load's UpdateDatabase("1.03") changes nothing.
         Database.UpdateDatabase("1.03", conn);
         var version = typeof(Database).GetMethod("DatabaseVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);

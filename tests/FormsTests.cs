@@ -1,75 +1,41 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using FireGeniusPro;
 using Xunit;
 
-// The missing forms of FireGeniusPro (login, users, language list, project export), through
+// Forms of FireGeniusPro without a main-window test here (project export, firmware update), through
 // their own code against the program's database (Data/DB_FPRO.mdb beside the tests). In the
 // DatabaseTests collection: those tests put the shipped file aside and back, so they don't run
 // beside these.
 [Collection("Database")]
 public class FormsTests
 {
-    static DrasaliaGeneral.Tag_RAM_Globale NuovaRam()
-    {
-        return new DrasaliaGeneral.Tag_RAM_Globale(new globaldatatype());
-    }
-
     static string DbProgramma()
     {
         return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb");
     }
 
-    // Test data and checks go through the sqlite3 tool: the OleDb stand-in is the program's.
-    internal static string Sql(string db, string sql)
+    // Test data and checks go straight to SQLite (values as parameters @p0, @p1, ...): the
+    // OleDb stand-in is the program's. Rows as lines, columns joined by '|'.
+    internal static string Sql(string db, string sql, params object[] valori)
     {
-        var psi = new ProcessStartInfo("sqlite3", "-batch \"" + db + "\"")
+        using (var c = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + db))
         {
-            RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
-        };
-        using (var p = Process.Start(psi))
-        {
-            p.StandardInput.Write(sql);
-            p.StandardInput.Close();
-            string o = p.StandardOutput.ReadToEnd().Trim();
-            p.WaitForExit();
-            return o;
+            c.Open();
+            var cmd = new Mono.Data.Sqlite.SqliteCommand(sql, c);
+            for (int i = 0; i < valori.Length; i++) cmd.Parameters.AddWithValue("@p" + i, valori[i]);
+            var righe = new System.Collections.Generic.List<string>();
+            using (var r = cmd.ExecuteReader())
+                do
+                    while (r.Read())
+                    {
+                        var v = new object[r.FieldCount];
+                        r.GetValues(v);
+                        righe.Add(string.Join("|", v));
+                    }
+                while (r.NextResult());
+            return string.Join("\n", righe);
         }
-    }
-
-    [Fact]
-    public void Login_AcceptsSeededAdmin_RefusesWrongPassword()
-    {
-        var ram = NuovaRam();
-        var f = new FormLogin(ref ram, new globaldatatype());
-
-        Assert.False(f.ControllaUtente("admin", "sbagliata"));
-        Assert.True(f.ControllaUtente("admin", "admin"));
-        Assert.Equal(0, ram.CurrentUser.IDUser);
-        Assert.Equal("AM", ram.CurrentUser.LVLUSER);
-    }
-
-    [Fact]
-    public void Users_AddChangeDelete_AsTheLoginChecksThem()
-    {
-        var ram = NuovaRam();
-        var login = new FormLogin(ref ram, new globaldatatype());
-
-        Assert.True(ucUsers.AggiungiUtente("prova", "p1", "AD", "1234"));
-        Assert.True(login.ControllaUtente("prova", "p1"));
-        Assert.Equal("AD", ram.CurrentUser.LVLUSER);
-        Assert.Equal("1234", ram.CurrentUser.Pin_Panel);
-        int id = ram.CurrentUser.IDUser;
-
-        Assert.True(ucUsers.ModificaUtente(id, "prova", "p2", "AM"));
-        Assert.False(login.ControllaUtente("prova", "p1"));
-        Assert.True(login.ControllaUtente("prova", "p2"));
-        Assert.Equal("AM", ram.CurrentUser.LVLUSER);
-
-        Assert.True(ucUsers.EliminaUtente(id, "prova"));
-        Assert.False(login.ControllaUtente("prova", "p2"));
-        Assert.True(login.ControllaUtente("admin", "admin"));
     }
 
     [Fact]
@@ -106,14 +72,10 @@ public class FormsTests
     public void FirmwareUpdate_WritesTheImageToTheInterface()
     {
         // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
-        if (!PannelloDiProva.ShimAttivo)
-        {
-            Assert.Equal(0, PannelloDiProva.Riesegui(nameof(FormsTests) + "." + nameof(FirmwareUpdate_WritesTheImageToTheInterface), true));
-            return;
-        }
+        if (MainWindowDriver.RieseguiNellaCartella(conShim: true, classe: nameof(FormsTests))) return;
         byte[] immagine = new byte[1000];   // not a whole number of 256-byte pages
         new Random(7).NextBytes(immagine);
-        using (var pannello = new Tests.SerialPanel())
+        using (var pannello = PannelloDiProva.Avvia(seriale: true))
         {
             string file = Path.Combine(pannello.Dir, "fw.bin");
             File.WriteAllBytes(file, immagine);

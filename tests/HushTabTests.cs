@@ -33,13 +33,11 @@ namespace Tests
             main = d.Avvia();
             d.Quando<FormArchivio>(f =>
             {
-                DataGridView g = MainWindowDriver.Campo<DataGridView>(f, "dgArchivio");
-                g.ClearSelection();
-                foreach (DataGridViewRow r in g.Rows)
-                    if ("1".Equals(r.Cells[1].Value)) r.Selected = true;
+                MainWindowTests.Seleziona(MainWindowDriver.Campo<DataGridView>(f, "dgArchivio"), 1, "1");
                 MainWindowDriver.Clicca(f, "btnOk");
             });
             d.Clicca("tsHush");
+            Assert.Equal(1, main._Ram_Globale.Soluzione.FILESYSTEM_Id);
             Assert.Equal("ucHush", main.pnlMain.Tag);
             return (ucHush)main.pnlMain.Controls[0];
         }
@@ -181,14 +179,10 @@ namespace Tests
         public void WrittenHushGoesToBlockOneOfTheDevice()
         {
             // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
-            if (!PannelloDiProva.ShimAttivo)
-            {
-                Assert.Equal(0, PannelloDiProva.Riesegui("Tests.HushTabTests.WrittenHushGoesToBlockOneOfTheDevice", true));
-                return;
-            }
+            if (MainWindowDriver.RieseguiNellaCartella(conShim: true, classe: "Tests.HushTabTests")) return;
             SoundUi.Run((d, ui) =>
             {
-                using (SerialPanel panel = new SerialPanel())
+                using (PannelloDiProva panel = PannelloDiProva.Avvia(seriale: true))
                 {
                     string dir = SoundFiles.TempDir();
                     ucHush hush = Hush(d, out FormMain main);

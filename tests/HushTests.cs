@@ -14,7 +14,7 @@ namespace Tests
 {
     /// <summary>
     /// The HUSH voice unit: its file system in the project database (T_HushFileSystem), the
-    /// binary image and its upload to flash block 1 of the panel stand-in over a serial line.
+    /// binary image (written to the device through the HUSH tab: HushTabTests), an upload nobody answers.
     /// </summary>
     [Collection("HUSH image")]
     public class HushTests
@@ -113,64 +113,15 @@ namespace Tests
             Assert.Equal(0x5E0000u + (uint)(seq.Length + audio.Length), len);
         }
 
-        static bool RunUpload(SerialPanel panel, string file, int block, uint len, out ToolStripProgressBar bar)
-        {
-            bar = new ToolStripProgressBar();
-            bool cancelled = true;
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                WELLAVEX2000BackgroundWorker w = new WELLAVEX2000BackgroundWorker(panel.Port(), file, bar);
-                w.RunWorkerCompleted += (s, e) => { cancelled = e.Cancelled; done.Set(); };
-                SoundFiles.OffTestContext(() => w.StartTransfer(block, len));
-                Assert.True(done.WaitOne(TimeSpan.FromMinutes(4)));
-            }
-            return !cancelled;
-        }
-
-        [Fact]
-        public void ImageWrittenToBlockOneOfTheDevice()
-        {
-            // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
-            if (!PannelloDiProva.ShimAttivo)
-            {
-                Assert.Equal(0, PannelloDiProva.Riesegui("Tests.HushTests.ImageWrittenToBlockOneOfTheDevice", true));
-                return;
-            }
-            string dir = SoundFiles.TempDir();
-            T_HushFileSystem fs = new T_HushFileSystem(SoundFiles.Database(dir), 1);
-            LoadMessage0(fs, Samples(40000, 7));
-            string file = "";
-            uint len = 0;
-            byte[] image = fs.Create_Binary_FileSystem(ref file, ref len);
-
-            using (SerialPanel panel = new SerialPanel())
-            {
-                Assert.True(RunUpload(panel, file, 1, len, out ToolStripProgressBar bar));
-
-                byte[] flash = panel.Flash;
-                Assert.True(flash.Skip(0x800000).SequenceEqual(image));
-                Assert.All(flash.Take(0x800000), b => Assert.Equal(0xFF, b));
-                byte[] mcu = panel.Mcu;
-                Assert.Equal(new byte[4], mcu.Take(4));
-                Assert.Equal("HUSH", System.Text.Encoding.ASCII.GetString(mcu, 4, 4));
-                Assert.Equal(new byte[] { 0xAA, 0, 0, 0 }.Concat(BitConverter.GetBytes(len)), mcu.Skip(16).Take(8));
-                Assert.False(bar.Visible);
-            }
-        }
-
         [Fact]
         public void UploadToADeviceThatDoesNotAnswerStopsWithThePortClosed()
         {
             // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
-            if (!PannelloDiProva.ShimAttivo)
-            {
-                Assert.Equal(0, PannelloDiProva.Riesegui("Tests.HushTests.UploadToADeviceThatDoesNotAnswerStopsWithThePortClosed", true));
-                return;
-            }
+            if (MainWindowDriver.RieseguiNellaCartella(conShim: true, classe: "Tests.HushTests")) return;
             string dir = SoundFiles.TempDir();
             string file = Path.Combine(dir, "image.bin");
             File.WriteAllBytes(file, new byte[0x800000]);
-            using (SerialPanel line = new SerialPanel(device: false))
+            using (PannelloDiProva line = PannelloDiProva.Avvia(seriale: true, device: false))
             {
                 ToolStripProgressBar bar = new ToolStripProgressBar();
                 System.IO.Ports.SerialPort port = line.Port();
@@ -268,7 +219,7 @@ namespace Tests
         }
 
         /// <summary>ManageSiren as ucSirene.LeggiSirena drives it; its result and tsInfo1's text.</summary>
-        static int ReadSounder(SerialPanel panel, string file, out string message)
+        static int ReadSounder(PannelloDiProva panel, string file, out string message)
         {
             FormMain main = null;
             ManageSiren reader = new ManageSiren(ref main);
@@ -291,14 +242,10 @@ namespace Tests
         public void SounderImageWrittenToBlockZeroAndReadBack()
         {
             // over the serial line: Mono's SerialPort needs the pty shim, preloaded in a child run
-            if (!PannelloDiProva.ShimAttivo)
-            {
-                Assert.Equal(0, PannelloDiProva.Riesegui("Tests.SounderTests.SounderImageWrittenToBlockZeroAndReadBack", true));
-                return;
-            }
+            if (MainWindowDriver.RieseguiNellaCartella(conShim: true, classe: "Tests.SounderTests")) return;
             string file = SounderImage(out uint len, out byte[] wave);
             byte[] image = File.ReadAllBytes(file);
-            using (SerialPanel panel = new SerialPanel())
+            using (PannelloDiProva panel = PannelloDiProva.Avvia(seriale: true))
             {
                 ToolStripProgressBar bar = new ToolStripProgressBar();
                 bool cancelled = true;

@@ -14,7 +14,7 @@ using FireGeniusPro;
 /// answers the modal dialogs it opens (a WinForms timer, ticking inside every modal loop, finds
 /// the open form of the awaited type and acts on it).
 /// </summary>
-public sealed class MainWindowDriver
+public sealed class MainWindowDriver : IDisposable
 {
     public FormMain Main;
     /// <summary>Texts of the message boxes closed by the driver, in order.</summary>
@@ -26,11 +26,17 @@ public sealed class MainWindowDriver
     /// <summary>The answer given to every message box (Yes also stands for OK).</summary>
     public DialogResult RispostaMessaggi = DialogResult.Yes;
 
-    MainWindowDriver()
+    /// <summary>
+    /// The driver's timer on this thread: it answers (and records) the message boxes shown here,
+    /// also for a test that runs the program's code on its own thread, so a failing job can't hang.
+    /// </summary>
+    public MainWindowDriver()
     {
         timer.Tick += (s, e) => Passo();
         timer.Start();
     }
+
+    public void Dispose() { timer.Dispose(); }
 
     /// <summary>
     /// The program reads its language files from Application.StartupPath (the folder of the
@@ -45,10 +51,9 @@ public sealed class MainWindowDriver
         if (Path.GetFullPath(Application.StartupPath).TrimEnd('/') == bin && (!conShim || PannelloDiProva.ShimAttivo)) return false;
         // the pty shim (Mono reads LD_PRELOAD only at start) for the serial line
         string[] envs = conShim ? new[] { "LD_PRELOAD", PannelloDiProva.Shim } : new string[0];
-        if (conShim) using (PannelloDiProva.Avvia()) { }
-        string runner = Path.GetDirectoryName(Path.GetFullPath(Environment.GetCommandLineArgs()[0]));
-        if (!File.Exists(Path.Combine(runner, "xunit.console.exe")))
-            runner = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", ".nuget/packages/xunit.runner.console/2.9.3/tools/net48");
+        if (conShim) PannelloDiProva.Costruisci();
+        // the runner's folder, given by tests/run
+        string runner = Environment.GetEnvironmentVariable("XUNIT_CONSOLE_DIR");
         foreach (string f in Directory.GetFiles(runner))
         {
             string dest = Path.Combine(bin, Path.GetFileName(f));
@@ -282,30 +287,4 @@ sealed class ContestoUi : SynchronizationContext
     public override void Post(SendOrPostCallback d, object stato) { c.BeginInvoke(d, stato); }
     public override void Send(SendOrPostCallback d, object stato) { c.Invoke(d, stato); }
     public override SynchronizationContext CreateCopy() { return this; }
-}
-
-/// <summary>
-/// The panel stand-in (stubs/Panel) on a free 127.0.0.1 TCP port, started without the message-box
-/// closer PannelloDiProva runs, so the main window's own questions reach the scenario.
-/// </summary>
-public sealed class PannelloTcp : IDisposable
-{
-    public readonly int Porta;
-    readonly Process pannello;
-
-    public PannelloTcp()
-    {
-        using (PannelloDiProva.Avvia()) { }   // builds the stand-in when it is missing
-        pannello = Process.Start(new ProcessStartInfo("mono", "Panel.exe tcp 0")
-        {
-            UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true,
-            WorkingDirectory = PannelloDiProva.CartellaPannello,
-        });
-        Porta = int.Parse(pannello.StandardOutput.ReadLine().Split(' ')[2]);
-    }
-
-    public void Dispose()
-    {
-        try { pannello.StandardInput.Close(); if (!pannello.WaitForExit(3000)) pannello.Kill(); } catch (Exception) { }
-    }
 }

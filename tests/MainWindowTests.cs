@@ -15,10 +15,10 @@ public class MainWindowCollection { }
 [Collection("MainWindow")]
 public class MainWindowTests
 {
-    // Test rows go in through the sqlite3 tool: the OleDb stand-in is the program's own.
-    static string Sql(string sql)
+    // Test rows go in straight to SQLite (FormsTests.Sql): the OleDb stand-in is the program's own.
+    static string Sql(string sql, params object[] valori)
     {
-        return FormsTests.Sql(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb"), sql);
+        return FormsTests.Sql(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "DB_FPRO.mdb"), sql, valori);
     }
 
     [Fact]
@@ -58,8 +58,8 @@ public class MainWindowTests
     {
         // a level-AD user stored the way Database.SalvaUtente stores users
         Func<string, string> c = v => AnchiseFunction.EncryptString("007" + v);
-        Sql("INSERT INTO USERS (IDUSER, USERNAME, PWD, LVLUSER, RQP, LEVEL_SW, PIN_PANEL, ATTIVO) VALUES (7, 'tecnico', '"
-            + c("tecnico") + "', '" + c("AD") + "', '" + c("") + "', '" + c("1111") + "', '" + c("") + "', 1);");
+        Sql("INSERT INTO USERS (IDUSER, USERNAME, PWD, LVLUSER, RQP, LEVEL_SW, PIN_PANEL, ATTIVO) VALUES (7, 'tecnico', @p0, @p1, @p2, @p3, @p2, 1);",
+            c("tecnico"), c("AD"), c(""), c("1111"));
         try
         {
             Esegui(d =>
@@ -108,7 +108,7 @@ public class MainWindowTests
     [Fact]
     public void ReadLoop_PutsTheLoopDevicesAtTheirAddressesOnTheMap()
     {
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -126,7 +126,7 @@ public class MainWindowTests
     [Fact]
     public void ReadAndSortLoop_AsksFirst_ThenReadsTheLoop()
     {
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -144,7 +144,7 @@ public class MainWindowTests
     [Fact]
     public void DeviceList_ShowsTheLoopDevicesAndReadsTheLoopElectricalValues()
     {
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -164,7 +164,7 @@ public class MainWindowTests
     [Fact]
     public void TestMode_OnPollsTheDevicesAndLocksTheToolbar_OffUnlocks()
     {
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -188,7 +188,7 @@ public class MainWindowTests
     public void PilotModes_EachSendsItsModeAndShowsIt()
     {
         if (RieseguiNellaCartella()) return;
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -230,7 +230,7 @@ public class MainWindowTests
     }
 
     /// <summary>Selects the grid row whose cell holds the text (only that row).</summary>
-    static void Seleziona(DataGridView g, int colonna, string testo)
+    internal static void Seleziona(DataGridView g, int colonna, string testo)
     {
         g.ClearSelection();
         foreach (DataGridViewRow r in g.Rows)
@@ -246,7 +246,7 @@ public class MainWindowTests
     [Fact]
     public void SetLogicalAddress_MovesTheDeviceOnTheMapAndThenInTheLoop()
     {
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -275,7 +275,7 @@ public class MainWindowTests
     public void Projects_SaveNewOpenSaveAsDelete()
     {
         string nome = "Impianto " + Guid.NewGuid().ToString("N").Substring(0, 6);
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -284,7 +284,7 @@ public class MainWindowTests
                 // Save: the project record and its loop devices
                 d.Quando<FormProgetto>(f => { Campo<TextBox>(f, "txtDesc").Text = nome; Clicca(f, "btnOk"); });
                 d.Clicca("tsSaveSolution");
-                string id = Sql("SELECT ID_PROGETTO FROM TBL_PROGETTI WHERE LABEL_P = '" + nome + "';");
+                string id = Sql("SELECT ID_PROGETTO FROM TBL_PROGETTI WHERE LABEL_P = @p0;", nome);
                 Assert.NotEqual("", id);
                 Assert.Equal(id, m._Ram_Globale.Soluzione.ID_SOLUZIONE.ToString());
                 // New: an empty loop, no project
@@ -300,7 +300,7 @@ public class MainWindowTests
                 // Save as: a second record
                 d.Quando<FormProgetto>(f => { Campo<TextBox>(f, "txtDesc").Text = nome + " bis"; Clicca(f, "btnOk"); });
                 d.Clicca("tsSaveName");
-                Assert.Equal("2", Sql("SELECT count(*) FROM TBL_PROGETTI WHERE LABEL_P LIKE '" + nome + "%';"));
+                Assert.Equal("2", Sql("SELECT count(*) FROM TBL_PROGETTI WHERE LABEL_P LIKE @p0 || '%';", nome));
                 // Delete both from the open dialog
                 d.Quando<FormProgetto>(f =>
                 {
@@ -310,26 +310,21 @@ public class MainWindowTests
                     Clicca(f, "btnAnnulla");
                 });
                 d.Clicca("tsApriProgetto");
-                Assert.Equal("0", Sql("SELECT count(*) FROM TBL_PROGETTI WHERE LABEL_P LIKE '" + nome + "%';"));
-                Assert.Equal("0", Sql("SELECT count(*) FROM DEVICE WHERE ID_SOLUZIONE = " + id + ";"));
+                Assert.Equal("0", Sql("SELECT count(*) FROM TBL_PROGETTI WHERE LABEL_P LIKE @p0 || '%';", nome));
+                Assert.Equal("0", Sql("SELECT count(*) FROM DEVICE WHERE ID_SOLUZIONE = @p0;", int.Parse(id)));
             });
     }
 
     [Fact]
-    public void HushTab_ChoosesTheArchiveThenShowsTheHushView()
+    public void HushTab_ArchiveChoiceCancelled_ShowsNoView()
     {
         Esegui(d =>
         {
             FormMain m = d.Avvia();
-            // cancel: no archive, no view
+            // cancel: no archive, no view (an archive chosen: HushTabTests.Hush)
             d.Quando<FormArchivio>(f => Clicca(f, "btnAnnulla"));
             d.Clicca("tsHush");
             Assert.Empty(m.pnlMain.Controls);
-            d.Quando<FormArchivio>(f => { Seleziona(Campo<DataGridView>(f, "dgArchivio"), 1, "1"); Clicca(f, "btnOk"); });
-            d.Clicca("tsHush");
-            Assert.Equal(1, m._Ram_Globale.Soluzione.FILESYSTEM_Id);
-            Assert.Equal("ucHush", m.pnlMain.Tag);
-            Assert.IsType<ucHush>(m.pnlMain.Controls[0]);
         });
     }
 
@@ -341,7 +336,7 @@ public class MainWindowTests
         {
             // the stand-in's serial line as a port the start-up scan lists (SerialPort.GetPortNames)
             string dev = "/dev/ttyUSB" + (70 + Environment.TickCount % 20);
-            System.Diagnostics.Process.Start("ln", "-sfn " + p.PortaSeriale + " " + dev).WaitForExit();
+            System.Diagnostics.Process.Start("ln", "-sfn " + p.HostPort + " " + dev).WaitForExit();
             try
             {
                 Esegui(d =>
@@ -385,6 +380,10 @@ public class MainWindowTests
                     uc.txtPassword.Text = "segreta";
                     uc.cmbLivello.Text = "OP";
                     Clicca(uc, "btnAggiungi");
+                    // then its password changed on its row of the list
+                    Seleziona(Campo<DataGridView>(uc, "dgUtenti"), 1, nome);
+                    uc.txtPassword.Text = "nuova";
+                    Clicca(uc, "btnModifica");
                     f.Close();
                 });
                 d.Clicca("tsUsers");
@@ -392,14 +391,32 @@ public class MainWindowTests
             });
             Esegui(d =>
             {
-                FormMain m = d.Avvia(nome, "segreta");
+                FormMain m = d.Avvia(nome, "nuova");
                 Assert.True(m.LoginOk);
                 Assert.False(m.tsSirena.Available);
+            });
+            // deleted from the list (the question answered Yes): gone from it
+            Esegui(d =>
+            {
+                d.Avvia();
+                int righe = -1;
+                d.Quando<FormUser>(f =>
+                {
+                    ucUsers uc = (ucUsers)f.Controls[0];
+                    DataGridView g = Campo<DataGridView>(uc, "dgUtenti");
+                    Seleziona(g, 1, nome);
+                    Clicca(uc, "btnElimina");
+                    righe = 0;
+                    foreach (DataGridViewRow r in g.Rows) if (nome.Equals(r.Cells[1].Value)) righe++;
+                    f.Close();
+                });
+                d.Clicca("tsUsers");
+                Assert.Equal(0, righe);
             });
         }
         finally
         {
-            Sql("DELETE FROM USERS WHERE USERNAME = '" + nome + "';");
+            Sql("DELETE FROM USERS WHERE USERNAME = @p0;", nome);
         }
     }
 
@@ -407,7 +424,7 @@ public class MainWindowTests
     public void FirmwareUpdate_ThenTheInterfaceIsRebooted()
     {
         if (RieseguiNellaCartella()) return;
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();
@@ -446,30 +463,9 @@ public class MainWindowTests
     }
 
     [Fact]
-    public void Print_DiagnosticReportOfTheDeviceList_WithItsHeader()
-    {
-        using (PannelloTcp p = new PannelloTcp())
-            Esegui(d =>
-            {
-                FormMain m = d.Avvia();
-                d.CollegaTcp(p.Porta);
-                d.Clicca("btnLeggiLoop");
-                d.Clicca("tsDispositivi");
-                int righe = -1;
-                string riga1 = "Ditta " + Guid.NewGuid().ToString("N").Substring(0, 6);
-                d.Quando<FormIntReport>(f => { f.textBox1.Text = riga1; f.btnOk.PerformClick(); })
-                 .Quando<FormStampe>(f => { righe = f.dsMain.Tables[0].Rows.Count; f.Close(); });
-                d.Clicca("tsStampa");
-                // one row per device of the loop, and the header kept for the next printouts
-                Assert.Equal(5, righe);
-                Assert.Equal(riga1, Sql("SELECT RIGA1 FROM REPORT_INT WHERE ID_SOLUZIONE = 1;"));
-            });
-    }
-
-    [Fact]
     public void Map_DeviceDialogEditsTheDeviceLabelAndZone()
     {
-        using (PannelloTcp p = new PannelloTcp())
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
             Esegui(d =>
             {
                 FormMain m = d.Avvia();

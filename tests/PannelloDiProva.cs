@@ -1,46 +1,23 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Ports;
 using System.Threading;
 using System.Windows.Forms;
 using FireGeniusPro;
 
 /// <summary>
 /// Test helper: starts the panel stand-in (stubs/Panel, built on first use if needed) on a free
-/// 127.0.0.1 port and, for the serial line, behind a socat pty pair; builds an AnchiseComm
+/// 127.0.0.1 port and, for the serial line, behind a socat pty pair (HostPort is the program's
+/// end; uploads leave flash.bin / mcu.bin / firmware.bin in Dir); builds an AnchiseComm
 /// (AnchiseComm) pointed at it the way FormMain does.
 /// </summary>
 public sealed class PannelloDiProva : IDisposable
 {
     public int Porta;
-    public string PortaSeriale;   // host end of the pty pair
+    public string HostPort;   // host end of the pty pair
+    public string Dir;
     Process pannello, socat;
-    Thread chiusore;
-    string cartellaPty;
-    volatile bool finito;
-
-    /// <summary>Texts of the message boxes the code showed while the stand-in ran (each one is
-    /// closed at once, so a failure path cannot block the run).</summary>
-    public readonly System.Collections.Generic.List<string> Messaggi = new System.Collections.Generic.List<string>();
-
-    void ChiudiMessaggi()
-    {
-        while (!finito)
-        {
-            Thread.Sleep(300);
-            if (finito) break;
-            try
-            {
-                foreach (Form f in Application.OpenForms)
-                {
-                    if (f.GetType().Name != "MessageBoxForm") continue;
-                    lock (Messaggi) Messaggi.Add(MainWindowDriver.TestoMessaggio(f));
-                    f.BeginInvoke(new Action(f.Close));
-                }
-            }
-            catch (Exception) { }
-        }
-    }
 
     public static string Radice
     {
@@ -62,39 +39,28 @@ public sealed class PannelloDiProva : IDisposable
         get { return (Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "").Contains("ptyshim.so"); }
     }
 
-    static void Costruisci()
+    internal static void Costruisci()
     {
         if (File.Exists(Path.Combine(CartellaPannello, "Panel.exe")) && File.Exists(Shim)) return;
-        Esegui("dotnet", "build \"" + Path.Combine(Radice, "stubs", "Panel", "Panel.csproj") + "\" -nologo -v q", null, 300000);
+        using (Process p = Process.Start(new ProcessStartInfo("dotnet", "build \"" + Path.Combine(Radice, "stubs", "Panel", "Panel.csproj") + "\" -nologo -v q") { UseShellExecute = false }))
+            if (!p.WaitForExit(300000)) p.Kill();
     }
 
-    static int Esegui(string exe, string args, Action<ProcessStartInfo> prepara, int ms)
-    {
-        ProcessStartInfo psi = new ProcessStartInfo(exe, args) { UseShellExecute = false };
-        if (prepara != null) prepara(psi);
-        using (Process p = Process.Start(psi))
-        {
-            if (!p.WaitForExit(ms)) { p.Kill(); return -1; }
-            return p.ExitCode;
-        }
-    }
-
-    public static PannelloDiProva Avvia(bool seriale = false, int rebootMs = 1000)
+    public static PannelloDiProva Avvia(bool seriale = false, int rebootMs = 1000, bool device = true)
     {
         Costruisci();
         PannelloDiProva t = new PannelloDiProva();
-        t.chiusore = new Thread(t.ChiudiMessaggi) { IsBackground = true };
-        t.chiusore.Start();
         string args = "tcp 0";
         if (seriale)
         {
-            t.cartellaPty = Path.Combine(Path.GetTempPath(), "panel-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(t.cartellaPty);
-            t.PortaSeriale = Path.Combine(t.cartellaPty, "host");
-            string dev = Path.Combine(t.cartellaPty, "dev");
+            t.Dir = Path.Combine(Path.GetTempPath(), "panel-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(t.Dir);
+            t.HostPort = Path.Combine(t.Dir, "host");
+            string dev = Path.Combine(t.Dir, "dev");
             t.socat = Process.Start(new ProcessStartInfo("socat",
-                "pty,raw,echo=0,link=" + t.PortaSeriale + " pty,raw,echo=0,link=" + dev) { UseShellExecute = false });
-            for (int i = 0; i < 50 && !(File.Exists(dev) && File.Exists(t.PortaSeriale)); i++) Thread.Sleep(100);
+                "pty,raw,echo=0,link=" + t.HostPort + " pty,raw,echo=0,link=" + dev) { UseShellExecute = false });
+            for (int i = 0; i < 50 && !(File.Exists(dev) && File.Exists(t.HostPort)); i++) Thread.Sleep(100);
+            if (!device) return t;
             args += " serial " + dev;
         }
         ProcessStartInfo psi = new ProcessStartInfo("mono", "Panel.exe " + args)
@@ -105,6 +71,7 @@ public sealed class PannelloDiProva : IDisposable
             WorkingDirectory = CartellaPannello,
         };
         psi.EnvironmentVariables["PANEL_REBOOT_MS"] = rebootMs.ToString();
+        if (seriale) psi.EnvironmentVariables["PANEL_FLASH_DIR"] = t.Dir;
         psi.EnvironmentVariables.Remove("LD_PRELOAD");
         t.pannello = Process.Start(psi);
         string riga = t.pannello.StandardOutput.ReadLine();
@@ -118,8 +85,8 @@ public sealed class PannelloDiProva : IDisposable
     {
         DrasaliaSerialTcpSetting canale = new DrasaliaSerialTcpSetting();
         canale.TipoComm = seriale ? 1 : 2;
-        canale.IPAddress = seriale ? PortaSeriale : "127.0.0.1";
-        canale.SerialeLocale.NumPorta = seriale ? PortaSeriale : Porta.ToString();
+        canale.IPAddress = seriale ? HostPort : "127.0.0.1";
+        canale.SerialeLocale.NumPorta = seriale ? HostPort : Porta.ToString();
         canale.TimeOut = timeoutMs;
         AnchiseComm comm = new AnchiseComm(canale);
         // FormMain then hands over the node's own serial settings (the ctor forced Even parity)
@@ -132,43 +99,22 @@ public sealed class PannelloDiProva : IDisposable
         return comm;
     }
 
-    /// <summary>True when the run starts from the test folder, which holds the program's
-    /// FW\fw1_00.fw as Application.StartupPath expects.</summary>
-    public static bool CartellaProgramma
+    /// <summary>The program's end of the serial line, opened as the sound uploads open it.</summary>
+    public SerialPort Port()
     {
-        get { return File.Exists(Path.Combine(Application.StartupPath, "FW", "fw1_00.fw")); }
+        SerialPort p = new SerialPort(HostPort, 115200, Parity.None, 8, StopBits.One);
+        p.ReadTimeout = 500;
+        p.Open();
+        return p;
     }
 
-    /// <summary>
-    /// Runs one test method again in a child xunit run started from a copy of the console in the
-    /// test folder (so Application.StartupPath is the program's folder), with the pty shim
-    /// preloaded when asked (Mono reads LD_PRELOAD only at start). Returns the exit code.
-    /// </summary>
-    public static int Riesegui(string metodo, bool shim)
-    {
-        Costruisci();
-        string console = Environment.GetCommandLineArgs()[0];
-        if (!console.EndsWith(".exe"))
-            console = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root",
-                ".nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe");
-        string qui = Path.GetDirectoryName(typeof(PannelloDiProva).Assembly.Location);
-        foreach (string f in Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(console))))
-        {
-            string dest = Path.Combine(qui, Path.GetFileName(f));
-            if (!File.Exists(dest)) File.Copy(f, dest);
-        }
-        return Esegui("mono", "\"" + Path.Combine(qui, Path.GetFileName(console)) + "\" \"" + typeof(PannelloDiProva).Assembly.Location + "\" -noshadow -method \"" + metodo + "\"",
-            psi => { if (shim) psi.EnvironmentVariables["LD_PRELOAD"] = Shim; }, 300000);
-    }
+    public byte[] Flash { get { return File.ReadAllBytes(Path.Combine(Dir, "flash.bin")); } }
+    public byte[] Mcu { get { return File.ReadAllBytes(Path.Combine(Dir, "mcu.bin")); } }
 
     public void Dispose()
     {
-        // the closer ends before the next test shows its own message boxes (a sweep after the
-        // stand-in was disposed closed another test's box unrecorded)
-        finito = true;
-        chiusore.Join();
         try { pannello.StandardInput.Close(); if (!pannello.WaitForExit(3000)) pannello.Kill(); } catch (Exception) { }
         try { if (socat != null && !socat.HasExited) socat.Kill(); } catch (Exception) { }
-        try { if (cartellaPty != null) Directory.Delete(cartellaPty, true); } catch (Exception) { }
+        try { if (Dir != null) Directory.Delete(Dir, true); } catch (Exception) { }
     }
 }

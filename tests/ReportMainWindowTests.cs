@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using CrystalDecisions.Windows.Forms;
 using FireGeniusPro;
 using Xunit;
@@ -44,9 +43,6 @@ public class ReportMainWindowTests
 
     static DataRow Header(ReportDocument doc) => doc.Subreports[0].DataSourceTables.Single().Rows.Cast<DataRow>().Single();
 
-    static object Value(ReportDocument doc, string name, string report = "") =>
-        ((ParameterDiscreteValue)doc.ParameterFields.Find(name, report).CurrentValues[0]).Value;
-
     [Fact]
     public void Print_HeaderEdited_GoesIntoTheDiagnosisAndIsLoadedBackAtTheNextStart()
     {
@@ -70,7 +66,7 @@ public class ReportMainWindowTests
 
             Assert.Equal("ReportDiagnosi", edited.Name);
             Assert.Equal(new[] { "Ingresso", "Corridoio" }, edited.DataSourceTables.Single().Rows.Cast<DataRow>().Select(r => r["Label"]));
-            Assert.Equal("DIAGNOSI", Value(edited, "Par0", "Intestazione"));
+            Assert.Equal("DIAGNOSI", ReportTests.Value(edited, "Par0", "Intestazione"));
             // the logo goes in as BMP bytes; the lines, saved, come back at the next start
             Assert.Equal("BM", System.Text.Encoding.ASCII.GetString((byte[])Header(edited)["Img"], 0, 2));
             foreach (ReportDocument doc in new[] { edited, next })

@@ -20,13 +20,13 @@ using static FireGeniusPro.DrasaliaGeneral;
 /// <summary>
 /// The report jobs run FormStampe's own load path (the form is shown, not as a dialog) up to the
 /// Crystal Reports stand-in (stubs/CrystalDecisions); what its viewer was given is inspected. A
-/// message box the code shows (on the test's thread) is closed and recorded, so nothing blocks.
+/// message box the code shows (on the test's thread) is closed and recorded (MainWindowDriver), so nothing blocks.
 /// </summary>
 [Collection("Reports")]
 public class ReportTests : IDisposable
 {
-    readonly Timer closer = new Timer { Interval = 50 };
-    readonly List<string> messages = new List<string>();
+    readonly MainWindowDriver closer = new MainWindowDriver();
+    List<string> messages => closer.Messaggi;
     readonly List<Form> shown = new List<Form>();
 
     /// <summary>
@@ -41,19 +41,6 @@ public class ReportTests : IDisposable
         var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
         if (!setup.ApplicationBase.EndsWith("/"))
             setup.ApplicationBase += "/";
-    }
-
-    public ReportTests()
-    {
-        closer.Tick += (s, e) =>
-        {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox") && !f.InvokeRequired).ToList())
-            {
-                messages.Add(MainWindowDriver.TestoMessaggio(f));
-                f.Close();
-            }
-        };
-        closer.Start();
     }
 
     public void Dispose()
@@ -92,20 +79,12 @@ public class ReportTests : IDisposable
         return ram;
     }
 
-    static object Value(ReportDocument doc, string name, string report = "") =>
+    internal static object Value(ReportDocument doc, string name, string report = "") =>
         ((ParameterDiscreteValue)doc.ParameterFields.Find(name, report).CurrentValues[0]).Value;
 
     /// <summary>String file lines whose caption names its group and argomento ("240.1").</summary>
-    static globaldatatype Captions()
-    {
-        string file = Path.GetTempFileName();
-        File.WriteAllLines(file, Enumerable.Range(0, 64).Select(n => "240." + n + ";;;240;;;" + n + ";;")
-            .Concat(Enumerable.Range(0, 11).Select(n => "210." + n + ";;;210;;;" + n + ";;")));
-        var dati = new globaldatatype();
-        StringheFunct.LoadStringheInd(file, 0, 9999999, ref dati.StringheGlobali);
-        File.Delete(file);
-        return dati;
-    }
+    static globaldatatype Captions() => BaseTests.DatiConStringhe(Enumerable.Range(0, 64).Select(n => "240." + n + ";;;240;;;" + n + ";;")
+        .Concat(Enumerable.Range(0, 11).Select(n => "210." + n + ";;;210;;;" + n + ";;")));
 
     [Fact]
     public void DiagnosticReportGetsTheDevicesTheHeaderAndItsCaptions()

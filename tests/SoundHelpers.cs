@@ -1,12 +1,10 @@
-// Helpers for the sound tests (HushTests.cs, HushTabTests.cs): the panel stand-in on a serial pseudo-terminal,
-// a fresh copy of the program's database, WAV files made on the fly.
+// Helpers for the sound tests (HushTests.cs, HushTabTests.cs): a fresh copy of the program's
+// database, WAV files made on the fly.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
 using System.IO;
-using System.IO.Ports;
 using System.Threading;
 using NAudio.Wave;
 
@@ -14,16 +12,6 @@ namespace Tests
 {
     static class SoundFiles
     {
-        public static string Root
-        {
-            get
-            {
-                string d = AppDomain.CurrentDomain.BaseDirectory;
-                while (d != null && !Directory.Exists(Path.Combine(d, "stubs"))) d = Path.GetDirectoryName(d.TrimEnd('/'));
-                return d;
-            }
-        }
-
         static readonly List<string> made = new List<string>();
 
         /// <summary>A new temporary folder, removed when the test run ends.</summary>
@@ -87,64 +75,6 @@ namespace Tests
                 }
             }
             return f;
-        }
-    }
-
-    /// <summary>
-    /// The panel stand-in (stubs/Panel, with its flash blocks) on one end of a socat pty pair;
-    /// HostPort is the other end, for the program's SerialPort (the test process runs with the
-    /// stand-in's ptyshim.so preloaded). Uploads leave flash.bin / mcu.bin in Dir.
-    /// </summary>
-    sealed class SerialPanel : IDisposable
-    {
-        public readonly string Dir;
-        public readonly string HostPort;
-        Process socat, panel;
-
-        public SerialPanel(bool device = true)
-        {
-            Dir = SoundFiles.TempDir();
-            HostPort = Path.Combine(Dir, "host");
-            string dev = Path.Combine(Dir, "dev");
-            socat = Start("socat", "pty,raw,echo=0,link=" + HostPort + " pty,raw,echo=0,link=" + dev, null);
-            for (int i = 0; i < 100 && !(File.Exists(HostPort) && File.Exists(dev)); i++) Thread.Sleep(50);
-            if (!device) return;
-            string exe = Path.Combine(SoundFiles.Root, "stubs", "Panel", "bin", "Debug", "net48", "Panel.exe");
-            panel = Start("mono", "\"" + exe + "\" serial \"" + dev + "\"", Dir);
-            string line;
-            while ((line = panel.StandardOutput.ReadLine()) != null && !line.StartsWith("PANEL SERIAL")) { }
-        }
-
-        static Process Start(string file, string args, string flashDir)
-        {
-            ProcessStartInfo si = new ProcessStartInfo(file, args);
-            si.UseShellExecute = false;
-            si.RedirectStandardInput = true;
-            si.RedirectStandardOutput = true;
-            si.EnvironmentVariables.Remove("LD_PRELOAD");
-            if (flashDir != null) si.EnvironmentVariables["PANEL_FLASH_DIR"] = flashDir;
-            return Process.Start(si);
-        }
-
-        public SerialPort Port()
-        {
-            SerialPort p = new SerialPort(HostPort, 115200, Parity.None, 8, StopBits.One);
-            p.ReadTimeout = 500;
-            p.Open();
-            return p;
-        }
-
-        public byte[] Flash { get { return File.ReadAllBytes(Path.Combine(Dir, "flash.bin")); } }
-        public byte[] Mcu { get { return File.ReadAllBytes(Path.Combine(Dir, "mcu.bin")); } }
-
-        public void Dispose()
-        {
-            foreach (Process p in new[] { panel, socat })
-            {
-                if (p == null) continue;
-                try { if (!p.HasExited) p.Kill(); p.WaitForExit(2000); } catch (Exception) { }
-            }
-            try { Directory.Delete(Dir, true); } catch (Exception) { }
         }
     }
 
