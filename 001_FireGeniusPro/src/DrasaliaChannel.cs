@@ -149,8 +149,8 @@ namespace FireGeniusPro
         }
 
         /// <summary>Builds the plain (not yet COBS-encoded) request frame.</summary>
-        public static byte[] CostruisciFrame(byte op, byte loc, byte cluster, byte panel, byte AdrressCommand,
-                                             uint Address, ushort NumByte, byte[] data, int dataLen)
+        static byte[] CostruisciFrame(byte op, byte loc, byte cluster, byte panel, byte AdrressCommand,
+                                      uint Address, ushort NumByte, byte[] data, int dataLen)
         {
             byte[] f = new byte[HeaderLen + dataLen + 1];
             f[0] = (byte)(loc == 0 ? 0x04 : 0x02);
@@ -176,7 +176,7 @@ namespace FireGeniusPro
         /// Checks a plain reply against its request frame: both CRCs, the echoed address command
         /// and address, the length. Returns the reply data (status in [4]) or null.
         /// </summary>
-        public static byte[] LeggiRisposta(byte[] richiesta, byte[] r, int len, out byte status)
+        static byte[] LeggiRisposta(byte[] richiesta, byte[] r, int len, out byte status)
         {
             status = 0xFF;
             if (len < HeaderLen + 1 || crc8_calc(r, 13, 0) != r[13]) return null;
