@@ -11,9 +11,10 @@ using static FireGeniusPro.DrasaliaGeneral;
 using static MainWindowDriver;
 
 /// <summary>
-/// The print job of the main window (Stampa on the device list), behind the login, driven by the
-/// main-window driver: the header question, the header editor (FormIntReport), the print preview
-/// (FormStampe) and what the Crystal Reports stand-in's viewer got. The program's database is
+/// The print job of the main window (Stampa on the device list of the loop read from the panel
+/// stand-in), behind the login, driven by the main-window driver: the header question, the header
+/// editor (FormIntReport), the print preview (FormStampe) and what the Crystal Reports stand-in's
+/// viewer got. The program's database is
 /// put back afterwards.
 /// </summary>
 [Collection("MainWindow")]
@@ -23,16 +24,12 @@ public class ReportMainWindowTests
 
     static ReportMainWindowTests() { ReportTests.BaseDirectoryWithSeparator(); }
 
-    /// <summary>Two enrolled devices on the device list, then Stampa; gives back what the preview got.</summary>
-    static ReportDocument PrintDeviceList(MainWindowDriver d, Action<FormIntReport> edit)
+    /// <summary>The loop read from the panel stand-in, the device list, then Stampa; gives back what the preview got.</summary>
+    static ReportDocument PrintDeviceList(MainWindowDriver d, int porta, Action<FormIntReport> edit)
     {
-        FormMain m = d.Main;
+        d.CollegaTcp(porta);
+        d.Clicca("btnLeggiLoop");
         d.Clicca("tsDispositivi");
-        var loop = m._Ram_Globale.LanCluster[m.A[0]].Nodo[m.A[1]].LoopModulePrg[m.A[3]].LoopPrg[m.A[4]];
-        loop.Device[5].CommonLinePrg.Flags.Enrolled = 0x10;
-        loop.Device[5].CommonLinePrg.Label = "Ingresso";
-        loop.Device[9].CommonLinePrg.Flags.Enrolled = 0x10;
-        loop.Device[9].CommonLinePrg.Label = "Corridoio";
         ReportDocument doc = null;
         // the question "edit the header?" is answered with RispostaMessaggi
         if (edit != null) d.Quando<FormIntReport>(f => { edit(f); f.btnOk.PerformClick(); });
@@ -51,21 +48,25 @@ public class ReportMainWindowTests
         try
         {
             ReportDocument edited = null, next = null;
-            Esegui(d =>
+            using (PannelloDiProva p = PannelloDiProva.Avvia())
             {
-                d.Avvia();
-                d.RispostaMessaggi = DialogResult.Yes;
-                edited = PrintDeviceList(d, f => { f.textBox1.Text = "Ditta Srl"; f.textBox5.Text = "Tel. 0"; f.txtTitolo.Text = "DIAGNOSI"; });
-            });
-            Esegui(d =>
-            {
-                d.Avvia();
-                d.RispostaMessaggi = DialogResult.No;
-                next = PrintDeviceList(d, null);
-            });
+                Esegui(d =>
+                {
+                    d.Avvia();
+                    d.RispostaMessaggi = DialogResult.Yes;
+                    edited = PrintDeviceList(d, p.Porta, f => { f.textBox1.Text = "Ditta Srl"; f.textBox5.Text = "Tel. 0"; f.txtTitolo.Text = "DIAGNOSI"; });
+                });
+                Esegui(d =>
+                {
+                    d.Avvia();
+                    d.RispostaMessaggi = DialogResult.No;
+                    next = PrintDeviceList(d, p.Porta, null);
+                });
+            }
 
             Assert.Equal("ReportDiagnosi", edited.Name);
-            Assert.Equal(new[] { "Ingresso", "Corridoio" }, edited.DataSourceTables.Single().Rows.Cast<DataRow>().Select(r => r["Label"]));
+            // one row per device of the stand-in's loop
+            Assert.Equal(5, edited.DataSourceTables.Single().Rows.Count);
             Assert.Equal("DIAGNOSI", ReportTests.Value(edited, "Par0", "Intestazione"));
             // the logo goes in as BMP bytes; the lines, saved, come back at the next start
             Assert.Equal("BM", System.Text.Encoding.ASCII.GetString((byte[])Header(edited)["Img"], 0, 2));
