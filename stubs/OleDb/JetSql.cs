@@ -5,7 +5,10 @@
 //   ? and @name            -> @p0, @p1, ... in order (Jet binds parameters by position)
 //   [NAME ] (inner spaces) -> [NAME]  (Jet trims them)
 //   "text" (Jet string)    -> 'text'
+//   ALTER TABLE t ADD a x, b y     -> ALTER TABLE t ADD COLUMN a x; ALTER TABLE t ADD COLUMN b y
+//   ALTER TABLE t ALTER COLUMN c x -> SELECT 0 (no type change in SQLite, whose columns take any type)
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace System.Data.OleDb
 {
@@ -84,6 +87,19 @@ namespace System.Data.OleDb
                     i++;
                 }
             }
+            return AlterTable(o.ToString());
+        }
+
+        /// <summary>Jet's ALTER TABLE forms SQLite lacks: one ADD COLUMN per column added; a column
+        /// type change becomes a statement with no effect.</summary>
+        private static string AlterTable(string sql)
+        {
+            Match m = Regex.Match(sql, @"^\s*ALTER\s+TABLE\s+(\S+)\s+(ADD|ALTER)\s+(?:COLUMN\s+)?(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!m.Success) return sql;
+            if (string.Equals(m.Groups[2].Value, "ALTER", StringComparison.OrdinalIgnoreCase)) return "SELECT 0";
+            StringBuilder o = new StringBuilder();
+            foreach (string column in m.Groups[3].Value.Split(','))
+                o.Append("ALTER TABLE ").Append(m.Groups[1].Value).Append(" ADD COLUMN ").Append(column.Trim()).Append(';');
             return o.ToString();
         }
 
