@@ -314,6 +314,41 @@ public class DatabaseTests : IDisposable
         NoMessages();
     }
 
+    [Fact]
+    public void UpgradeFromVersion1_00ReachesVersion1_03()
+    {
+        // The steps read their data files from Application.StartupPath\Data: the test runs in a
+        // child run started from the tests' folder. That run puts the shipped database back
+        // itself, so it is kept again for this run's Dispose.
+        try { if (MainWindowDriver.RieseguiNellaCartella(classe: nameof(DatabaseTests))) return; }
+        finally { if (!File.Exists(Kept)) File.Copy(Shipped, Kept); }
+        // A database as version 1.00 left it: without what the steps create (the HUSH tables, the
+        // FILESYSTEM columns MODELS and DESCRIPTION; file systems 2 and 8 the shipped one lacks).
+        FormsTests.Sql(file, ".parameter set @version \"'1.00'\"\n.parameter set @idas 1\n"
+            + "UPDATE ApplicationSetting SET VersioneDB = @version WHERE IDAS = @idas;\n"
+            + "DROP TABLE FILE_HS; DROP TABLE FILESYSTEM_HS; DROP TABLE RESOURCE_HS;\n"
+            + "DROP TABLE SEQ_SLOT_HS; DROP TABLE SEQUENCE_HS; DROP TABLE LANGUAGE_HS;\n"
+            + "ALTER TABLE FILESYSTEM DROP COLUMN MODELS; ALTER TABLE FILESYSTEM DROP COLUMN DESCRIPTION;\n");
+        var caricaProgetti = Database.CaricaProgetti;
+        var conn = Connection(caricaProgetti);
+        Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
+
+        // As FormMain_Load after the login.
+        Database.UpdateDatabase("1.03", conn);
+
+        Assert.Equal("1.03", FormsTests.Sql(file, "SELECT VersioneDB FROM ApplicationSetting;"));
+        var fs = Database.LoadSIRENA_FS(0, "FILESYSTEM", conn, -1).Tables[0];
+        Assert.Equal(new[] { 0, 2, 8 }, fs.Rows.Cast<DataRow>().Select(r => (int)r["FS_ID"]).OrderBy(i => i));
+        Assert.StartsWith("ES1030", (string)fs.Select("FS_ID=2")[0]["MODELS"]);
+        Assert.StartsWith("0, SILENCE", (string)fs.Select("FS_ID=2")[0]["DESCRIPTION"]);
+        Assert.Equal(250, Rows(Database.LoadSIRENA_FS(0, "FILE", conn, 2)).Length);
+        Assert.Equal(250, Rows(Database.LoadSIRENA_FS(0, "FILE", conn, 8)).Length);
+        Assert.Equal("HUSH", Rows(Database.LoadSIRENA_FS_HUSH(0, "FILESYSTEM_HS", conn, 1, 1)).Single()[1]);
+        Assert.Equal(12, Rows(Database.LoadSIRENA_FS_HUSH(0, "LANGUAGE_HS", conn, 1, 1)).Length);
+        Assert.Equal(191, Rows(Database.LoadSIRENA_FS_HUSH(0, "RESOURCE_HS", conn, 1, 1)).Length);
+        NoMessages();
+    }
+
     /// <summary>A panel installation with a value in several of the tables the whole-programming
     /// save writes: project, cluster, panel, zone, group, LAN (a 32-bit unsigned address, an enum),
     /// an enrolled loop with one device and its common line.</summary>
