@@ -295,11 +295,10 @@ public class DatabaseTests : IDisposable
         finally { if (!File.Exists(Kept)) File.Copy(Shipped, Kept); }
         // A database as version 1.00 left it: without what the steps create (the HUSH tables, the
         // FILESYSTEM columns MODELS and DESCRIPTION; file systems 2 and 8 the shipped one lacks).
-        FormsTests.Sql(file, ".parameter set @version \"'1.00'\"\n.parameter set @idas 1\n"
-            + "UPDATE ApplicationSetting SET VersioneDB = @version WHERE IDAS = @idas;\n"
+        FormsTests.Sql(file, "UPDATE ApplicationSetting SET VersioneDB = @p0 WHERE IDAS = @p1;\n"
             + "DROP TABLE FILE_HS; DROP TABLE FILESYSTEM_HS; DROP TABLE RESOURCE_HS;\n"
             + "DROP TABLE SEQ_SLOT_HS; DROP TABLE SEQUENCE_HS; DROP TABLE LANGUAGE_HS;\n"
-            + "ALTER TABLE FILESYSTEM DROP COLUMN MODELS; ALTER TABLE FILESYSTEM DROP COLUMN DESCRIPTION;\n");
+            + "ALTER TABLE FILESYSTEM DROP COLUMN MODELS; ALTER TABLE FILESYSTEM DROP COLUMN DESCRIPTION;\n", "1.00", 1);
         var caricaProgetti = Database.CaricaProgetti;
         var conn = Connection(caricaProgetti);
         Assert.True(Database.ApriChiudiConnessione(ref conn, "", "", file, true));
@@ -317,6 +316,8 @@ public class DatabaseTests : IDisposable
         Assert.Equal("HUSH", Rows(Database.LoadSIRENA_FS_HUSH(0, "FILESYSTEM_HS", conn, 1, 1)).Single()[1]);
         Assert.Equal(12, Rows(Database.LoadSIRENA_FS_HUSH(0, "LANGUAGE_HS", conn, 1, 1)).Length);
         Assert.Equal(191, Rows(Database.LoadSIRENA_FS_HUSH(0, "RESOURCE_HS", conn, 1, 1)).Length);
+        // and the HUSH view opens it (its tables as the upgrade created them)
+        Assert.Equal(12, new T_HushFileSystem(file, 1).Get_Languages().Count);
         NoMessages();
     }
 

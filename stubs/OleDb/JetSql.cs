@@ -7,6 +7,7 @@
 //   "text" (Jet string)    -> 'text'
 //   ALTER TABLE t ADD a x, b y     -> ALTER TABLE t ADD COLUMN a x; ALTER TABLE t ADD COLUMN b y
 //   ALTER TABLE t ALTER COLUMN c x -> SELECT 0 (no type change in SQLite, whose columns take any type)
+//   Long (a column type in CREATE/ALTER TABLE) -> INT (Jet's 32-bit integer, read back as Int32)
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -72,6 +73,8 @@ namespace System.Data.OleDb
                     int j = i;
                     while (j < sql.Length && IsWord(sql[j])) j++;
                     string word = sql.Substring(i, j - i);
+                    if (string.Equals(word, "Long", StringComparison.OrdinalIgnoreCase) && Regex.IsMatch(sql, @"^\s*(CREATE|ALTER)\s+TABLE", RegexOptions.IgnoreCase))
+                        word = "INT";
                     o.Append(word);
                     i = j;
                     if (string.Equals(word, "DELETE", StringComparison.OrdinalIgnoreCase))
