@@ -4,20 +4,19 @@
  * NAudio 1.10.0's WaveOut (used by ucHush.playWave and UserControl1) P/Invokes winmm.dll; Mono
  * maps that name to this library (dllmap in NAudio.dll.config beside NAudio.dll). It is a plain
  * device: one output, no sound card. Buffers written with waveOutWrite are consumed on a thread
- * of the open device: their bytes are counted (waveOutGetPosition) and, when the environment
- * variable WINMM_STUB_OUT names a file, appended to that file; then the buffer is marked done
- * and handed back as NAudio expects, so playback proceeds to the end of the stream:
- *   - CALLBACK_FUNCTION: the callback is called with WOM_DONE and the header;
- *   - CALLBACK_WINDOW (WaveOut created on a Windows Forms thread): MM_WOM_DONE is posted to the
- *     window through Mono's Windows Forms message queue (System.Windows.Forms.XplatUI.PostMessage,
- *     reached with Mono's embedding API, in the application domain that opened the device), as
- *     winmm does on Windows.
+ * of the open device: when the environment variable WINMM_STUB_OUT names a file, their bytes
+ * are appended to that file; then the buffer is marked done and handed back as NAudio expects,
+ * so playback proceeds to the end of the stream: ucHush.playWave creates its WaveOut on the
+ * Windows Forms thread, so NAudio asks for a window callback (CALLBACK_WINDOW), and MM_WOM_DONE
+ * is posted to the window through Mono's Windows Forms message queue
+ * (System.Windows.Forms.XplatUI.PostMessage, reached with Mono's embedding API, in the
+ * application domain that opened the device), as winmm does on Windows.
  * Samples are consumed at once, not in real time. With the library present an unused WaveOut
  * no longer takes the process down in its finalizer (waveOutClose of a null handle is an error
  * code, not a missing DLL).
- * Entry points: the ones NAudio's WaveOut calls: waveOutGetNumDevs, waveOutOpen, waveOutClose,
- * waveOutPrepareHeader, waveOutUnprepareHeader, waveOutWrite, waveOutReset, waveOutPause,
- * waveOutRestart, waveOutGetPosition, waveOutSetVolume, waveOutGetVolume.
+ * Entry points: the ones NAudio's WaveOut calls on the program's paths (new WaveOut, Init, Play,
+ * Stop, its finalizer): waveOutOpen, waveOutClose, waveOutPrepareHeader, waveOutUnprepareHeader,
+ * waveOutWrite, waveOutReset.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -39,12 +38,7 @@ typedef uint32_t MMRESULT;
 #define WHDR_PREPARED 0x02
 #define WHDR_INQUEUE 0x10
 
-#define CALLBACK_TYPEMASK 0x70000
-#define CALLBACK_WINDOW 0x10000
-#define CALLBACK_FUNCTION 0x30000
-
 #define MM_WOM_DONE 0x3BD
-#define TIME_BYTES 4
 
 typedef struct wavehdr {
     char *lpData;
@@ -67,28 +61,16 @@ typedef struct {
     uint16_t cbSize;
 } WAVEFORMATEX;
 
-typedef struct {
-    uint32_t wType;
-    uint32_t u[2];
-} MMTIME;
-
-typedef void (*WAVECALLBACK)(void *hwo, uint32_t msg, uintptr_t instance, WAVEHDR *hdr, uintptr_t reserved);
-
 typedef struct device {
     pthread_mutex_t lock;
     WAVEHDR *queue[64];   /* buffers written and not yet consumed */
     int head, count;
     WAVEHDR *done[64];    /* buffers reset, to hand back without playing */
     int ndone;
-    int paused, closing, running;
-    uint64_t bytes;
-    uint32_t volume;
-    uint32_t flags;
-    uintptr_t callback, instance;
+    int closing, running;
+    uintptr_t callback; /* the window */
     void *domain; /* Mono application domain of the caller of waveOutOpen (window callback) */
 } device;
-
-static uint32_t g_volume = 0xFFFFFFFF;
 
 static void free_device(device *d)
 {
@@ -136,7 +118,6 @@ static int find_mono(void)
 
 static void notify_done(device *d, WAVEHDR *h)
 {
-    uint32_t type = d->flags & CALLBACK_TYPEMASK;
     void *thread = NULL;
     /* The callback runs managed code in the application domain that opened the device; the
      * device thread leaves Mono again afterwards, so that the domain can be unloaded. */
@@ -144,9 +125,7 @@ static void notify_done(device *d, WAVEHDR *h)
         thread = mono.thread_attach(d->domain);
         mono.domain_set(d->domain, 0);
     }
-    if (type == CALLBACK_FUNCTION && d->callback) {
-        ((WAVECALLBACK)d->callback)(d, MM_WOM_DONE, d->instance, h, 0);
-    } else if (type == CALLBACK_WINDOW && d->callback && d->domain && mono.post) {
+    if (d->callback && d->domain && mono.post) {
         intptr_t hwnd = (intptr_t)d->callback, wparam = (intptr_t)d, lparam = (intptr_t)h;
         int32_t msg = MM_WOM_DONE;
         void *args[4] = { &hwnd, &msg, &wparam, &lparam };
@@ -157,7 +136,7 @@ static void notify_done(device *d, WAVEHDR *h)
         mono.thread_detach(thread);
 }
 
-static void consume(device *d, WAVEHDR *h)
+static void consume(WAVEHDR *h)
 {
     const char *path = getenv("WINMM_STUB_OUT");
     if (path && *path && h->lpData && h->dwBufferLength) {
@@ -167,7 +146,6 @@ static void consume(device *d, WAVEHDR *h)
             fclose(f);
         }
     }
-    d->bytes += h->dwBufferLength;
 }
 
 /* Runs while the device has buffers to consume or hand back, then ends (started again by the
@@ -176,7 +154,7 @@ static void *device_thread(void *arg)
 {
     device *d = arg;
     pthread_mutex_lock(&d->lock);
-    while (!d->closing && (d->ndone > 0 || (!d->paused && d->count > 0))) {
+    while (!d->closing && (d->ndone > 0 || d->count > 0)) {
         WAVEHDR *h;
         if (d->ndone > 0) {
             h = d->done[--d->ndone];
@@ -184,7 +162,7 @@ static void *device_thread(void *arg)
             h = d->queue[d->head];
             d->head = (d->head + 1) % 64;
             d->count--;
-            consume(d, h);
+            consume(h);
         }
         h->dwFlags = (h->dwFlags & ~WHDR_INQUEUE) | WHDR_DONE;
         pthread_mutex_unlock(&d->lock);
@@ -212,11 +190,6 @@ static void wake(device *d)
         d->running = 0;
 }
 
-uint32_t waveOutGetNumDevs(void)
-{
-    return 1;
-}
-
 MMRESULT waveOutOpen(device **phwo, intptr_t device_id, const WAVEFORMATEX *fmt, uintptr_t callback,
                      uintptr_t instance, uint32_t flags)
 {
@@ -229,9 +202,6 @@ MMRESULT waveOutOpen(device **phwo, intptr_t device_id, const WAVEFORMATEX *fmt,
         return MMSYSERR_NOMEM;
     pthread_mutex_init(&d->lock, NULL);
     d->callback = callback;
-    d->instance = instance;
-    d->flags = flags;
-    d->volume = g_volume;
     if (find_mono())
         d->domain = mono.domain_get();
     *phwo = d;
@@ -303,63 +273,7 @@ MMRESULT waveOutReset(device *d)
         d->head = (d->head + 1) % 64;
         d->count--;
     }
-    d->paused = 0;
-    d->bytes = 0;
     wake(d);
     pthread_mutex_unlock(&d->lock);
-    return MMSYSERR_NOERROR;
-}
-
-MMRESULT waveOutPause(device *d)
-{
-    if (!d)
-        return MMSYSERR_INVALHANDLE;
-    pthread_mutex_lock(&d->lock);
-    d->paused = 1;
-    pthread_mutex_unlock(&d->lock);
-    return MMSYSERR_NOERROR;
-}
-
-MMRESULT waveOutRestart(device *d)
-{
-    if (!d)
-        return MMSYSERR_INVALHANDLE;
-    pthread_mutex_lock(&d->lock);
-    d->paused = 0;
-    wake(d);
-    pthread_mutex_unlock(&d->lock);
-    return MMSYSERR_NOERROR;
-}
-
-MMRESULT waveOutGetPosition(device *d, MMTIME *t, uint32_t size)
-{
-    if (!d)
-        return MMSYSERR_INVALHANDLE;
-    if (!t)
-        return MMSYSERR_INVALPARAM;
-    pthread_mutex_lock(&d->lock);
-    t->wType = TIME_BYTES;
-    t->u[0] = (uint32_t)d->bytes;
-    pthread_mutex_unlock(&d->lock);
-    return MMSYSERR_NOERROR;
-}
-
-MMRESULT waveOutSetVolume(device *d, uint32_t volume)
-{
-    if (d) {
-        pthread_mutex_lock(&d->lock);
-        d->volume = volume;
-        pthread_mutex_unlock(&d->lock);
-    } else {
-        g_volume = volume;
-    }
-    return MMSYSERR_NOERROR;
-}
-
-MMRESULT waveOutGetVolume(device *d, uint32_t *volume)
-{
-    if (!volume)
-        return MMSYSERR_INVALPARAM;
-    *volume = d ? d->volume : g_volume;
     return MMSYSERR_NOERROR;
 }
