@@ -46,8 +46,6 @@ namespace CrystalDecisions.Windows.Forms
             base.Refresh();
             }
 
-        public void RefreshReport() { Refresh(); }
-
         private void Mostra()
             {
             _tabs.TabPages.Clear();

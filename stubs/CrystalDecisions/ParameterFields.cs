@@ -7,8 +7,6 @@ namespace CrystalDecisions.Shared
     {
     public class ParameterFields : List<ParameterField>
         {
-        public ParameterField this[string name] { get { return Find(name, ""); } }
-
         public ParameterField Find(string name, string reportName)
             {
             return Find(f => f.Name == name && f.ReportName == reportName);

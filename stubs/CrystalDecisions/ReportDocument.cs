@@ -18,7 +18,7 @@ namespace CrystalDecisions.CrystalReports.Engine
         public EngineException(string message) : base(message) { }
         }
 
-    public class ReportDocument : IDisposable
+    public class ReportDocument
         {
         private readonly ReportDocument _main;
         private readonly List<DataTable> _tables = new List<DataTable>();
@@ -35,7 +35,6 @@ namespace CrystalDecisions.CrystalReports.Engine
 
         public string Name { get; private set; } = "";
         public string FileName { get; private set; } = "";
-        public bool IsLoaded { get; private set; }
         public Subreports Subreports { get { return _subreports; } }
         /// <summary>Every parameter set on the report and its subreports (ReportName "" is the main report).</summary>
         public ParameterFields ParameterFields { get { return _main == null ? _parameterFields : _main.ParameterFields; } }
@@ -56,7 +55,6 @@ namespace CrystalDecisions.CrystalReports.Engine
                     _subreports.Add(new ReportDocument(this, l.Substring(10)));
                 }
             FileName = filename;
-            IsLoaded = true;
             }
 
         public void SetDataSource(DataSet dataSet)
@@ -74,30 +72,21 @@ namespace CrystalDecisions.CrystalReports.Engine
 
         public void SetParameterValue(string name, object val)
             {
-            SetParameterValue(name, val, _main == null ? "" : Name);
+            SetParameterValue(name, val, "");
             }
 
         public void SetParameterValue(string name, object val, string subreport)
             {
-            if (!IsLoaded && _main == null)
-                throw new EngineException("The report is not loaded.");
-            ParameterField field = ParameterFields.Find(name, subreport ?? "");
+            ParameterField field = ParameterFields.Find(name, subreport);
             if (field == null)
                 {
-                field = new ParameterField { Name = name, ReportName = subreport ?? "" };
+                field = new ParameterField { Name = name, ReportName = subreport };
                 ParameterFields.Add(field);
                 }
             field.CurrentValues.Clear();
             field.CurrentValues.Add(new ParameterDiscreteValue { Value = val });
             }
-
-        public void Close() { }
-
-        public void Dispose() { }
         }
 
-    public class Subreports : List<ReportDocument>
-        {
-        public ReportDocument this[string name] { get { return Find(s => s.Name == name); } }
-        }
+    public class Subreports : List<ReportDocument> { }
     }
