@@ -16,22 +16,14 @@ namespace System.Data.OleDb
         public string ConnectionString
         {
             get { return _connectionString; }
-            set
-            {
-                // As OleDb: the string of an open connection can't change.
-                if (Inner != null && value != _connectionString)
-                    throw new InvalidOperationException("Not allowed to change the 'ConnectionString' property. The connection's current state is open.");
-                _connectionString = value ?? "";
-            }
+            set { _connectionString = value; }
         }
 
         public void Open()
         {
-            if (Inner != null)
-                throw new InvalidOperationException("The connection is already Open.");
             string file = DataSource(_connectionString);
             // Jet opens an existing file only; SQLite would create an empty one.
-            if (file.Length == 0 || !File.Exists(file))
+            if (!File.Exists(file))
                 throw new FileNotFoundException("Could not find file '" + file + "'.", file);
             SqliteConnection c = new SqliteConnection("Data Source=" + file + ";Version=3");
             c.Open();
@@ -55,19 +47,16 @@ namespace System.Data.OleDb
             Close();
         }
 
-        /// <summary>The value of "Data Source=" as a path of this system: '\' becomes '/', a drive
-        /// letter goes (as MONO_IOMAP=all does for managed file access).</summary>
+        /// <summary>The value of "Data Source=" as a path of this system: '\' becomes '/' (as
+        /// MONO_IOMAP=all does for managed file access).</summary>
         internal static string DataSource(string connectionString)
         {
             foreach (string part in connectionString.Split(';'))
             {
                 int eq = part.IndexOf('=');
-                if (eq < 0 || !string.Equals(part.Substring(0, eq).Trim(), "Data Source", StringComparison.OrdinalIgnoreCase))
+                if (!string.Equals(part.Substring(0, eq).Trim(), "Data Source", StringComparison.OrdinalIgnoreCase))
                     continue;
-                string file = part.Substring(eq + 1).Trim().Trim('"').Replace('\\', '/');
-                if (file.Length >= 2 && file[1] == ':' && char.IsLetter(file[0]))
-                    file = file.Substring(2);
-                return file;
+                return part.Substring(eq + 1).Trim().Replace('\\', '/');
             }
             return "";
         }
