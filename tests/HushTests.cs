@@ -280,7 +280,7 @@ namespace Tests
             ToolStripLabel info = new ToolStripLabel();
             SoundFiles.OffTestContext(() => reader.StartTransfer(ref bar, ref info));
             DateTime end = DateTime.Now.AddMinutes(2);
-            while ((reader.IsBusy || info.Text == "") && DateTime.Now < end) Thread.Sleep(100);
+            while (string.IsNullOrEmpty(info.Text) && DateTime.Now < end) Thread.Sleep(100);
             Assert.False(bar.Visible);
             Assert.False(reader.myPort.IsOpen);
             message = info.Text;

@@ -64,12 +64,6 @@ namespace FireGeniusPro
             mWorker.RunWorkerAsync();
         }
 
-        /// <summary>True while the reading runs.</summary>
-        public bool IsBusy
-        {
-            get { return mWorker != null && mWorker.IsBusy; }
-        }
-
         private void LeggiSirena_DoWork(object sender, DoWorkEventArgs e)
         {
             byte[] image = new byte[256];
