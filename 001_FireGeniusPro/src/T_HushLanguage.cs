@@ -26,11 +26,10 @@ namespace FireGeniusPro
 
         protected int _Language_ID;
 
-        public T_HushLanguage(int id, string code, int active = 0)
+        public T_HushLanguage(int id, string code)
         {
             _Language_ID = id;
             Language_Code = code;
-            Language_Active = active;
         }
 
         public int Language_ID { get { return _Language_ID; } }
