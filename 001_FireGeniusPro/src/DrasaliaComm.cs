@@ -11,6 +11,10 @@ namespace FireGeniusPro
 
 
         public DrasaliaChannel channel;
+        /// <summary>
+        /// _myCanale is the link target: LeggiPanel overwrites its Panel on every call, and its Cluster
+        /// only when asked.
+        /// </summary>
         public DrasaliaSerialTcpSetting _myCanale;
         public ToolStripProgressBar pb;
         public ToolStripLabel lblRW;
@@ -42,6 +46,9 @@ namespace FireGeniusPro
             return esito;
         }
         
+        /// <summary>
+        /// MappaRam supplies the PanelPrg base address for the read of LeggiPanel.
+        /// </summary>
         public DrasaliaComm.RamMap MappaRam = new DrasaliaComm.RamMap();
         public globaldatatype _DatiGlobali = new globaldatatype();
         public byte[] LongBuffer = new byte[1];

@@ -180,8 +180,8 @@ namespace FireGeniusPro
             // Trasferimento Wellavex
             ManageSiren myWELLAVEX = new ManageSiren(ref _Main);
             myWELLAVEX.myPort = port;
-            // DataSent and finish are passed by ref so the asynchronous transfer can report its
-            // progress and completion through these fields.
+            // DataSent and finish are only reset to 0 here: the asynchronous transfer reports its
+            // progress on tsPB and its outcome on tsInfo1 (and in its own DataRead and Finish).
             myWELLAVEX.WELLAVEX2000Worker(WellavexCommand, ref DataSent, ref finish, 0);
             myWELLAVEX.StartTransfer(ref _Main.tsPB, ref _Main.tsInfo1);
         }
