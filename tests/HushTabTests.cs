@@ -33,7 +33,10 @@ namespace Tests
             main = d.Avvia();
             d.Quando<FormArchivio>(f =>
             {
-                MainWindowTests.Seleziona(MainWindowDriver.Campo<DataGridView>(f, "dgArchivio"), 1, "1");
+                DataGridView g = MainWindowDriver.Campo<DataGridView>(f, "dgArchivio");
+                // shown: the archive's name and version
+                Assert.Equal(new[] { 0, 2 }, g.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Index));
+                MainWindowTests.Seleziona(g, 1, "1");
                 MainWindowDriver.Clicca(f, "btnOk");
             });
             d.Clicca("tsHush");
@@ -189,14 +192,13 @@ namespace Tests
                     ui.Files.Enqueue(SoundFiles.Wav(dir, "msg.wav", 0.3));
                     Click(hush, "btnCarica0");
                     hush.Controls.Find("txtCodiceLingua", true)[0].Text = "HSH";
-                    DrasaliaGeneral.Tag_RAM_Globale ram = main._Ram_Globale;
-                    ram.LanCluster[main.A[0]].CanaleNodo[ram.LanCluster[main.A[0]].indexCanaleNodo].IPAddress = panel.HostPort;
-
-                    hush.ScriviHush();
+                    // Write > File System: the port dialog (no port yet), then "Write the data to the device?" Yes
+                    d.Quando<FormSeriali>(f => { MainWindowDriver.Campo<ComboBox>(f, "cmbScelta").Text = panel.HostPort; MainWindowDriver.Clicca(f, "btnOk"); });
+                    d.Clicca("tsWriteSirena");
 
                     string mcu = Path.Combine(panel.Dir, "mcu.bin");
-                    Assert.True(d.Attendi(() => File.Exists(mcu) && File.ReadAllBytes(mcu)[16] == 0xAA || d.Messaggi.Count > 0, 100000));
-                    Assert.Empty(d.Messaggi);
+                    Assert.True(d.Attendi(() => File.Exists(mcu) && File.ReadAllBytes(mcu)[16] == 0xAA || d.Messaggi.Count > 1, 100000));
+                    Assert.Single(d.Messaggi);
                     byte[] image = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HUSH_FILE_SYSTEM.bin"));
                     Assert.True(panel.Flash.Skip(0x800000).SequenceEqual(image));
                     Assert.Equal("HSH", System.Text.Encoding.ASCII.GetString(image, 11 * 256 + 1, 3));

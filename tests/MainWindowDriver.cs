@@ -159,13 +159,13 @@ public sealed class MainWindowDriver : IDisposable
     // Mono's timer does not tick again while its handler runs, so the handler only posts the
     // action: a dialog the action opens then runs its modal loop outside the tick.
     /// <summary>
-    /// Shows the main window (FormMain_Load runs, login included). A Load that closes the window
-    /// leaves it disposed, which Mono's Show reports by throwing.
+    /// Shows the main window (FormMain_Load runs, login included). A Load that ends the program
+    /// posts the window's Close, which runs here.
     /// </summary>
     public void Mostra()
     {
-        try { Main.Show(); }
-        catch (ObjectDisposedException) { if (!Main.IsDisposed) throw; }
+        Main.Show();
+        Application.DoEvents();
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using FireGeniusPro;
@@ -28,6 +29,10 @@ public class MainWindowTests
         {
             FormMain m = d.Avvia();
             Assert.True(m.LoginOk);
+            // the title ends with the build's link time
+            string v = typeof(FormMain).Assembly.GetName().Version.ToString();
+            DateTime link = DateTime.Parse(m.Text.Substring(m.Text.IndexOf(v) + v.Length));
+            Assert.InRange((File.GetLastWriteTime(typeof(FormMain).Assembly.Location) - link).TotalHours, -1, 24);
             Assert.Equal("ucLoopMap", m.pnlMain.Tag);
             Assert.IsType<ucLoopMap>(m.pnlMain.Controls[0]);
             Assert.True(m.tsSirena.Available);
@@ -43,13 +48,13 @@ public class MainWindowTests
             bool ancoraAperta = false;
             d.Quando<FormLogin>(f => { f.txtUtente.Text = "admin"; f.txtPassword.Text = "sbagliata"; Clicca(f, "btnOk"); })
              .Quando<FormLogin>(() => d.Messaggi.Count > 0, f => { ancoraAperta = true; Clicca(f, "btnAnnulla"); });
-            d.Main = new FormMain();
-            d.Mostra();
+            // run as the program's start runs it: returns when the program ends
+            Application.Run(d.Main = new FormMain());
             // refused with a message and asked again, then Cancel ends the program
             Assert.Single(d.Messaggi);
             Assert.True(ancoraAperta);
             Assert.False(d.Main.LoginOk);
-            Assert.True(d.Main.IsDisposed || !d.Main.Visible);
+            Assert.True(d.Main.IsDisposed);
         });
     }
 
@@ -252,13 +257,24 @@ public class MainWindowTests
                 FormMain m = d.Avvia();
                 d.CollegaTcp(p.Porta);
                 d.Clicca("btnLeggiLoop");
-                // map: double click on the label of device 007, address 009 in FormPhisical
-                Label etichetta = null;
-                foreach (Control c in m.pnlMain.Controls[0].Controls.Find("panelLoop", true)[0].Controls)
-                    if (c is Label && "007".Equals(c.Tag) && !c.Name.StartsWith("btDevice")) etichetta = (Label)c;
+                // map: double click on the label of device 007, FormPhisical
+                Action doppioClic = () =>
+                {
+                    foreach (Control c in m.pnlMain.Controls[0].Controls.Find("panelLoop", true)[0].Controls)
+                        if (c is Label && "007".Equals(c.Tag) && !c.Name.StartsWith("btDevice"))
+                            typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                                .Invoke(c, new object[] { EventArgs.Empty });
+                };
+                // Ok with no choice: the dialog is on the device's own address, the loop stays as it was
+                object aperto = null;
+                d.Quando<FormPhisical>(f => { aperto = f.cmbLogico.SelectedValue; Clicca(f, "btnOk"); });
+                doppioClic();
+                Assert.Equal(7, aperto);
+                Assert.True(Iscritto(m, 7));
+                Assert.Equal(0x00A10004u, Loop(m).Device[7].SerialNumber);
+                // address 009
                 d.Quando<FormPhisical>(f => { f.cmbLogico.SelectedValue = 9; Clicca(f, "btnOk"); });
-                typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(etichetta, new object[] { EventArgs.Empty });
+                doppioClic();
                 Assert.Equal(0x00A10004u, Loop(m).Device[9].SerialNumber);
                 Assert.True(Iscritto(m, 9) && !Iscritto(m, 7));
                 Assert.Equal(1, Loop(m).Device[9].CommonLinePrg.SWAP_LOGICO);
@@ -447,10 +463,13 @@ public class MainWindowTests
             {
                 DataGridView g = Campo<DataGridView>(f, "dgArchivio");
                 Seleziona(g, 1, "0");
-                // the info icon (column 6) opens FormInfo with the archive's models. Mono's grid
-                // makes no column for the icon's byte[] field, so its handler is called directly.
-                typeof(FormArchivio).GetMethod("dgArchivio_CellContentDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(f, new object[] { g, new DataGridViewCellEventArgs(6, g.CurrentCell.RowIndex) });
+                // shown: the archive's name and version, and its info icon
+                Assert.Equal(new[] { 2, 3, 6 }, g.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Index));
+                // a double click with the pointer on the icon opens FormInfo with the archive's models
+                System.Drawing.Rectangle r = g.GetCellDisplayRectangle(6, g.CurrentCell.RowIndex, false);
+                Cursor.Position = g.PointToScreen(new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+                typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(g, new object[] { EventArgs.Empty });
                 Clicca(f, "btnOk");
             }).Quando<FormInfo>(f => { modelli = f.txtModels.Text; f.Close(); });
             // The sounder view after the choice is the WPF editor (UserControl1), which Mono

@@ -59,11 +59,12 @@ namespace Tests
             finally { SynchronizationContext.SetSynchronizationContext(c); }
         }
 
-        /// <summary>A 16-bit stereo 44.1 kHz sine WAV of the given length.</summary>
+        /// <summary>A 16-bit stereo 44.1 kHz sine WAV of the given length, in the extensible format
+        /// (as many recorders write; the plain format is read in WaveFileResamplesToMono8Bit22050).</summary>
         public static string Wav(string dir, string name, double seconds)
         {
             string f = Path.Combine(dir, name);
-            WaveFormat fmt = new WaveFormat(44100, 16, 2);
+            WaveFormat fmt = new WaveFormatExtensible(44100, 16, 2);
             using (WaveFileWriter w = new WaveFileWriter(f, fmt))
             {
                 int n = (int)(44100 * seconds);
