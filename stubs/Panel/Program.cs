@@ -1,10 +1,10 @@
 // Stand-in for the fire panel / WELLAVEX2000 interface (a device, not rebuilt): a plain
 // program answering FireGeniusPro's channel frames (DrasaliaChannel) from a simulated state.
-//   mono Panel.exe tcp PORT [serial PATH]
+//   mono Panel.exe [tcp PORT] [serial PATH]
 // PORT 0 picks a free port. When it listens it prints "PANEL TCP <port>" (and
 // "PANEL SERIAL <path>") on stdout. SERIAL PATH is one end of a pty pair, e.g. made with
-//   socat pty,raw,echo=0,link=/tmp/panel/host pty,raw,echo=0,link=/tmp/panel/dev
-// (then the program's port name is /tmp/panel/host, run with LD_PRELOAD=ptyshim.so).
+//   socat pty,raw,echo=0,link=$dir/host pty,raw,echo=0,link=$dir/dev
+// (then the program's port name is $dir/host, run with LD_PRELOAD=ptyshim.so).
 // It stops when its standard input closes or on Ctrl-C. Flash.cs keeps the flash blocks the
 // sounder/HUSH uploads write (PANEL_FLASH_DIR: where it leaves them for a test); Vad.cs the
 // interface's firmware flash the firmware update writes.
