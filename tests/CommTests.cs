@@ -22,6 +22,16 @@ public class CommTests : IDisposable
         return new Tag_RAM_Globale(comm._DatiGlobali);
     }
 
+    /// <summary>Cluster 0 known, reached over its current channel (node 1, as the data model
+    /// starts it) on TCP: the stand-in.</summary>
+    static void ClusterSulPannello(ref Tag_RAM_Globale ram, PannelloDiProva p)
+    {
+        ram.LanCluster[0].IsPresente = true;
+        ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
+        ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
+        ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+    }
+
     [Fact]
     public void LeggiWELLAVEX200_reads_the_interface_label_and_version()
     {
@@ -178,12 +188,7 @@ public class CommTests : IDisposable
             ToolStripProgressBar pb = comm.pb;
             ToolStripLabel lbl = comm.lblRW;
             Tag_RAM_Globale ram = NuovaRam(comm);
-            // cluster 0 known, reached over its node-1 channel (the stand-in)
-            ram.LanCluster[0].IsPresente = true;
-            ram.LanCluster[0].indexCanaleNodo = 1;
-            ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
-            ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
-            ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+            ClusterSulPannello(ref ram, p);
             ram.LanCluster[0].CanaleNodo[1].TimeOut = 500;
             Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
             Assert.Empty(chiusore.Messaggi);
@@ -250,11 +255,7 @@ public class CommTests : IDisposable
             ToolStripProgressBar pb = comm.pb;
             ToolStripLabel lbl = comm.lblRW;
             Tag_RAM_Globale ram = NuovaRam(comm);
-            ram.LanCluster[0].IsPresente = true;
-            ram.LanCluster[0].indexCanaleNodo = 1;
-            ram.LanCluster[0].CanaleNodo[1].TipoComm = 2;
-            ram.LanCluster[0].CanaleNodo[1].IPAddress = "127.0.0.1";
-            ram.LanCluster[0].CanaleNodo[1].SerialeLocale.NumPorta = p.Porta.ToString();
+            ClusterSulPannello(ref ram, p);
             Assert.True(comm.Read(0, ref ram, ref pb, 0, 0, 0, 0, 0, 0, ref lbl));
             ram.LanCluster[0].NetworkPrg[1].ClusterPrg[3].Label = "CLUSTER 4";
             ram.LanCluster[0].NetworkPrg[1].MyPort = 5005;
