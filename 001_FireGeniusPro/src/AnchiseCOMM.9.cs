@@ -153,7 +153,7 @@ namespace FireGeniusPro
 
                 uint current = 0;
                 int EsitoLettura = 0;
-                int BufferElement = 0;
+                int BufferElement = FromPanel * 34;
 
                 if (CambiaClusterCanele)
                     _myCanale.Cluster = Cluster;
@@ -277,7 +277,7 @@ namespace FireGeniusPro
                 int ScritturaRiuscita = 0;
 
                 int BufferPosCounter = 0;
-                for (int a = 0, b = FromPanel; b < LoopFin; b++)
+                for (int a = 0, b = 0; b < LoopFin; b++)
                 {
                     ScriviStringa(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Button[b].Label, ref Buffer, BufferPosCounter);
                     BufferPosCounter += 20;
@@ -369,7 +369,7 @@ namespace FireGeniusPro
 
                 uint current = 0;
                 int EsitoLettura = 0;
-                int BufferElement = 0;
+                int BufferElement = FromPanel * 18;
 
                 if (CambiaClusterCanele)
                     _myCanale.Cluster = Cluster;
@@ -474,7 +474,7 @@ namespace FireGeniusPro
                 int ScritturaRiuscita = 0;
 
                 int BufferPosCounter = 0;
-                for (int a = 0, b = FromPanel; b < LoopFin; b++)
+                for (int a = 0, b = 0; b < LoopFin; b++)
                 {
                     // Low byte first, matching the reader.
                     Buffer[BufferPosCounter] = (byte)(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Bitmap[b].xPos % 256);
@@ -556,7 +556,7 @@ namespace FireGeniusPro
 
                 uint current = 0;
                 int EsitoLettura = 0;
-                int BufferElement = 0;
+                int BufferElement = FromPanel * 64;
 
                 if (CambiaClusterCanele)
                     _myCanale.Cluster = Cluster;
@@ -667,7 +667,7 @@ namespace FireGeniusPro
                 int ScritturaRiuscita = 0;
 
                 int BufferPosCounter = 0;
-                for (int a = 0, b = FromPanel; b < LoopFin; b++)
+                for (int a = 0, b = 0; b < LoopFin; b++)
                 {
                     // The 50-byte text width must match the width the reader uses.
                     ScriviStringa(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Label[b].Label, ref Buffer, BufferPosCounter, 50);
