@@ -42,7 +42,7 @@ public partial class AnchiseComm
 
                 if (HowManyPanel == 255)
                 {
-                    ByNumber = 676;
+                    ByNumber = 7;
                 }
                 else
                 {
@@ -178,7 +178,7 @@ public partial class AnchiseComm
 
                 if (HowManyPanel == 255)
                 {
-                    ByNumber = 676;
+                    ByNumber = 7;
                 }
                 else
                 {
@@ -294,7 +294,7 @@ public partial class AnchiseComm
 
                 if (HowManyPanel == 255)
                 {
-                    ByNumber = 204;
+                    ByNumber = 4;
                 }
                 else
                 {
@@ -325,10 +325,12 @@ public partial class AnchiseComm
                     if (esito > 0)
                     {
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].PSUModule[k].BoardCfg.SerialNumber = Convert.ToUInt32(((Convert.ToUInt32(TmpBuf[TmpBufPos]) * 256 + TmpBuf[TmpBufPos + 1]) * 256 + TmpBuf[TmpBufPos + 2]) * 256) + TmpBuf[TmpBufPos + 3];
-                        // Enrolled is only ever set to 1 here and never cleared. If bit 0 is off,
-                        // the field keeps the value it had before the read.
+                        // Enrolled is set to 1 when bit 0 is on, and cleared to 0 when bit 0 is
+                        // off.
                         if (AnchiseFunction.IsBitSet(TmpBuf[TmpBufPos + 6], 0))
                             _SP_RAM.LanCluster[Cluster].Nodo[Panel].PSUModule[k].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+                        else
+                            _SP_RAM.LanCluster[Cluster].Nodo[Panel].PSUModule[k].BoardCfg.BoardCfg_Flags.Enrolled = 0;
                         TmpBufPos += 8;
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].PSUModule[k].CanChannel = TmpBuf[TmpBufPos];
                         TmpBufPos += 2;
