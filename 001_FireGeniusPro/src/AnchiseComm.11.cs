@@ -78,9 +78,9 @@ namespace FireGeniusPro
                 }
                     
                 // trattamento risposta
-                int ipos = 0;
-                // ipos starts at 0 even when FromPanel is greater than 0. Record j is therefore
-                // decoded from the block's first bytes, not from j * 8.
+                int ipos = FromPanel * 8;
+                // ipos starts at FromPanel * 8, so record j is decoded from offset j * 8 of the
+                // block.
                 for (int j = FromPanel; j < L; j++)
                 {
                     Esito &= (n > 0) ? true : false;
@@ -119,7 +119,7 @@ namespace FireGeniusPro
         }
         /// <summary>
         /// Builds the five-record periodic timer block from _SP_RAM and writes all 40 bytes in one
-        /// packet. Slots outside FromPanel..L stay zero in txBuf and are written as zero.
+        /// packet. Slots from L on stay zero in txBuf and are written as zero.
         /// </summary>
         public bool ScriviPeriodicTimer(ref AnchiseGeneral.Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel, 
                                                         byte Cluster, byte Panel,
@@ -157,8 +157,8 @@ namespace FireGeniusPro
                 int n = 0;
 
                 // e tracks the byte offset in txBuf and j the record index. Both advance together,
-                // so record FromPanel lands at offset 0.
-                for (int e = 0, j = FromPanel; j < L; j++)
+                // so record j lands at offset j * 8.
+                for (int e = 0, j = 0; j < L; j++)
                 {
 
                     // Split little-endian: 10000 gives 10000 % 256 = 0x10 and 10000 / 256 = 0x27.
@@ -261,9 +261,10 @@ namespace FireGeniusPro
                         // The serial number is big-endian, unlike the 16-bit fields: bytes 01 02
                         // 03 04 give 0x01020304.
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].IOModule16[j].BoardCfg.SerialNumber = Convert.ToUInt32((((Convert.ToUInt32(rxBuf[ipos]) * 256 + rxBuf[ipos + 1]) * 256) + rxBuf[ipos + 2]) * 256 + rxBuf[ipos + 3]);
-                        // Enrolled is only ever set to 1 here, never cleared. A module already
-                        // marked enrolled stays so even if bit 0 reads as 0.
+                        // Enrolled is set to 1 when bit 0 is on, and cleared to 0 when bit 0 is
+                        // off.
                         if (AnchiseFunction.IsBitSet(rxBuf[ipos + 6], 0)) _SP_RAM.LanCluster[Cluster].Nodo[Panel].IOModule16[j].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+                        else _SP_RAM.LanCluster[Cluster].Nodo[Panel].IOModule16[j].BoardCfg.BoardCfg_Flags.Enrolled = 0;
                         // Header layout: 4 bytes of serial, then bytes 4 and 5 are skipped, then
                         // the flag byte at 6, then one more skipped byte.
                         ipos += 8;
@@ -308,8 +309,8 @@ namespace FireGeniusPro
 
         /// <summary>
         /// Writes each 16-line I/O module as its own 796-byte packet. Esito keeps a failure from an
-        /// earlier module, but the loop carries on. The channel's panel and cluster are not set
-        /// here, so the values left by earlier calls are used.
+        /// earlier module, but the loop carries on. The channel's panel and cluster are set as in
+        /// Leggi16IO.
         /// </summary>
         public bool Scrivi16IO(ref AnchiseGeneral.Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel, byte Cluster, byte Panel,
                                      bool CambiaClusterCanele,
@@ -329,6 +330,14 @@ namespace FireGeniusPro
 
 
                 byte L = 0;
+                if (DaHornetGateway)
+                {
+                    _myCanale.Panel = _SP_RAM.LanCluster[Cluster].Nodo[Panel].Hornet.Address;
+                } else
+                {
+                    _myCanale.Panel = 0;
+                }
+                if (CambiaClusterCanele)    _myCanale.Cluster = Cluster;
                 if (HowManyPanel == 255)
                 {
                     L = (byte)4;
@@ -417,8 +426,8 @@ namespace FireGeniusPro
                 }
                 if (HowManyPanel == 255)
                 {
-                    // 255 sets the upper bound to 220, which is the same figure as the block size.
-                    L = (byte)220;
+                    // 255 means all relay modules in the table.
+                    L = (byte)_SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule.Length;
                 }
                 else
                 {
@@ -457,6 +466,7 @@ namespace FireGeniusPro
                         ipos = 0;
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].BoardCfg.SerialNumber = Convert.ToUInt32((((Convert.ToUInt32(rxBuf[ipos]) * 256 + rxBuf[ipos + 1]) * 256) + rxBuf[ipos + 2]) * 256 + rxBuf[ipos + 3]);
                         if (AnchiseFunction.IsBitSet(rxBuf[ipos + 6], 0)) _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+                        else _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].BoardCfg.BoardCfg_Flags.Enrolled = 0;
                         ipos += 8;
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].CanChannel = rxBuf[ipos];
                         ipos += 2;
@@ -519,7 +529,7 @@ namespace FireGeniusPro
                 }
                 if (HowManyPanel == 255)
                 {
-                    L = (byte)220;
+                    L = (byte)_SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule.Length;
                 }
                 else
                 {
@@ -590,7 +600,7 @@ namespace FireGeniusPro
 
                 byte[] rxBuf = new byte[260];
 
-                // L is an int here, so the all-modules value of 260 fits.
+                // L is an int here.
                 int L = 0;
                 if (DaHornetGateway)
                 {
@@ -602,8 +612,8 @@ namespace FireGeniusPro
                 }
                 if (HowManyPanel == 255)
                 {
-                    // 255 sets the upper bound to 260, matching the block size.
-                    L = 260;
+                    // 255 means all sounder modules in the table.
+                    L = _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule.Length;
                 }
                 else
                 {
@@ -635,6 +645,7 @@ namespace FireGeniusPro
                         ipos = 0;
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].BoardCfg.SerialNumber = Convert.ToUInt32((((Convert.ToUInt32(rxBuf[ipos]) * 256 + rxBuf[ipos + 1]) * 256) + rxBuf[ipos + 2]) * 256 + rxBuf[ipos + 3]);
                         if (AnchiseFunction.IsBitSet(rxBuf[ipos + 6], 0)) _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+                        else _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].BoardCfg.BoardCfg_Flags.Enrolled = 0;
                         ipos += 8;
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].CanChannel = rxBuf[ipos];
                         ipos += 2;
@@ -708,12 +719,13 @@ namespace FireGeniusPro
                 }
                 if (HowManyPanel == 255)
                 {
-                    L = 260;
+                    L = _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule.Length;
                 }
                 else
                 {
                     L = (byte)(FromPanel + HowManyPanel);
                 }
+                if (CambiaClusterCanele)    _myCanale.Cluster = Cluster;
                 for (int j = FromPanel; j < L; j++)
                 {
                     int ipos = 0;
@@ -819,9 +831,9 @@ namespace FireGeniusPro
                 if (CambiaClusterCanele)    _myCanale.Cluster = Cluster;
                 UInt32 indirizzo = 0;
                 int n = 0;
-                // The read starts FromPanel * 624 bytes past CanStatus, which is a stride of a
-                // whole table, not of one 16-byte record.
-                indirizzo = (UInt32)(MappaRam.CanStatus + FromPanel * 624);
+                // The read starts FromPanel * 16 bytes past CanStatus, at the 16-byte record of
+                // entry FromPanel.
+                indirizzo = (UInt32)(MappaRam.CanStatus + FromPanel * 16);
                 // This table is always read from the panel. A preloaded LongBuffer is not used for
                 // it.
                 n = LeggiPacketStruct(ref rxBuf, indirizzo, 624);
