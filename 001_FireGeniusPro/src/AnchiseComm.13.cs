@@ -53,7 +53,7 @@ namespace FireGeniusPro
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
                     // The word is split back into bytes little-endian, the same order
                     // BitConverter.ToUInt32 read it in.
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
                     buffer[count + 2] = x[2];
@@ -67,7 +67,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)4);//Dopo 4 spie rosse c'è il numero nuovo di sonda
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     count = count + 4;
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
@@ -91,7 +91,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)16);
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     count = count + 16;
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
@@ -104,7 +104,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)20);
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     count = count + 20;
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
@@ -117,7 +117,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)24);
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     count = count + 24;
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
@@ -132,7 +132,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)24);
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     // Bit 1 of the low byte is bit 1 of the whole 32-bit word, so this is set on
                     // top of the two FromPanel bits.
                     x[0] = AnchiseFunction.SetBit(x[0], 1, true);
@@ -149,7 +149,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)28);
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     count = count + 28;
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
@@ -162,7 +162,7 @@ namespace FireGeniusPro
                     i = BitConverter.ToUInt32(buffer, (Int32)32);
                     i = AnchiseFunction.SetBit32(i, FromPanel, true);
                     i = AnchiseFunction.SetBit32(i, Convert.ToByte(FromPanel + 1), true);
-                    x = BitConverter.GetBytes(Convert.ToInt32(i));
+                    x = BitConverter.GetBytes(i);
                     count = count + 32;
                     buffer[count] = x[0]; 
                     buffer[count + 1] = x[1];
