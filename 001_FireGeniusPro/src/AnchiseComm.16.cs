@@ -35,14 +35,14 @@ namespace FireGeniusPro
                                 // Addresses are 1-based and the limit is written as highest index
                                 // plus one. Here addresses 1 to 8 are accepted and map to
                                 // LoopModulePrg indexes 0 to 7 in the second pass.
-                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 7 + 1)
+                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 7 + 1)
                                 {
                                     nonModAddr = true;
                                 }
                                 break;
                             case 2:
                                 // Accepts addresses 1 to 4, which become PSUModule indexes 0 to 3.
-                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 3 + 1)
+                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 3 + 1)
                                 {
                                     nonModAddr = true;
                                 }
@@ -63,7 +63,7 @@ namespace FireGeniusPro
                             case 5:
                                 // Accepts addresses 1 to 16, which become NacsModule indexes 0 to
                                 // 15.
-                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 15 + 1)
+                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 15 + 1)
                                 {
                                     nonModAddr = true;
                                 }
@@ -71,7 +71,7 @@ namespace FireGeniusPro
                             case 6:
                                 // Accepts addresses 1 to 16, which become RelayModule indexes 0 to
                                 // 15.
-                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 15 + 1)
+                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 15 + 1)
                                 {
                                     nonModAddr = true;
                                 }
@@ -84,7 +84,7 @@ namespace FireGeniusPro
                                 {//Diagnostica Sounder Cluster/Canele 0/0
                                     // Accepts addresses 1 to 7, which become LedModule indexes 0
                                     // to 6.
-                                    if ((_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 6 + 1))
+                                    if ((_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 6 + 1))
                                     {
                                         nonModAddr = true;
                                     }
@@ -97,7 +97,7 @@ namespace FireGeniusPro
                             case 8:
                                 // Accepts addresses 1 to 4, which become IOModule16 indexes 0 to
                                 // 3.
-                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 3 + 1)
+                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 3 + 1)
                                 {
                                     nonModAddr = true;
                                 }
@@ -115,7 +115,7 @@ namespace FireGeniusPro
                             case 11:
                                 // Accepts addresses 1 to 24, which become Extinguish indexes 0 to
                                 // 23.
-                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 23 + 1)
+                                if (_SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address == 0 || _SP_RAM.LanCluster[Cluster].Nodo[Panel].CanStatus.Modules[K].Address > 23 + 1)
                                 {
                                     nonModAddr = true;
                                 }
@@ -235,6 +235,7 @@ namespace FireGeniusPro
            }
             catch (Exception ex)
             { 
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }
