@@ -532,10 +532,10 @@ namespace FireGeniusPro
                         if (eseguiOK) eseguiOK = ScriviPeriodicTimer(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
                         if (eseguiOK) eseguiOK = ScriviFiltroEventi(ref _SP_RAM, 0, 1, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
                         if (eseguiOK) eseguiOK = ScriviGruppi(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
-                        // The result of ScriviGruppiList is not stored, so a failure there does
-                        // not stop ScriviGruppiMatrix and the steps after it. In the otherwise
-                        // matching case 3 group it does stop them.
-                        if (eseguiOK) ScriviGruppiList(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
+                        // The result of ScriviGruppiList is stored, so a failure there stops
+                        // ScriviGruppiMatrix and the steps after it, as in the otherwise
+                        // matching case 3 group.
+                        if (eseguiOK) eseguiOK = ScriviGruppiList(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
                         if (eseguiOK) eseguiOK = ScriviGruppiMatrix(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
                         if (eseguiOK) eseguiOK = ScriviEquation(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
                         if (eseguiOK) eseguiOK = ScriviAction(ref _SP_RAM, 0, 255, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
@@ -748,19 +748,19 @@ namespace FireGeniusPro
 
                                     ok = LeggiFirmaRomConfronto(ref ConfrontoFirmaRom, 0, 255, c, n, false, false, Gateway,0,Gateway);
                                     byte p = 0;
-                                    // Because && binds tighter than ||, the warning fires in only
-                                    // two situations. One is when all four stored versions equal
-                                    // ushort.MaxValue (65535). The other is when all four differ
-                                    // from what the node reported. A partial mismatch does not
-                                    // warn. For example, stored 3/5/7/9 against reported 3/5/8/9
-                                    // fails the second group and goes on to CaricaAddress.
+                                    // Because && binds tighter than ||, the warning fires in two
+                                    // situations. One is when all four stored versions equal
+                                    // ushort.MaxValue (65535). The other is when any of the four
+                                    // differs from what the node reported. A partial mismatch also
+                                    // warns. For example, stored 3/5/7/9 against reported 3/5/8/9
+                                    // shows the warning and does not reach CaricaAddress.
                                     if (_SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.PrgMapVersion == ushort.MaxValue &&
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.StructVersion == ushort.MaxValue &&
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.CmdVersion == ushort.MaxValue &&
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.RtMapVersion == ushort.MaxValue ||
-                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.PrgMapVersion != ConfrontoFirmaRom.PrgMapVersion &&
-                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.StructVersion != ConfrontoFirmaRom.StructVersion &&
-                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.CmdVersion != ConfrontoFirmaRom.CmdVersion &&
+                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.PrgMapVersion != ConfrontoFirmaRom.PrgMapVersion ||
+                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.StructVersion != ConfrontoFirmaRom.StructVersion ||
+                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.CmdVersion != ConfrontoFirmaRom.CmdVersion ||
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.RtMapVersion != ConfrontoFirmaRom.RtMapVersion)
                                     {
                                         // The warning lists the channel's Cluster and Panel next
@@ -817,17 +817,17 @@ namespace FireGeniusPro
 
                                     byte p = 0;
                                     // This is the same test as in the panel branch. The warning
-                                    // appears only when every stored field is ushort.MaxValue or
-                                    // every field differs from the reply; any other mix goes to
+                                    // appears when every stored field is ushort.MaxValue or
+                                    // any field differs from the reply; otherwise it goes to
                                     // CaricaAddress. In both branches the stored signature is
                                     // always read from Repeater[0], since p is fixed at 0.
                                     if (_SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.PrgMapVersion == ushort.MaxValue &&
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.StructVersion == ushort.MaxValue &&
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.CmdVersion == ushort.MaxValue &&
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.RtMapVersion == ushort.MaxValue ||
-                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.PrgMapVersion != ConfrontoFirmaRom.PrgMapVersion &&
-                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.StructVersion != ConfrontoFirmaRom.StructVersion &&
-                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.CmdVersion != ConfrontoFirmaRom.CmdVersion &&
+                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.PrgMapVersion != ConfrontoFirmaRom.PrgMapVersion ||
+                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.StructVersion != ConfrontoFirmaRom.StructVersion ||
+                                    _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.CmdVersion != ConfrontoFirmaRom.CmdVersion ||
                                     _SP_RAM.LanCluster[c].Nodo[n].Repeater[p].Panel.FirmaRom.RtMapVersion != ConfrontoFirmaRom.RtMapVersion)
                                     {
                                         MessageBox.Show(
@@ -1046,10 +1046,10 @@ namespace FireGeniusPro
                         Thread.Sleep(100);
                         eseguiOK = ScriviMessaggiVocaliHeader(ref _SP_RAM, 0, 100, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
                         Thread.Sleep(100);
-                        // The second assignment replaces the first, so only the ScriviMessaggiSms
-                        // result reaches the caller. A failed header write does not stop the SMS
+                        // The SMS result is combined with the header result, so a failure of
+                        // either reaches the caller. A failed header write does not stop the SMS
                         // write.
-                        eseguiOK = ScriviMessaggiSms(ref _SP_RAM, 0, 100, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway);
+                        eseguiOK = ScriviMessaggiSms(ref _SP_RAM, 0, 100, Cluster, Panel, false, _SP_RAM.LanCluster[Cluster].CanaleNodo[Panel].hornetGateway, Gateway) && eseguiOK;
 
                         break;
                     case 26://Invio Custom Button più Action o Code & Filtro Repeater
