@@ -202,10 +202,9 @@ namespace FireGeniusPro
                                         {
                                             if (!SP_RAM.LanCluster[DestClu].Nodo[IndIsNODE].IsPresente)
                                             {
-                                                // Initialises Nodo[nodo] while the copy goes to
-                                                // Nodo[IndIsNODE]. The two indices differ whenever
-                                                // the address was out of range.
-                                                AnchiseGeneral.inizailizzaNodo(ref SP_RAM.LanCluster[DestClu].Nodo[nodo], _DatiGlobali);
+                                                // Initialises Nodo[IndIsNODE], the slot the copy
+                                                // goes to.
+                                                AnchiseGeneral.inizailizzaNodo(ref SP_RAM.LanCluster[DestClu].Nodo[IndIsNODE], _DatiGlobali);
                                                 SP_RAM.LanCluster[DestClu].Nodo[IndIsNODE] = RamSorgente.LanCluster[cls].Nodo[nodo];
                                                 SP_RAM.LanCluster[DestClu].Nodo[IndIsNODE].Pin_Panel = RamSorgente.LanCluster[cls].Nodo[nodo].Pin_Panel;
 
@@ -271,7 +270,7 @@ namespace FireGeniusPro
                                     {
                                         if (!SP_RAM.LanCluster[Destinazione].Nodo[IndIsNODE].IsPresente)
                                         {
-                                            AnchiseGeneral.inizailizzaNodo(ref SP_RAM.LanCluster[Destinazione].Nodo[nodo], _DatiGlobali);
+                                            AnchiseGeneral.inizailizzaNodo(ref SP_RAM.LanCluster[Destinazione].Nodo[IndIsNODE], _DatiGlobali);
                                             SP_RAM.LanCluster[Destinazione].Nodo[IndIsNODE] = RamSorgente.LanCluster[cls].Nodo[nodo];
                                             SP_RAM.LanCluster[Destinazione].Nodo[IndIsNODE].Pin_Panel = RamSorgente.LanCluster[cls].Nodo[nodo].Pin_Panel;
 
@@ -548,6 +547,7 @@ namespace FireGeniusPro
                 for (int indpan = FromPanel; indpan < num; indpan++)
                 {
                     
+                    indprt = 0;
                     Offset_Ram =(uint)( MappaRam.HornetModulePrg + indpan * 20);
                     // A one-byte LongBuffer means no bulk block is cached, so the record is read
                     // from the device. Otherwise the record is sliced from the cached block, which
@@ -579,8 +579,8 @@ namespace FireGeniusPro
                                                 Convert.ToUInt32(bufferRicezione[indprt + 2]) << 8 |
                                                  bufferRicezione[indprt + 3]));
                          _SP_RAM.LanCluster[Cluster].Nodo[Panel].Hornet.BoardCfg.BoardCfg_Flags.Enrolled = bufferRicezione[indprt + 6];
-                        // indprt starts at 0 and is not reset inside the loop, so these offsets
-                        // describe the first record.
+                        // indprt is reset at the start of each pass, so these offsets
+                        // describe each record.
                         indprt += 8;
 
 
@@ -681,8 +681,8 @@ namespace FireGeniusPro
                         bufferTrasmissione[byt] = Ad[byt];
 
 
-                    // indBuf is not reset inside the loop. On later passes the following offsets
-                    // move past the first record's layout.
+                    // indBuf is reset on each pass, so every record uses the same layout.
+                    indBuf = 0;
                     bufferTrasmissione[indBuf + 6] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].Hornet.BoardCfg.BoardCfg_Flags.Enrolled;
                     indBuf += 8;
 
@@ -777,6 +777,7 @@ namespace FireGeniusPro
                 {
                     if (rx > 0)
                     {
+                        indpan = 0;
                         for (int indmscl = 0; indmscl < 20;indmscl++ )
                         {
 
