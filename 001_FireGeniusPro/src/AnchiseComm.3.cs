@@ -196,7 +196,7 @@ namespace FireGeniusPro
                     DialPrg.Action[n].MaskNumeri = Convert.ToUInt32(FromPanel[i + 0] +
                         (FromPanel[i + 1] << 8) +
                         (FromPanel[i + 2] << 16) +
-                        (FromPanel[i + 3] << 24)
+                        ((uint)FromPanel[i + 3] << 24)
                         );
                     DialPrg.Action[n].BodyAction.FromZone = Convert.ToUInt16(FromPanel[i + 4] +
                         (FromPanel[i + 5] << 8)
@@ -530,8 +530,8 @@ namespace FireGeniusPro
             if (AnchiseFunction.IsBitSet(FromPanel[8364], 4)) LanPrg.Espa444.Flag.HandShake = AnchiseFunction.SetBit(LanPrg.Espa444.Flag.HandShake, 0, true);
             if (AnchiseFunction.IsBitSet(FromPanel[8364], 5)) LanPrg.Espa444.Flag.HandShake = AnchiseFunction.SetBit(LanPrg.Espa444.Flag.HandShake, 1, true);
             LanPrg.Espa444.Flag.Parity = 0;
-            if (AnchiseFunction.IsBitSet(FromPanel[8364], 5)) LanPrg.Espa444.Flag.Parity = AnchiseFunction.SetBit(LanPrg.Espa444.Flag.Parity, 0, true);
-            if (AnchiseFunction.IsBitSet(FromPanel[8364], 6)) LanPrg.Espa444.Flag.Parity = AnchiseFunction.SetBit(LanPrg.Espa444.Flag.Parity, 1, true);
+            if (AnchiseFunction.IsBitSet(FromPanel[8364], 6)) LanPrg.Espa444.Flag.Parity = AnchiseFunction.SetBit(LanPrg.Espa444.Flag.Parity, 0, true);
+            if (AnchiseFunction.IsBitSet(FromPanel[8364], 7)) LanPrg.Espa444.Flag.Parity = AnchiseFunction.SetBit(LanPrg.Espa444.Flag.Parity, 1, true);
 
             LanPrg.Espa444.Option.AppendZoneLabel = 0;
             if (AnchiseFunction.IsBitSet(FromPanel[8365], 0)) LanPrg.Espa444.Option.AppendZoneLabel = 1;
