@@ -319,9 +319,8 @@ namespace FireGeniusPro
                 uint Indirizzo = 0;
                 for (int j = 0, SerialQueryPosition = 0, i = FromPanel; i < MaxCount; i++)
                 {
-                    // The panel address uses a stride of 8376, while the cached copy below uses a
-                    // stride of 9412. The two are only the same for i = 0.
-                    Indirizzo = (uint)(MappaRam.LanModulePrg + (i * 8376));
+                    // The panel address and the cached copy below both use a stride of 9412.
+                    Indirizzo = (uint)(MappaRam.LanModulePrg + (i * 9412));
                     // A one-element LongBuffer means there is no cached dump, so the data is read
                     // from the panel. Any other LongBuffer is treated as a full dump, with the
                     // offset taken relative to LoopModulePrg.
@@ -339,15 +338,15 @@ namespace FireGeniusPro
                     {
                         // The serial number is stored big-endian in bytes 0 to 3, unlike the
                         // settings image. For example, bytes 00 01 02 03 give 0x00010203.
-                        // SerialQueryPosition moves forward by 8 on each pass, so from the second
-                        // pass onward the header is read from inside the earlier image rather than
-                        // from its start.
+                        // SerialQueryPosition stays at 0, so every pass reads the header from the
+                        // start of its own image.
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].Lan.BoardCfg.SerialNumber = Convert.ToUInt32(((Convert.ToUInt32(DesStruttura[SerialQueryPosition]) * 0x100 + DesStruttura[SerialQueryPosition + 1]) * 0x100 + DesStruttura[SerialQueryPosition + 2]) * 0x100) + DesStruttura[SerialQueryPosition + 3];
-                        // Bit 0 of header byte 6 can only set Enrolled to 1. A cleared bit leaves
-                        // the value that was already there.
+                        // Bit 0 of header byte 6 sets Enrolled to 1, and a cleared bit sets it
+                        // to 0.
                         if (AnchiseFunction.IsBitSet(DesStruttura[SerialQueryPosition + 6], 0)) _SP_RAM.LanCluster[Cluster].Nodo[Panel].Lan.BoardCfg.BoardCfg_Flags.Enrolled = 1;
+                        else _SP_RAM.LanCluster[Cluster].Nodo[Panel].Lan.BoardCfg.BoardCfg_Flags.Enrolled = 0;
                         
-                        SerialQueryPosition += 8;
+                        SerialQueryPosition = 0;
                         byte[] SecondaStruttura = new byte[9412];
                         // Only 9404 bytes are actually copied across. The last 8 bytes of the
                         // second buffer stay zero.
@@ -373,8 +372,8 @@ namespace FireGeniusPro
 
         /// <summary>
         /// Builds the 8-byte header plus the settings image and writes one 9412-byte block to
-        /// LanModulePrg. The loop rebuilds the same array from the same node each time, so only one
-        /// block is ever sent, whatever the count. Any exception produces a plain false.
+        /// LanModulePrg. The loop rebuilds the same array from the same node each time, so at most one
+        /// block is sent, and none (returning false) if the range is empty. Any exception produces a plain false.
         /// </summary>
         public bool ScriviLan(ref AnchiseGeneral.Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel, byte Cluster, byte Panel, bool CambiaClusterCanele, bool DaHornetGateway, byte HornetGateway)
         {
@@ -382,6 +381,7 @@ namespace FireGeniusPro
             try
             {
                 AssegnaLabel(1, 49);
+                HowManyPanel = (HowManyPanel == 0 ? (byte)1 : HowManyPanel);
 
 
 
@@ -430,7 +430,7 @@ namespace FireGeniusPro
 
                 }
                 uint Indirizzo = MappaRam.LanModulePrg;
-                Risposta = Risposta && ScriviPacketStruct(LanPrgArray, Indirizzo,(ushort)LanPrgArray.Length) > 0;
+                Risposta = Risposta && MaxCount > FromPanel && ScriviPacketStruct(LanPrgArray, Indirizzo,(ushort)LanPrgArray.Length) > 0;
 
 
                 return Risposta;
