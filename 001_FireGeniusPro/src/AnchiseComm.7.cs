@@ -46,21 +46,19 @@ namespace FireGeniusPro
                 if (CambiaClusterCanele) _myCanale.Cluster = Cluster;
                 ASCIIEncoding enc = new ASCIIEncoding();
                 int i = 0;
-                // 255 means all panels, 0 to 239. Otherwise the end index is cast to byte, so it
-                // wraps past 255. For example, From 200 + How 100 gives 44, and the loop then does
-                // nothing.
+                // 255 means all panels, 0 to 239.
                 if (HowManyPanel == 255)
                 {
                     i = 240;
                 }
                 else
                 {
-                    i = (byte)(FromPanel + HowManyPanel);
+                    i = FromPanel + HowManyPanel;
                 }
                 uint mappaAddress = 0;
                 int EsitoOk = 0;
                 int _BufferIndex = 0;
-                mappaAddress = MappaRam.GroupsMatrix;
+                mappaAddress = MappaRam.GroupsMatrix + (uint)(FromPanel * 240);
                 for (int k = FromPanel; k < i; k++)
                 {
                     for (int j = 0; j < 240 ; j++)
@@ -69,9 +67,8 @@ namespace FireGeniusPro
                         _BufferIndex++;
                     }
                 }
-                // The whole 57600-byte buffer is always sent, whatever range was filled. Rows
-                // outside the range go out as zeros and overwrite those rows on the panel.
-                EsitoOk = ScriviPacketStruct(_myBuffer, mappaAddress, 57600);
+                // Only the rows in the range are sent, from the address of the first one.
+                EsitoOk = ScriviPacketStruct(_myBuffer, mappaAddress, (ushort)((i - FromPanel) * 240));
                 ok = (ok && EsitoOk > 0);
                 return ok;
             }
@@ -143,6 +140,7 @@ namespace FireGeniusPro
                     ok = (ok && EsitoOk > 0);
                     if (ok)
                     {
+                        _BufferIndex = k * 34;
                         LeggiStringa(ref _SP_RAM.LanCluster[Cluster].Nodo[Panel].Triggers[k].Label, _myBuffer, _BufferIndex);
                         _BufferIndex += 20;
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].Triggers[k].Event_start = _myBuffer[_BufferIndex];
@@ -219,12 +217,12 @@ namespace FireGeniusPro
                 }
                 else
                 {
-                    i = (byte)(FromPanel + HowManyPanel);
+                    i = FromPanel + HowManyPanel;
                 }
                 uint mappaAddress = 0;
                 int EsitoOk = 0;
                 int _BufferIndex = 0;
-                mappaAddress = MappaRam.TriggerPrg;
+                mappaAddress = MappaRam.TriggerPrg + (uint)(FromPanel * 34);
 
                 for (int k = FromPanel; k < i; k++)
                 {
@@ -256,9 +254,8 @@ namespace FireGeniusPro
                     _myBuffer[_BufferIndex + 13] = dummy;
                     _BufferIndex += 14;
                 }
-                // All 17000 bytes are written. Triggers outside the range go out as zeros and
-                // replace the panel's copies.
-                EsitoOk = ScriviPacketStruct(_myBuffer, mappaAddress, 17000);
+                // Only the triggers in the range are written, from the address of the first one.
+                EsitoOk = ScriviPacketStruct(_myBuffer, mappaAddress, (ushort)((i - FromPanel) * 34));
                 ok = (ok && EsitoOk > 0);
                 return ok;
             }
