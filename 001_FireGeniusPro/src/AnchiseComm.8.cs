@@ -184,8 +184,9 @@ namespace FireGeniusPro
                 int Validate = 0;
                 int Offset = 0;
 
-                // Only the requested range is filled. The rest of the 48 bytes stay zero and are
-                // still written, so entries outside the range are overwritten with 0 on the panel.
+                // The block is read from the panel first and only the requested range is replaced,
+                // so entries outside the range keep their values on the panel.
+                if (LeggiPacketStruct(ref data, MappaRam.BMSPrg, 48) <= 0) return false;
                 for (int j = 0, i = FromPanel; i < PanelCount; i++)
                 {
                     data[i] = (_SP_RAM.LanCluster[Cluster].Nodo[Panel].BmsPrg[i]);
@@ -286,8 +287,8 @@ namespace FireGeniusPro
                     Validate = 1; //ok
                 }
 
-                // Offset starts at 0, not at FromPanel * 25. A range that starts above 0 therefore
-                // reads its first record from the first 25 bytes of the table.
+                // Offset starts at FromPanel * 25, so each record is read from its own slot.
+                Offset = FromPanel * 25;
                 for (int i = FromPanel; i < PanelCount; i++)
                 {
                     if (Validate > 0)
@@ -415,10 +416,12 @@ namespace FireGeniusPro
                 int Validate = 0;
                 int Offset = 0;
 
-                // j always starts at 0, so record FromPanel is packed into the first 25-byte slot.
-                // Unused slots stay zero and are written as zero.
-                for (int j = 0, i = FromPanel; i < PanelCount; i++)
+                // The table is read from the panel first, and each record in the range is packed
+                // into its own 25-byte slot. Slots outside the range keep the panel's values.
+                if (LeggiPacketStruct(ref data, MappaRam.FestivePrg, 375) <= 0) return false;
+                for (int j = FromPanel * 25, i = FromPanel; i < PanelCount; i++)
                 {
+                    Array.Clear(data, j, 25);
                     ScriviStringa(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Festivita[i].Label, ref data, (int)j);
                     j += 20;
                     data[j] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].Festivita[i].Day;
@@ -511,8 +514,8 @@ namespace FireGeniusPro
 
                 if (HowManyPanel == 255)
                 {
-                    // With 255 the outer loop runs 830 times. Each pass fetches and decodes the
-                    // same 830 bytes again.
+                    // With 255 the outer loop bound is 830, but the loop stops after the first
+                    // pass.
                     PanelCount = (5 * 166);
                 }
                 else
@@ -530,8 +533,8 @@ namespace FireGeniusPro
                 #endregion
 
                 if (CambiaClusterCanele) _myCanale.Cluster = Cluster;
-                // The loop starts at 0, not at FromPanel. Offset is never reset between passes, so
-                // a second pass would index past data. Only one pass decodes cleanly.
+                // The loop starts at 0, not at FromPanel. Every pass reads the same block, so the
+                // loop stops after the first pass has decoded it.
                 for (int j = 0; j < PanelCount; j++)
                 {
                     IndirizzoRam = MappaRam.FilterAcceptEvent; //Indirizzo Inizio struttura
@@ -576,6 +579,7 @@ namespace FireGeniusPro
 
 
                         }
+                        break;
                     }
                     else
                     {
@@ -609,7 +613,7 @@ namespace FireGeniusPro
         public bool ScriviFiltroEventi(ref AnchiseGeneral.Tag_RAM_Globale _SP_RAM, byte FromPanel, byte HowManyPanel, byte Cluster, byte Panel, bool CambiaClusterCanele, bool DaHornetGateway, byte HornetGateway)
         {
             // Packs the 5 event filters into 830 bytes and writes them starting at
-            // FilterAcceptEvent + x.
+            // FilterAcceptEvent.
             try
             {
                 AssegnaLabel(1, 43);
@@ -679,14 +683,13 @@ namespace FireGeniusPro
 
                     // Offset is reset so the next pass packs from the start of data again.
                     Offset = 0;
-                    // The address is moved by x bytes for each pass. For example, x = 2 writes the
-                    // same 830 bytes starting 2 bytes after FilterAcceptEvent.
-                    IndirizzoRam = (uint)(MappaRam.FilterAcceptEvent + x);
+                    // The block always starts at FilterAcceptEvent, and one write covers it all.
+                    IndirizzoRam = (uint)(MappaRam.FilterAcceptEvent);
                     Validate = ScriviPacketStruct(data, IndirizzoRam, 830);
                     #region Scrittura su ram
                     if (Validate > 0)
                     {
-
+                        break;
                     }
                     else
                     {
