@@ -253,7 +253,7 @@ namespace FireGeniusPro
                 // Block layout: label 0–19, customer codes 20–24, flags 25, clear-silence time
                 // 26–27, gas flags 28, lock time 29, evacuate mode 30, input groups 32–33,
                 // repeater address 34–35, priorities 36–46. Bytes 31 and 47 are never written.
-                ScriviStringa(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Panel.Label, ref MyDatiBufferCommLAN, index);
+                ScriviStringa(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Panel.Label, ref MyDatiBufferCommLAN, 0);
                 index = 20;
                 byte Tmp = 0;
                 MyDatiBufferCommLAN[index] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].Panel.CustomerCodes[0];
