@@ -312,7 +312,7 @@ namespace FireGeniusPro
                             byte modvalue = 0;
                             jj = 0;
                             // Each new cluster goes into the first free slot. When all 20 slots
-                            // are taken, modvalue stays 0 and cluster 0 gets overwritten.
+                            // are taken, the cluster is skipped.
                             for (; jj < 20; jj++)
                             {
                                 if (!mynewdati.LanCluster[jj].IsPresente)
@@ -324,6 +324,7 @@ namespace FireGeniusPro
                                     break;
                                 }
                             }
+                            if (jj == 20) continue;
                             NoGoon = false;
  
                             // Clusters reached through a gateway are always read over channel 1, a
@@ -352,7 +353,7 @@ namespace FireGeniusPro
                             //Ricerca Firme e alloca memoria dati programma
 
                              
-                            LeggiFirmaRom(ref funz_mydati, 0, 255, modvalue, 0, false, false, Convert.ToByte(SP_RAM.LanCluster[modvalue].indexCanaleNodo.ToString()), 0);
+                            LeggiFirmaRom(ref funz_mydati, 0, 255, modvalue, 0, false, false, Convert.ToByte(mynewdati.LanCluster[modvalue].indexCanaleNodo.ToString()), 0);
 
 
 
