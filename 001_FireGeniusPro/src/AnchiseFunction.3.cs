@@ -24,8 +24,8 @@ namespace FireGeniusPro
         /// item the slot that starts its chain. Inputs and outputs are collected and chained
         /// separately, so a combination used by both an input and an output gets two chains.
         /// MyGrupList is read at indexes 0 to 999, so it must hold at least 1000 entries. An
-        /// exception outside the inner try ends the method silently, and the writes made up to that
-        /// point stay in place.
+        /// exception outside the inner try is passed on to the caller, and the writes made up to
+        /// that point stay in place.
         /// </summary>
         public static void CreaGrupList(ref AnchiseGeneral.Tag_RAM_Globale _Ram_Globale, int[] _A)
         {
@@ -156,8 +156,8 @@ namespace FireGeniusPro
                 // Next free chain slot. It starts at 1 and keeps counting through all input chains
                 // and then all output chains, so output slots follow the input slots. Each group
                 // number of each combination uses one slot. There is no range check here: running
-                // past the end of GrupList throws, the outer catch takes it, and the remaining
-                // chains and links are left unwritten.
+                // past the end of GrupList throws, the outer catch passes it on to the caller, and
+                // the remaining chains and links are left unwritten.
                 ushort _GroupGeneralProg = 1;
                 // Inputs that have already received a link. An item belongs to every group of its
                 // combination and is therefore met again under each later group of the chain. This
@@ -174,8 +174,7 @@ namespace FireGeniusPro
                     {
                         // Always 0 in this branch, because of the test above.
                         ushort _IndGroup = Convert.ToUInt16(TempCreaGrupList_InA[i][0]);
-                        // An exception here only drops the rest of the group-0 inputs. The loop
-                        // then carries on with the next combination.
+                        // An exception here is passed on to the caller, like the outer one.
                         try
                         {
                             // Input types 1 to 5, 7, 20 to 27 and 100 are written. Items of any
@@ -533,6 +532,7 @@ namespace FireGeniusPro
                         }
                         catch (Exception) //Evito errori di conversione dati
                         {
+                            throw;
                         }
                     }
                     else
@@ -1650,6 +1650,7 @@ namespace FireGeniusPro
             }
             catch (Exception) //Evito errori di conversione dati
             {
+                throw;
             }
         }
 
