@@ -177,7 +177,7 @@ namespace FireGeniusPro
                 System.Drawing.Imaging.EncoderParameters encoderParams1 = new System.Drawing.Imaging.EncoderParameters(1);
                 encoderParams1.Param[0] = qualityParam;
 
-                img.Save(path, jpegCodec, encoderParams);
+                img.Save(path, jpegCodec, encoderParams1);
             }
         }
         
@@ -319,7 +319,7 @@ namespace FireGeniusPro
             if (BitPositionInverted)
                 quale =  Convert.ToByte(8  - quale);
             byte tmpTbyte = 0;
-            tmpTbyte = SetBit(tmpTbyte, quale, true);
+            tmpTbyte = (byte)(1 << quale);
             // With no inversion, 0x05 tested at quale 2 builds the mask 0x04, so the result is
             // true.
             if ((tmpTbyte & thebyte) == tmpTbyte)
@@ -349,7 +349,7 @@ namespace FireGeniusPro
             }
                
             byte tmpTbyte = 0;
-            tmpTbyte = SetBit(tmpTbyte, quale, true);
+            tmpTbyte = (byte)(1 << quale);
             if ((tmpTbyte & thebyte) == tmpTbyte)
                 {
                     return true;
@@ -392,7 +392,7 @@ namespace FireGeniusPro
                 }
             }
             byte tmpTbyte = 0;
-            tmpTbyte = SetBit(tmpTbyte, quale, true);
+            tmpTbyte = (byte)(1 << quale);
             if ((tmpTbyte & thebyte) == tmpTbyte)
                 {
                     return true;
@@ -465,7 +465,7 @@ namespace FireGeniusPro
                 }
             }
             byte tmpTbyte = 0;
-            tmpTbyte = SetBit(tmpTbyte, quale, true);
+            tmpTbyte = (byte)(1 << quale);
             if ((tmpTbyte & thebyte) == tmpTbyte)
             {
                 return true;
