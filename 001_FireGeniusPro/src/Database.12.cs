@@ -274,9 +274,8 @@ namespace FireGeniusPro
                 //salvo i codici
                 for (int ii = 0; ii < 500; ii++)
                 {
-                    // Each trigger row has its own catch. A row whose insert throws is skipped
-                    // without a message, the remaining rows are still written, and the method
-                    // still returns true.
+                    // Each trigger row has its own catch. A row whose insert throws is passed on
+                    // to the outer catch, which shows the message and returns false.
                     try
                     {
                         myStrQuery = "";
@@ -314,6 +313,7 @@ namespace FireGeniusPro
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                 }
 
