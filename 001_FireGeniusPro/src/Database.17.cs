@@ -506,7 +506,7 @@ namespace FireGeniusPro
             try
             {
                 ssql = "";
-                ssql = ssql + "SELECT * FROM WALKTEST " + " WHERE ID_SOLUZIONE=" + RamGlobale.Soluzione.ID_SOLUZIONE + " AND ID_CLUSTER=" + ID_CLUSTER + " AND ID_NODO=" + ID_NODO + " AND ID_WALKTEST=" + ID_WALKTEST;
+                ssql = ssql + "SELECT * FROM WALKTEST " + " WHERE ID_SOLUZIONE=" + RamGlobale.Soluzione.ID_SOLUZIONE + " AND ID_CLUSTER=" + ID_CLUSTER + " AND ID_NODO=" + ID_NODO + " AND ID_WALKTEST=" + ID_WALKTEST + " AND DATASAVE=" + DataSave;
                 sqlquery = new OleDbCommand(ssql, miaConn);
                 da = new OleDbDataAdapter(sqlquery);
                 da.Fill(myDs);
