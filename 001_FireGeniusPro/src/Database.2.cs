@@ -220,7 +220,7 @@ namespace FireGeniusPro
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -402,7 +402,7 @@ namespace FireGeniusPro
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -584,7 +584,7 @@ namespace FireGeniusPro
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -686,6 +686,7 @@ namespace FireGeniusPro
         public static bool SalvaUtente(DrasaliaGeneral.Tag_RAM_Globale RamGlobale)
         {
             OleDbConnection miaConn = new OleDbConnection();
+            OleDbTransaction transazione = null;
             try
             {
                 OleDbCommand comandoSQL; OleDbDataAdapter dataAdapter;
@@ -695,7 +696,8 @@ namespace FireGeniusPro
                 {
                     mioSQL = "";
                     mioSQL += "DELETE FROM [USERS] ";
-                    comandoSQL = new OleDbCommand(mioSQL, miaConn);
+                    transazione = miaConn.BeginTransaction();
+                    comandoSQL = new OleDbCommand(mioSQL, miaConn, transazione);
                     comandoSQL.ExecuteNonQuery();
                     comandoSQL = null;
                     for (int index_User = 0; index_User < 1000; index_User++)
@@ -717,7 +719,7 @@ namespace FireGeniusPro
                                                          + DrasaliaFunction.EncryptString(index_User.ToString("000") + Default_Enable) + "', 1 ";
                             mioSQL += ", '" + DrasaliaFunction.EncryptString(index_User.ToString("000") + RamGlobale.User[index_User].RQP) + "')";
 
-                            comandoSQL = new OleDbCommand(mioSQL, miaConn);
+                            comandoSQL = new OleDbCommand(mioSQL, miaConn, transazione);
                             comandoSQL.Parameters.AddWithValue("?", RamGlobale.User[index_User].Username ?? "");
 
                             comandoSQL.ExecuteNonQuery();
@@ -729,6 +731,7 @@ namespace FireGeniusPro
 
                     comandoSQL = null; dataSet = null;
 
+                    transazione.Commit();
                     miaConn.Close();
                     return true;
                 }
@@ -739,6 +742,10 @@ namespace FireGeniusPro
             }
             catch
             {
+                if (transazione != null)
+                {
+                    try { transazione.Rollback(); } catch { }
+                }
                 miaConn.Dispose();
 
                 return false;

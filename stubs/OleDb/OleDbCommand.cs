@@ -22,7 +22,15 @@ namespace System.Data.OleDb
             Connection = connection;
         }
 
+        public OleDbCommand(string cmdText, OleDbConnection connection, OleDbTransaction transaction)
+            : this(cmdText, connection)
+        {
+            Transaction = transaction;
+        }
+
         public string CommandText { get; set; }
+
+        public OleDbTransaction Transaction { get; set; }
 
         public OleDbConnection Connection { get; set; }
 
@@ -48,6 +56,7 @@ namespace System.Data.OleDb
         {
             int markers;
             SqliteCommand c = new SqliteCommand(JetSql.Translate(CommandText ?? "", out markers), Connection.Inner);
+            if (Transaction != null) c.Transaction = Transaction.Inner;
             for (int i = 0; i < _parameters.Count && i < markers; i++)
                 c.Parameters.Add(new SqliteParameter("@p" + i, JetSql.Value(_parameters[i].Value)));
             return c;

@@ -19,6 +19,16 @@ namespace System.Data.OleDb
             set { _connectionString = value; }
         }
 
+        public ConnectionState State
+        {
+            get { return Inner == null ? ConnectionState.Closed : ConnectionState.Open; }
+        }
+
+        public OleDbTransaction BeginTransaction()
+        {
+            return new OleDbTransaction(Inner.BeginTransaction());
+        }
+
         public void Open()
         {
             string file = DataSource(_connectionString);
