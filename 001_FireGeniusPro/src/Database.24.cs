@@ -482,17 +482,17 @@ namespace FireGeniusPro {
 			    // registered on the machine. If it is not, GetTypeFromProgID returns null and the
 			    // catch below swallows the failure without any message.
 			    object objJRO = Activator.CreateInstance(Type.GetTypeFromProgID("JRO.JetEngine"));
-			    // The compacted copy is always written to a fixed file in the root of drive C. If
-			    // that file already exists or the root cannot be written, the compaction fails and
-			    // the original file is left as it was.
-			    p = new object[]{connectionString, @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=C:\tempdb.mdb;Jet OLEDB:Engine Type=5"};
+			    // The compacted copy is written to a file in the temporary folder. A copy left there
+			    // by an earlier run is deleted first.
+			    string tempfile = Path.Combine(Path.GetTempPath(), "tempdb.mdb");
+			    File.Delete(tempfile);
+			    p = new object[]{connectionString, @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + tempfile + ";Jet OLEDB:Engine Type=5"};
 			    objJRO.GetType().InvokeMember("CompactDatabase",BindingFlags.InvokeMethod ,null,objJRO,p);
 
-                // The original file is deleted before the compacted copy is moved into its place.
-                // If the move then fails, the database is gone and only the temporary copy
-                // remains, and the empty catch reports nothing.
-                File.Delete(mdwfilename);
-                File.Move("C:\\tempdb.mdb", mdwfilename);
+                // The compacted copy overwrites the original file and is then deleted. If the
+                // copy fails, the original file is left in place.
+                File.Copy(tempfile, mdwfilename, true);
+                File.Delete(tempfile);
 
                 Marshal.ReleaseComObject(objJRO);
                 objJRO = null;
