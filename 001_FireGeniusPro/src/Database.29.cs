@@ -503,7 +503,7 @@ namespace FireGeniusPro
                         // A one-byte body is treated as no message and replaced with null. Any
                         // other length is kept as read. This check reads the body as it stands
                         // after the step above, whether or not MSG was null.
-                        if (RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Dialer.Message_Body[INDEX_ITEM].body.Length == 1)
+                        if (RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Dialer.Message_Body[INDEX_ITEM].body != null && RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Dialer.Message_Body[INDEX_ITEM].body.Length == 1)
                             RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Dialer.Message_Body[INDEX_ITEM].body = null;
                     }
                 }
