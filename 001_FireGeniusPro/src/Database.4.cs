@@ -33,7 +33,13 @@ namespace FireGeniusPro
                 // The bar advances by one for each table step of each present node. If steps are
                 // added, removed or made conditional, this ceiling has to stay at or above the
                 // total reached, or assigning Value past Maximum throws.
-                pb.Maximum = 940;
+                int nodiPresenti = 0;
+                for (int c = 0; c < 20; c++)
+                    for (int n = 0; n < 48; n++)
+                        if (RamGlobale.LanCluster[c].Nodo[n].IsPresente)
+                            nodiPresenti++;
+                pb.Maximum = Math.Max(940, pb.Minimum + nodiPresenti * 47);
+                pb.Value = pb.Minimum;
                 SalvaProgetto(ref RamGlobale, miaConn);
                 
                 // clusters
