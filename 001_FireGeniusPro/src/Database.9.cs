@@ -14,6 +14,7 @@ namespace FireGeniusPro
 		public static bool SaveLISTACONTROLLOINIZIALE(ref DrasaliaGeneral.Tag_RAM_Globale RamGlobale, int ID_CLUSTER, int ID_NODO, int ID_LISTA, System.Data.OleDb.OleDbConnection miaConn)
 		{
 			
+			System.Data.OleDb.OleDbTransaction miaTrans = null;
 			try {
 				string sql = "";
 				int ID_U = 0;
@@ -34,10 +35,11 @@ namespace FireGeniusPro
 					sql = sql + " AND ID_NODO=" + ID_NODO;
 					sql = sql + " AND ID_LISTA=" + ID_LISTA;
 					
-					System.Data.OleDb.OleDbCommand miaCommand = new System.Data.OleDb.OleDbCommand(sql, miaConn);
-					// The delete and the later insert run as two separate commands with no
-					// transaction. If the insert throws, the old row is already gone and the
-					// method returns false.
+					miaTrans = miaConn.BeginTransaction();
+					System.Data.OleDb.OleDbCommand miaCommand = new System.Data.OleDb.OleDbCommand(sql, miaConn, miaTrans);
+					// The delete and the later insert run as two separate commands in one
+					// transaction. If the insert throws, the transaction is rolled back, the old
+					// row is kept and the method returns false.
 					miaCommand.ExecuteNonQuery();
 					
 					// The replaced row keeps its id, so anything that points at this list by
@@ -174,17 +176,19 @@ namespace FireGeniusPro
 					sql += "" + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].ListaControlloInizialePrg.A4AsdTime;
 					sql += ")";
 					
-					System.Data.OleDb.OleDbCommand miaCommand = new System.Data.OleDb.OleDbCommand(sql, miaConn);
+					System.Data.OleDb.OleDbCommand miaCommand = new System.Data.OleDb.OleDbCommand(sql, miaConn, miaTrans);
 					miaCommand.ExecuteNonQuery();
 				}
 				
 				// true is also returned when presente is not 1 and nothing was inserted. After a
 				// delete, that means the row was removed.
+				if (miaTrans != null) miaTrans.Commit();
 				return true;
 
 			} catch (Exception Err) {
 				// The error is shown in a message box right here, so this method must run on the
 				// UI thread.
+				if (miaTrans != null) { try { miaTrans.Rollback(); } catch (Exception) { } }
 				MessageBox.Show(Err.Message);
 				return false;
 			}
