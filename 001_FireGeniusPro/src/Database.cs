@@ -189,9 +189,11 @@ namespace FireGeniusPro
         /// <param name="c_d">true apre; false chiude.</param>
         public static bool ApriChiudiConnessione(ref OleDbConnection miaConn, string userId, string pwd, string DataName, bool c_d)
         {
-            // The connection string is set on every call, including close. The caller's connection
-            // object is reused rather than replaced, even though it is passed by ref.
-            miaConn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataName;
+            // The connection string is set only while the connection is closed, since an open
+            // connection rejects it. The caller's connection object is reused rather than
+            // replaced, even though it is passed by ref.
+            if (miaConn.State == ConnectionState.Closed)
+                miaConn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataName;
 
             if (c_d)
             {
