@@ -48,7 +48,7 @@ namespace FireGeniusPro
                 }
                 uint _SP_Addr = 0;
                 int _errore = 0;
-                int _buffIndex = 0;
+                int _buffIndex = FromPanel * 16;
                 // The read always covers the full 16000-byte snapshot block, whatever range of
                 // records is asked for.
                 _SP_Addr = MappaRam.SnapShotInfo;
@@ -143,12 +143,12 @@ namespace FireGeniusPro
                 }
                 else
                 {
-                    _i = (byte)(FromPanel + HowManyPanel);
+                    _i = (ushort)(FromPanel + HowManyPanel);
                 }
                 uint _SP_Addr = 0;
                 int _errore = 0;
                 int _buffIndex = 0;
-                _SP_Addr = MappaRam.SnapShotInfo;
+                _SP_Addr = MappaRam.SnapShotInfo + (uint)(FromPanel * 16);
 
                 //Scrivo la struttura
                 for (int K = FromPanel; K < _i; K++)
@@ -177,9 +177,9 @@ namespace FireGeniusPro
                     // they are in the buffer.
                     _buffIndex += 12;
                 }
-                // The whole 16000-byte block goes out in one call. Records outside the loop range
-                // are sent from the buffer as they stand.
-                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)16000);
+                // The records in the loop range go out in one call, starting at the address of
+                // the first one.
+                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)((_i - FromPanel) * 16));
                 _bError &= (_errore > 0);
                 return _bError;
             }
@@ -223,7 +223,7 @@ namespace FireGeniusPro
                 }
                 uint _SP_Addr = 0;
                 int _errore = 0;
-                int _buffIndex = 0;
+                int _buffIndex = FromPanel * 432;
                 // One equation record is 20 label bytes + 100 items × 4 bytes + 12 parameter bytes
                 // = 432. 64 × 432 = 27648, the block size.
                 _SP_Addr = MappaRam.EquationPrg;
@@ -310,14 +310,14 @@ namespace FireGeniusPro
                 }
                 else
                 {
-                    _i = (byte)(FromPanel + HowManyPanel);
+                    _i = FromPanel + HowManyPanel;
                 }
                 // The progress bar's maximum is set to the end index of the loop.
                 pb.Maximum = _i;
                 uint _SP_Addr = 0;
                 int _errore = 0;
                 int _buffIndex = 0;
-                _SP_Addr = MappaRam.EquationPrg;
+                _SP_Addr = MappaRam.EquationPrg + (uint)(FromPanel * 432);
                 //Scrivo la struttura
                 for (int K = FromPanel; K < _i; K++)
                 {
@@ -347,8 +347,8 @@ namespace FireGeniusPro
                     _b[_buffIndex + 10] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].Equation[K].StatusToGroup;
                     _buffIndex += 12;
                 }
-                // The full 27648-byte equation block is written in a single call.
-                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)27648);
+                // The equations in the loop range are written in a single call.
+                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)((_i - FromPanel) * 432));
                 _bError &= (_errore > 0);
                 return _bError;
             }
@@ -393,7 +393,7 @@ namespace FireGeniusPro
                 }
                 uint _SP_Addr = 0;
                 int _errore = 0;
-                int _buffIndex = 0;
+                int _buffIndex = FromPanel * 28;
                 // One group record is 20 label bytes + 3 × 2-byte times + 1 flag byte + 1 dimming
                 // byte = 28. 240 × 28 = 6720.
                 _SP_Addr = MappaRam.GroupsPrg;
@@ -494,13 +494,13 @@ namespace FireGeniusPro
                 }
                 else
                 {
-                    _i = (byte)(FromPanel + HowManyPanel);
+                    _i = Math.Min(FromPanel + HowManyPanel, 240);
                 }
                 pb.Maximum = _i;
                 uint _SP_Addr = 0;
                 int _errore = 0;
                 int _buffIndex = 0;
-                _SP_Addr = MappaRam.GroupsPrg;
+                _SP_Addr = MappaRam.GroupsPrg + (uint)(FromPanel * 28);
                 //Scrivo la struttura
                 for (int K = FromPanel; K < _i; K++)
                 {
@@ -513,15 +513,15 @@ namespace FireGeniusPro
                     _b[_buffIndex + 3] = (byte)(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].deactivation_time / 256); ;
                     _b[_buffIndex + 4] = (byte)(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].AutoAlarmDelay % 256);
                     _b[_buffIndex + 5] = (byte)(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].AutoAlarmDelay / 256); ;
-                    // Each flag field is tested at bit 0 and packed into bits 0..7 of one byte, in
-                    // the same bit order the read uses for bits 0..4.
+                    // Each flag field is tested at the bit the read stores it at and packed into
+                    // bits 0..7 of one byte, in the same bit order the read uses for bits 0..4.
                     byte _Flag=0;
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.HornetGroup, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 0, true);
-                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.ClusterGroup, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 1, true);
-                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampDimmer, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 2, true);
+                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.ClusterGroup, 1)) _Flag = DrasaliaFunction.SetBit(_Flag, 1, true);
+                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampDimmer, 2)) _Flag = DrasaliaFunction.SetBit(_Flag, 2, true);
                     _SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampDimmer = _Flag;
-                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.force_deactivation, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 3, true);
-                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.Protected, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 4, true);
+                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.force_deactivation, 3)) _Flag = DrasaliaFunction.SetBit(_Flag, 3, true);
+                    if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.Protected, 4)) _Flag = DrasaliaFunction.SetBit(_Flag, 4, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampFuncTest, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 5, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampBattTest, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 6, true);
                     _SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.enabled = _Flag;
@@ -531,8 +531,8 @@ namespace FireGeniusPro
                     _b[_buffIndex + 7] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Dimming;
                     _buffIndex += 8;
                 }
-                // The whole 6720-byte groups block is sent in one call.
-                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)6720);
+                // The groups in the loop range are sent in one call.
+                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)((_i - FromPanel) * 28));
                 _bError &= (_errore > 0);
                 return _bError;
             }
@@ -576,7 +576,7 @@ namespace FireGeniusPro
                 }
                 uint _SP_Addr = 0;
                 int _errore = 0;
-                int _buffIndex = 0;
+                int _buffIndex = FromPanel * 4;
                 // Each list entry is 4 bytes: GroupId then NextGroup, both little-endian. 1000 × 4
                 // = 4000, the block size.
                 _SP_Addr = MappaRam.GroupsList;
@@ -645,13 +645,13 @@ namespace FireGeniusPro
                 }
                 else
                 {
-                    _i = (byte)(FromPanel + HowManyPanel);
+                    _i = FromPanel + HowManyPanel;
                 }
                 pb.Maximum = _i;
                 uint _SP_Addr = 0;
                 int _errore = 0;
                 int _buffIndex = 0;
-                _SP_Addr = MappaRam.GroupsList;
+                _SP_Addr = MappaRam.GroupsList + (uint)(FromPanel * 4);
                 //Scrivo la struttura
                 for (int K = FromPanel; K < _i; K++)
                 {
@@ -662,8 +662,8 @@ namespace FireGeniusPro
                     _b[_buffIndex + 3] = (byte)(_SP_RAM.LanCluster[Cluster].Nodo[Panel].GrupList[K].NextGroup / 256);
                     _buffIndex += 4;
                 }
-                // The whole 4000-byte list is written in one call.
-                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)4000);
+                // The list entries in the loop range are written in one call.
+                _errore = ScriviPacketStruct(_b, _SP_Addr, (ushort)((_i - FromPanel) * 4));
                 _bError &= (_errore > 0);
                 return _bError;
             }
@@ -707,7 +707,7 @@ namespace FireGeniusPro
                 }
                 uint _SP_Addr = 0;
                 int _errore = 0;
-                int _buffIndex = 0;
+                int _buffIndex = FromPanel * 240;
                 // The matrix is 240 rows × 240 one-byte cells = 57600 bytes, one byte per group
                 // pair.
                 _SP_Addr = MappaRam.GroupsMatrix;
