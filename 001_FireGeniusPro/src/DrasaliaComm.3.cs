@@ -350,6 +350,7 @@ namespace FireGeniusPro
                 {
                     // The frame size is chosen before the tail length is known, so every request
                     // is for 800 bytes. Only the part that is needed is copied.
+                    int precedente = ritorno;
                     ritorno += channel.ReadFrameOnBardDialer(
                         AddresStart,
                         (ushort)BufferRead1,
@@ -357,10 +358,10 @@ namespace FireGeniusPro
                         0,
                         1);
 
-                    // ritorno is a running sum, so this stops only while every frame so far has
-                    // returned zero.
-                    if (ritorno == 0)
+                    // A frame returning zero or less ends the read with 0.
+                    if (ritorno <= precedente)
                     {
+                        ritorno = 0;
                         break;
                     }
 
@@ -599,6 +600,7 @@ namespace FireGeniusPro
 
                 while (i < NumBytesToRead)
                 {
+                    int precedente = ritorno;
                     if (counter != 500000)
                         ritorno += channel.ReadFrameNew(
                         AddresStart,
@@ -615,8 +617,9 @@ namespace FireGeniusPro
                         0,
                         0,
                         0);
-                    if (ritorno == 0)
+                    if (ritorno <= precedente)
                     {
+                        ritorno = 0;
                         break;
                     }
 
@@ -1032,6 +1035,7 @@ namespace FireGeniusPro
 
                 while (i < NumBytesToRead)
                 {
+                    int precedente = ritorno;
                     ritorno += channel.ReadFrameGetPointRealTime(
                         AddresStart,
                         (ushort)BufferRead1,
@@ -1040,8 +1044,9 @@ namespace FireGeniusPro
                         12,
                         AdrressCommand, block, point);
 
-                    if (ritorno == 0)
+                    if (ritorno <= precedente)
                     {
+                        ritorno = 0;
                         break;
                     }
 
@@ -1116,6 +1121,7 @@ namespace FireGeniusPro
 
                 while (i < NumBytesToRead)
                 {
+                    int precedente = ritorno;
                     ritorno += channel.ReadRegisterObject(
                         AddresStart,
                         (ushort)BufferRead1,
@@ -1124,8 +1130,9 @@ namespace FireGeniusPro
                         16,
                         AdrressCommand, numLow, numHigh, Cluster, Panel);
 
-                    if (ritorno == 0)
+                    if (ritorno <= precedente)
                     {
+                        ritorno = 0;
                         break;
                     }
 
@@ -1288,6 +1295,7 @@ namespace FireGeniusPro
 
                 while (i < NumBytesToRead)
                 {
+                    int precedente = ritorno;
                     ritorno += channel.ReadFrameNewModuleLoop(
                         AddresStart,
                         (ushort)BufferRead1,
@@ -1295,8 +1303,9 @@ namespace FireGeniusPro
                         0,
                         loc,
                         AdrressCommand);
-                    if (ritorno == 0)
+                    if (ritorno <= precedente)
                     {
+                        ritorno = 0;
                         break;
                     }
 
@@ -1500,6 +1509,7 @@ namespace FireGeniusPro
 
                 while (i < NumBytesToRead)
                 {
+                    int precedente = ritorno;
                     ritorno += channel.ReadFrameNew(
                         AddresStart,
                         (ushort)BufferRead1,
@@ -1507,8 +1517,9 @@ namespace FireGeniusPro
                         0,
                         loc,
                         AdrressCommand);
-                    if (ritorno == 0)
+                    if (ritorno <= precedente)
                     {
+                        ritorno = 0;
                         break;
                     }
 
