@@ -41,7 +41,7 @@ namespace FireGeniusPro {
                 }
   
                 if (HowManyPanel == 255) {
-                    lastExtinguish = 1052;
+                    lastExtinguish = 24;
                 }
                 else
                 {
@@ -139,12 +139,11 @@ namespace FireGeniusPro {
                             _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Threshold.Short = (ushort)(tmp[myi + 2] + tmp[myi + 3] * 256);
                             _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Delay = (ushort)(tmp[myi + 4] + tmp[myi + 5] * 256);
                             _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Endurance = (ushort)(tmp[myi + 6] + tmp[myi + 7] * 256);
-                            // Parameter bits are only set here, never cleared. A bit already set
-                            // in the model stays set even when the panel byte has it clear.
+                            // Parameter bits are set or cleared here to match the panel byte.
                             // NoSupervision uses bit 0 and Inverted uses bit 1, matching their
                             // bits in the byte.
-                            if (DrasaliaFunction.IsBitSet(tmp[myi + 8], 0)) _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.NoSupervision = DrasaliaFunction.SetBit(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.NoSupervision, 0, true);
-                            if (DrasaliaFunction.IsBitSet(tmp[myi + 8], 1)) _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.Inverted = DrasaliaFunction.SetBit(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.Inverted, 1, true);                            
+                            _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.NoSupervision = DrasaliaFunction.SetBit(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.NoSupervision, 0, DrasaliaFunction.IsBitSet(tmp[myi + 8], 0));
+                            _SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.Inverted = DrasaliaFunction.SetBit(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Extinguish[ext].ModuleOnly.PrgExtOut[i].Parameters.Inverted, 1, DrasaliaFunction.IsBitSet(tmp[myi + 8], 1));
                             myi += 10;
                         }
                         // The inputs take 3 entries of 6 bytes from offset 206: the open, alarm
@@ -251,7 +250,7 @@ namespace FireGeniusPro {
                 
 
                 if (HowManyPanel == 255) {
-                    lastExtinguish = 1052;
+                    lastExtinguish = 24;
                 }
                 else
                 {
