@@ -118,8 +118,8 @@ namespace FireGeniusPro
                     ScriviPacketStructModuleLoop(bufferRet, CmdCode, 266, 0,
                                             Convert.ToByte(IndPortPassing));
 
-                // RitornoFunzione starts true and is only ever set true here.
-                if (RetB > 0) RitornoFunzione = true;
+                // RitornoFunzione reflects whether the packet write returned more than zero.
+                RitornoFunzione = (RetB > 0);
                 return RitornoFunzione;
 
 
