@@ -393,7 +393,7 @@ namespace FireGeniusPro
                 }
 
                 // Counts one step per whole-logger read, against the maximum set above.
-                pb.Value += 1;
+                if (pb.Value < pb.Maximum) pb.Value += 1;
 
                 return esito;
             }
