@@ -539,15 +539,15 @@ namespace FireGeniusPro
 			if (_Ram_Globale.LanCluster[(int)_A[0]].Nodo[(int)_A[1]].Lan.BoardCfg.BoardCfg_Flags.Enrolled == 1)
 			{
 				// One tipo 50 entry is added per remote zone. For example, ZoneNumber 3 gives
-				// iterations e = 0, 1, 2 and three entries. Every entry carries index 0, so the
-				// entries are identical in content.
+				// iterations e = 0, 1, 2 and three entries. Each entry carries its zone number e
+				// as index.
 				for (e = 0; e <= _Ram_Globale.LanCluster[(int)_A[0]].Nodo[(int)_A[1]].Lan.RemoteEvacPrg.ZoneNumber - 1; e++)
 				{
 					p = new IngressoUscite();
 					p.cabinet = _Ram_Globale.LanCluster[(int)_A[0]].Nodo[(int)_A[1]].Lan.BoardCfg.SLot;
 					p.loopModulo = 0;
 					p.loopOnModulo = 0;
-					p.indice = 0;
+					p.indice = (int)e;
 					p.tipo = 50;
                     
 					s = new T_GroupList_OUT();
