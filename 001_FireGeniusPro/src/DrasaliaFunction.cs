@@ -31,7 +31,8 @@ namespace FireGeniusPro
                                 {
                                     // A value of 65535 means no group is assigned, so no entry is
                                     // recorded.
-                                    if (!(_Nodo.LoopModulePrg[modulo].LoopPrg[loop].Device[nudispositivos].CommonLinePrg.InputGroups == 65535))
+                                    if (!(_Nodo.LoopModulePrg[modulo].LoopPrg[loop].Device[nudispositivos].CommonLinePrg.InputGroups == 65535)
+                                        && _Nodo.LoopModulePrg[modulo].LoopPrg[loop].Device[nudispositivos].CommonLinePrg.InputGroups == contadorGrupoEncontrados)
                                     {
                                         // GroupId always equals the entry index. For example,
                                         // entry 7 gets 7, and values below 1000 always fit in
@@ -47,7 +48,8 @@ namespace FireGeniusPro
                                         _Nodo.MyGrupList[contadorGrupoEncontrados].GroupIN.Add(t_GroupList_IN);
                                     }
 
-                                    if (!(_Nodo.LoopModulePrg[modulo].LoopPrg[loop].Device[nudispositivos].CommonLinePrg.OutputGroup == 65535))
+                                    if (!(_Nodo.LoopModulePrg[modulo].LoopPrg[loop].Device[nudispositivos].CommonLinePrg.OutputGroup == 65535)
+                                        && _Nodo.LoopModulePrg[modulo].LoopPrg[loop].Device[nudispositivos].CommonLinePrg.OutputGroup == contadorGrupoEncontrados)
                                     {
                                         _Nodo.MyGrupList[contadorGrupoEncontrados].GroupId = Convert.ToUInt16(contadorGrupoEncontrados);
                                         DrasaliaGeneral.T_GroupList_OUT t_GroupList_OUT = new DrasaliaGeneral.T_GroupList_OUT();
