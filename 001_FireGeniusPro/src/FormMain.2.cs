@@ -293,7 +293,7 @@ namespace FireGeniusPro
                                 {
                                     staticstatus++;
                                 }
-                                if (staticstatus == 30) lntk = false;
+                                if (staticstatus >= 30) lntk = false;
 
                                 // Status 3 marks the command as completed.
                                 if (_Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[Module].PassingCmd[loop].Status == 3) Letto = true;
