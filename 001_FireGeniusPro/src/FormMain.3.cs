@@ -204,7 +204,7 @@ namespace FireGeniusPro
 										{
 											Cont++;
 										}
-										if(Cont == 30)
+										if(Cont >= 30)
 											findPK = false;
 										// Once RitornoF is set to true it is never cleared, so one
 										// successful command makes the whole call return true.
