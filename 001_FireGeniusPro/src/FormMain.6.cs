@@ -331,11 +331,14 @@ namespace FireGeniusPro
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // backWorker is cleared only when polling has been stopped. Otherwise the worker is
-            // restarted straight away, so polling loops for as long as TipoPolling stays at 0 or
-            // above.
-            if (TipoPolling < 0)
+            // backWorker is cleared and the worker is not restarted when polling has been stopped
+            // or cancelled. Otherwise the worker is restarted straight away, so polling loops for
+            // as long as TipoPolling stays at 0 or above.
+            if (TipoPolling < 0 || e.Cancelled)
+            {
                 backWorker = false;
+                return;
+            }
             if (backgroundWorker1.IsBusy)
             {
                 backgroundWorker1.CancelAsync();
