@@ -167,6 +167,7 @@ namespace FireGeniusPro
 		private void tsMappa_Click_1(object sender, EventArgs e)
 		{
 			TipoPolling = -1;
+			if (bgw != null) bgw.CancelAsync();
 			tsOnOffTest.Tag = "0";
 			tsOnOffTest.Image = pictureBox1.Image;
 			timerTest.Enabled = false;
@@ -178,7 +179,7 @@ namespace FireGeniusPro
 			tsSirena.Checked = false;
 
 			FormMain FF = this;
-			pnlMain.Controls.Clear();
+			SvuotaPannello();
 			ucLoopMap uc = new ucLoopMap(ref FF, ref _Ram_Globale, A);
 			uc.Dock = DockStyle.Fill;
 			uc.Height = pnlMain.Height;
@@ -212,8 +213,8 @@ namespace FireGeniusPro
 
 			if (_Comm.open() >= 0)
 			{
-				_Comm.LeggiWELLAVEX200(ref _Ram_Globale, 0, 255, 0, 0, false, false, 0);
-				MessageBox.Show(_Ram_Globale.LanCluster[A[0]].Nodo[A[1]].Panel.Label);
+				if (_Comm.LeggiWELLAVEX200(ref _Ram_Globale, 0, 255, Convert.ToByte(A[0]), Convert.ToByte(A[1]), false, false, 0))
+					MessageBox.Show(_Ram_Globale.LanCluster[A[0]].Nodo[A[1]].Panel.Label);
 			}
 			_Comm.close();
 		}
@@ -402,7 +403,7 @@ namespace FireGeniusPro
 		public void bgw_DoWorkWellavex(object sender, DoWorkEventArgs e)
 		{
 			CheckWELLAVEX2000("", 1);
-			if (this.bgw.CancellationPending) e.Cancel = true;
+			if (((BackgroundWorker)sender).CancellationPending) e.Cancel = true;
 		}
 		/// <summary>
 		/// Decides the result from the panel label left by the scan, and enables writing only when
@@ -435,16 +436,28 @@ namespace FireGeniusPro
 		/// </summary>
 		public void bgw_DoWork(object sender, DoWorkEventArgs e)
 		{
-			while (!this.bgw.CancellationPending)
+			BackgroundWorker worker = (BackgroundWorker)sender;
+			while (!worker.CancellationPending)
 			{
 				Polla();
 			}
-			if (this.bgw.CancellationPending) e.Cancel = true;
+			if (worker.CancellationPending) e.Cancel = true;
 		}
 
 		public void bgw_Complete(object sender, RunWorkerCompletedEventArgs e)
 		{
 			if (e.Cancelled) backWorker = false;
+		}
+
+		private void SvuotaPannello()
+		{
+			Control[] vecchi = new Control[pnlMain.Controls.Count];
+			pnlMain.Controls.CopyTo(vecchi, 0);
+			pnlMain.Controls.Clear();
+			// Only the views go: the picture boxes the designer put on the panel hold images
+			// that the code reads later.
+			foreach (Control c in vecchi)
+				if (c is UserControl) c.Dispose();
 		}
 		/// <summary>
 		/// testOn 1 starts and anything else stops the test timer of the view shown. The view is
@@ -512,7 +525,7 @@ namespace FireGeniusPro
 			tsSirena.Checked = false;
 
 			FormMain FF = this;
-			pnlMain.Controls.Clear();
+			SvuotaPannello();
 			// Forces collection of the view just removed before a new one is built.
 			GC.Collect();
 			GC.WaitForPendingFinalizers();
@@ -538,6 +551,7 @@ namespace FireGeniusPro
 			tsHush.Checked = false;
 
 			TipoPolling = -1;
+			if (bgw != null) bgw.CancelAsync();
 			tsOnOffTest.Tag = "0";
 			tsOnOffTest.Image = pictureBox1.Image;
 			timerTest.Enabled = false;
@@ -545,7 +559,7 @@ namespace FireGeniusPro
 			AvviaStopTest(0);
 
 			FormMain FF = this;
-			pnlMain.Controls.Clear();
+			SvuotaPannello();
 
 			if (LoadFileSystemSirene == -1)
 			{
@@ -629,6 +643,7 @@ namespace FireGeniusPro
 
 
                                     DataSet dsNew = createFileSystemDB(0, _Ram_Globale.Soluzione.FILESYSTEM_Id);
+                                    dsLoadFileSystemSirene = dsNew;
                                     this.Cursor = Cursors.Default;
                                     ucSirene ff = (ucSirene)this.pnlMain.Controls.Find(pnlMain.Tag.ToString(), true)[0];
 
