@@ -147,7 +147,7 @@ namespace FireGeniusPro
                     {
                         // _A is indexed as [0] LAN cluster, [1] node, [3] loop module, [4] loop,
                         // matching the path used below. _A[2] is not read in this form.
-                        Database.SaveDEVICE(ref _Ram_Globale, 0, _A[1], 0, _A[4], miaConn);
+                        Database.SaveDEVICE(ref _Ram_Globale, 0, _A[1], _A[3], _A[4], miaConn);
 
                         // There is one slot per device, 241 in all. Only devices whose Enrolled
                         // flag has bit 4 set are filled. The other slots stay at their default
