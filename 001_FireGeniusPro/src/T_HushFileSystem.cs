@@ -270,14 +270,12 @@ namespace FireGeniusPro
         {
           if (_Data == null) return;
           T_Slot_Types nval = value;
-          // This writes the type value into RESOURCE_ID, not SLOT_TYPE, and the SLOT_TYPE column
-          // is not changed here.
+          // Silence and Stop clear the resource ID; the type is stored in SLOT_TYPE.
           if (nval == T_Slot_Types.Silence)
             _Data[RESOURCE_ID] = (byte)0;
           else if (nval == T_Slot_Types.Stop)
             _Data[RESOURCE_ID] = (byte)0;
-          else
-            _Data[RESOURCE_ID] = (byte)nval;
+          _Data[SLOT_TYPE] = (byte)nval;
 
           if(nval == T_Slot_Types.Stop)
             _Data[SLOT_COUNT] = (uint)0;
@@ -1044,11 +1042,10 @@ namespace FireGeniusPro
         else
           binary_fs[i * 256] = 0xFF;
 
-        // The code is at most 3 characters when set through Language_Code. A shorter code makes
-        // this copy throw, because it always copies exactly 3 bytes. A null language (l == null)
-        // also throws, outside any catch.
+        // The code is at most 3 characters when set through Language_Code. A shorter code leaves
+        // the remaining bytes at zero. A null language (l == null) throws, outside any catch.
         byte[] lang_code = Encoding.ASCII.GetBytes(l.Language_Code);
-        Array.Copy(lang_code, 0, binary_fs, i * 256 + 1, 3);
+        Array.Copy(lang_code, 0, binary_fs, i * 256 + 1, Math.Min(lang_code.Length, 3));
         #endregion
 
         #region Sequences
@@ -1476,9 +1473,8 @@ namespace FireGeniusPro
     {
       List<I_Resource> res = new List<I_Resource>();
 
-      // The upper bound here is exclusive, so resource 200 is not returned even though it exists
-      // in the table.
-      for (byte i = (byte)HUSH_FIRST_RESOURCE_ID; i < HUSH_LAST_RESOURCE_ID; i++)
+      // The upper bound here is inclusive, so resource 200 is returned as well.
+      for (byte i = (byte)HUSH_FIRST_RESOURCE_ID; i <= HUSH_LAST_RESOURCE_ID; i++)
       {
         res.Add(Get_Resource(i));
       }
