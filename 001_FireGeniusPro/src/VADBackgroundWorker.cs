@@ -76,7 +76,7 @@ namespace FireGeniusPro
 
             // DataSent can exceed Maximum on the last page when TotalData is not a multiple of
             // 256, because it grows in steps of 256.
-            data.ProgressPanel.Value = data.DataSent;
+            data.ProgressPanel.Value = Math.Min(data.DataSent, data.ProgressPanel.Maximum);
         }
 
         private void VadTask_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -401,9 +401,9 @@ namespace FireGeniusPro
                     //Controlla risposta se corretta
                     if (raw_packet[0] != 0x20 || raw_packet[2] != 0x25)
                     {
-                        // A wrong reply only shows a message here; the page still counts as
-                        // written.
+                        // A wrong reply shows a message and the page write fails.
                         MessageBox.Show("Errore sequenza");
+                        return false;
                     }
                 }
                 catch (TimeoutException)
@@ -477,7 +477,7 @@ namespace FireGeniusPro
                     if (raw_packet[0] != 0x20 || raw_packet[2] != 0x22)
                     {
                         MessageBox.Show("Errore sequenza");
-                        // Unlike the other commands, a wrong status reply is treated as a failure.
+                        // A wrong status reply is treated as a failure.
                         return false;
                     }
 
@@ -554,6 +554,7 @@ namespace FireGeniusPro
                     if (raw_packet[0] != 0x20 || raw_packet[2] != 0x34)
                     {
                         MessageBox.Show("Errore sequenza");
+                        return false;
                     }
                 }
                 catch (TimeoutException)
@@ -622,6 +623,7 @@ namespace FireGeniusPro
                     if (raw_packet[0] != 0x20 || raw_packet[2] != 0x23)
                     {
                         MessageBox.Show("Errore sequenza");
+                        return false;
                     }
                 }
                 catch (TimeoutException)
