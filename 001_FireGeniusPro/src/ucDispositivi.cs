@@ -30,14 +30,14 @@ namespace FireGeniusPro
 
         /// <summary>
         /// Refreshes the voltage, alarm counter, contamination and alarm cells on rows already
-        /// built by RiempiLoop2. Rows are matched by position: the n-th enrolled device goes to row
-        /// n, so the grid must still hold one row per enrolled device in device order.
+        /// built by RiempiLoop2. Rows are matched by the logical number in column 0, so the grid
+        /// may be sorted in any order.
         /// </summary>
         public void AggiornaVAlori(ref System.Windows.Forms.DataGridView dg)
         {
             int indx = 0;
             // There are 241 device slots (0..240). Only devices whose Enrolled flag has bit 4 set
-            // get a row, and indx counts those.
+            // get a row, and indx is the row whose column 0 holds that device's logical number.
             for (int f = 0; f < 241; f++)
             {
                 if (DrasaliaFunction.IsBitSet(_Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].LoopModulePrg[_A[3]].LoopPrg[_A[4]].Device[f].CommonLinePrg.Flags.Enrolled, 4))
@@ -46,6 +46,10 @@ namespace FireGeniusPro
                     // a raw value of 170 gives 24.20. The "#.00" format prints no leading zero, so
                     // 0.5 shows as ".50" and 0 shows as ".00".
                     double tens = 3.3 * _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].LoopModulePrg[_A[3]].LoopPrg[_A[4]].Device[f].Tensione * 11 / 255;
+                    string key = f.ToString("000");
+                    for (indx = 0; indx < dg.Rows.Count; indx++)
+                        if (Convert.ToString(dg.Rows[indx].Cells[0].Value) == key) break;
+                    if (indx == dg.Rows.Count) continue;
                     dg.Rows[indx].Cells[4].Value = tens.ToString("#.00");
                     
                     dg.Rows[indx].Cells[5].Value = _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].LoopModulePrg[_A[3]].LoopPrg[_A[4]].Device[f].ALARM_COUNTER;
@@ -289,7 +293,7 @@ namespace FireGeniusPro
         /// <summary>
         /// Sends read type 0x08 with value 0x0001 to each enrolled device. The device number is
         /// taken back from column 0 of the matching row, so "007" becomes 7. Rows are matched by
-        /// position as in AggiornaVAlori. Each call runs in turn on the UI thread under a wait
+        /// position. Each call runs in turn on the UI thread under a wait
         /// cursor.
         /// </summary>
         private void btnReset_Click(object sender, EventArgs e)
