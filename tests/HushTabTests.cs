@@ -97,7 +97,7 @@ namespace Tests
         }
 
         [Fact]
-        public void UnreadableWaveIsReportedAndLeavesTheMessageWithoutSlots()
+        public void UnreadableWaveIsReportedAndKeepsTheMessageSlots()
         {
             SoundUi.Run((d, ui) =>
             {
@@ -111,7 +111,7 @@ namespace Tests
                 Click(hush, "btnCarica2");
 
                 Assert.Equal(new[] { "Errore durante l'apertura del file!" }, d.Messaggi);
-                Assert.Equal("", Recipe(hush, 2));
+                Assert.Equal("AT", Recipe(hush, 2));
             });
         }
 

@@ -119,12 +119,12 @@ namespace FireGeniusPro
             // This replaces the file system in memory. Edits not saved through SalvaProgetto are
             // dropped.
             ush = new T_HushFileSystem(AnchiseGeneral.PathDataDB(), F_ID);
-            //*** Controlla se in RESOURCE_HS ci sono risorse audio di tipo USER [190-197].
+            //*** Controlla se in RESOURCE_HS ci sono risorse audio di tipo USER [190-196].
             if (ush._FS.Tables["RESOURCE_HS"].Rows.Count > 0)
             {
-                // The upper bound is inclusive: 190 + 7 = 197. Only rows with a non-zero TYPE get
+                // The upper bound is inclusive: 190 + 6 = 196. Only rows with a non-zero TYPE get
                 // their row marked as loaded.
-                DataRow[] UserAudioResources = ush._FS.Tables["RESOURCE_HS"].Select("ID_RESOURCE>=" + HUSH_USER_FIRST_RESOURCE_ID + " AND ID_RESOURCE<=" + (HUSH_USER_FIRST_RESOURCE_ID + 7));
+                DataRow[] UserAudioResources = ush._FS.Tables["RESOURCE_HS"].Select("ID_RESOURCE>=" + HUSH_USER_FIRST_RESOURCE_ID + " AND ID_RESOURCE<=" + (HUSH_USER_FIRST_RESOURCE_ID + 6));
                 foreach (DataRow UserAudioResourceRow in UserAudioResources)
                 {
                     if (UserAudioResourceRow["TYPE"] != null)
@@ -216,8 +216,6 @@ namespace FireGeniusPro
                 //*** l'utente decide quale file audio associare al messaggio audio da caricare
                 try
                 {
-                    //*** cancello gli slot pregressi
-                    this.EliminaSlot(ID, 11);
 
                     
                     //*** Carico i dati audio del file
@@ -225,7 +223,15 @@ namespace FireGeniusPro
                     byte[] dataSamples = Dati_Audio.AudioSamples;
                     if (dataSamples != null)
                     {
+                        byte[] oldFile = ush.Get_File(Convert.ToByte(190 + ID));
                         ush.Update_File(Convert.ToByte(190 + ID), dataSamples);
+                        if (!CalcolaSpace())
+                        {
+                            ush.Update_File(Convert.ToByte(190 + ID), oldFile);
+                            return false;
+                        }
+                        //*** cancello gli slot pregressi
+                        this.EliminaSlot(ID, 11);
 
                         //*** Inizializzo la RESOURCE binaria agli nuovi dati audio caricati
                         I_Resource Resource_Entry = ush.Get_Resource(Convert.ToByte(190 + ID));
@@ -275,8 +281,8 @@ namespace FireGeniusPro
                 }
                 catch
                 {
-                    // Any failure while reading the file or writing the slots ends up here. By
-                    // this point the earlier slots for this ID have already been deleted.
+                    // Any failure while reading the file or writing the slots ends up here. The
+                    // earlier slots for this ID are deleted only after the audio data has been read.
                     MessageBox.Show("Errore durante l'apertura del file!");
                     return false;
                 }
