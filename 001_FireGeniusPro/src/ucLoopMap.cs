@@ -159,7 +159,7 @@ namespace FireGeniusPro
         /// </summary>
         private void SelectPadreZone(object sender, EventArgs e)
         {
-            Button c = (Button)sender;
+            Label c = (Label)sender;
             int d = Convert.ToInt32(c.Name.Substring(8, c.Name.Length - 8));
 
             // Clicking the already selected device shows it unselected (white).
@@ -171,20 +171,21 @@ namespace FireGeniusPro
             {
                 if (this.SelectNodoZone == -1)
                 {
+                    this.SelectNodoZone = d;
                     c.BackColor = Color.DodgerBlue;
                 }
                 else
                 {
-                    // Before a new device is highlighted, every visible button in panelLoop is
+                    // Before a new device is highlighted, every visible label in panelLoop is
                     // reset to white.
                     for (int i = 0; i < this.panelLoop.Controls.Count; i++)
                     {
                         if (this.panelLoop.Controls[i].Visible == true)
                         {
-                            if (this.panelLoop.Controls[i] is Button)
+                            if (this.panelLoop.Controls[i] is Label)
 
                             {
-                                Button h = (Button)this.panelLoop.Controls[i];
+                                Label h = (Label)this.panelLoop.Controls[i];
                                 h.BackColor = Color.White;
                             }
                         }
@@ -978,7 +979,7 @@ namespace FireGeniusPro
                                         bt12.Height = gapObj;
                                         bt12.Width = gapObj;
 
-                                        Bitmap replace2 = new Bitmap(imageListConnect.Images[6]);
+                                        Bitmap replace2 = new Bitmap(pbLineO.Image);
                                         replace2.MakeTransparent(Color.FromArgb(255, 255, 255));
                                         bt12.Image = replace2;
                                         bt12.SendToBack();
