@@ -167,13 +167,14 @@ namespace FireGeniusPro
 
             try
             {
-                // If opening fails the message is shown but execution continues, so the transfer
-                // below is still attempted on a closed port.
+                // If opening fails the message is shown and the method returns without
+                // starting the transfer.
                 port.Open();
             }
             catch (Exception)
             {
                 System.Windows.Forms.MessageBox.Show(StringheFunct.CercaStringa(124, _Main._DatiGlobali.StringheGlobali, 126, true));
+                return;
             }
 
             // ********************************************
