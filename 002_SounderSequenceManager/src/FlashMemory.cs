@@ -228,7 +228,7 @@ namespace SounderSequenceManager
             mSampleData = null;
             // The sample buffer is replaced before the id check, so a call with a non-positive id
             // still discards earlier sample data but keeps the old zone list.
-            mSampleData = new byte[MEMSIZE - (2 * SUBSECTOR_SIZE)];
+            mSampleData = new byte[MEMSIZE - (PAGESIZE * NUM_PAGES_DIRECTORY)];
             mInit = false;
             Int32 local_index = 0;
             int id = BitConverter.ToInt32(page0infos, 0);
@@ -339,7 +339,13 @@ namespace SounderSequenceManager
                     zn_label = curr_zone.LabelByte;
                 }
                 else
+                {
                     zn_id = (byte)n_zone;
+                    rd_addr_start = addr_start;
+                    rd_addr_stop = addr_stop;
+                    zn_type = 0;
+                    zn_label = new byte[17];
+                }
 
                 // The page boundary follows the zone id, not the loop index, so the layout only
                 // holds while ids match their position in the array.
@@ -366,7 +372,7 @@ namespace SounderSequenceManager
                 bytes[index] = zn_type;
                 index += 1;
                 //zone label
-                Array.Copy(zn_label, 0, bytes, index, 17);
+                Array.Copy(zn_label, 0, bytes, index, Math.Min(zn_label.Length, 17));
                 index += 17;
 
                 if (page_num == ZONES_PER_PAGE - 1)
@@ -647,7 +653,7 @@ namespace SounderSequenceManager
                 }
                 /// <summary>
                 /// Returns the shared static instances, so == comparisons elsewhere work by
-                /// reference. TTSByte and any other unlisted byte give null.
+                /// reference. Any unlisted byte gives null.
                 /// </summary>
                 public static ZoneType TypeByByte(byte b)
                 {
@@ -666,6 +672,10 @@ namespace SounderSequenceManager
                     else if (b == ToneByte)
                     {
                         return Tone;
+                    }
+                    else if (b == TTSByte)
+                    {
+                        return TTS;
                     }
                     return null;
                 }
