@@ -50,7 +50,7 @@ namespace SounderSequenceManager
 
                 if (!IsSilence)
                 {
-                    info += (Zone == null || Zone.Label==""||Zone.Label==null) ? (Zone.Type.ToString()) : (Zone.Label) ;
+                    info += (Zone == null) ? (ResourceID.ToString()) : ((Zone.Label==""||Zone.Label==null) ? (Zone.Type.ToString()) : (Zone.Label)) ;
                     info += " ";
                     info += NumberRepetitions.ToString() + " rip.";
                 }
@@ -425,11 +425,12 @@ namespace SounderSequenceManager
             {
                 byte resource_id = data[i + 2];
 
-                // Consecutive slots with the same resource byte are folded into one item instead
+                // Consecutive audio slots with the same resource byte are folded into one item instead
                 // of one item per slot, reversing the expansion done when writing.
-                if (currentID == resource_id)
+                if (currentID == resource_id && data[i + 1] != 0)
                 {
                     countResource++;
+                    slotItem.Repetitions = countResource;
                 }
                 else
                 {
@@ -461,11 +462,11 @@ namespace SounderSequenceManager
                         }
 
                         // Crea il nuovo elemento di sequenza e lo aggiunge alla lista
-                        slotItem = new SequenceSlotItem(SlotType.Audio, mZones, currentZone.ID);
-                        slotItem.Repetitions = countResource;
+                        slotItem = new SequenceSlotItem(SlotType.Audio, mZones, resource_id);
+                        slotItem.Repetitions = 1;
                     }
 
-                    countResource = 0;
+                    countResource = 1;
 
                     this.sequenceSlotPane.Children.Add(slotItem);
                 }
