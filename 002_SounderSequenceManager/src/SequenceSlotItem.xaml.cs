@@ -200,7 +200,7 @@ namespace SounderSequenceManager
             if (mType == SlotType.Silence)
             {
                 valueTitle.Content = "SILENZIO [s]:";
-                valueText.Text = mSilence.ToString();
+                valueText.Text = mSilence.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
