@@ -242,12 +242,13 @@ namespace SounderSequenceManager
                                 // character, are skipped.
                                 if (line != "" && line.IndexOf(";", pos) > 0)
                                 {
-                                    // Reset for each line because stringa is reused and a line
-                                    // with seven fields never assigns the image index.
-                                    stringa.indiceimmagine = "-1";
+                                    // Reset for each line because stringa is reused and a shorter
+                                    // line never assigns the later fields.
+                                    stringa = new stringastruct { stringa = "", tooltip = "", shortstring = "", codicenumerico = "", codicemenu = "", vocemenu = "", argomento = "-1", indiceimmagine = "-1" };
                                     for (i = 0; i <= MAX_STRINGHE_STRUCT; i++)
                                     {
                                         oldpos = line.IndexOf(";", pos);
+                                        if (oldpos <= 0) break;
                                         if (oldpos > 0)
                                         {
                                             if (i == 0) stringa.stringa = line.Substring(pos, oldpos - pos);
@@ -322,11 +323,14 @@ namespace SounderSequenceManager
                         int oldpos = 0;
                         while ((line = r.ReadLine()) != null)
                         {
+                            if (line == "") continue;
                             i = 0;
                             pos = 0;
+                            stringa = new stringastruct { stringa = "", tooltip = "", shortstring = "", codicenumerico = "", codicemenu = "", vocemenu = "", argomento = "-1", indiceimmagine = "-1" };
                             for (i = 0; i <= MAX_STRINGHE_STRUCT; i++)
                             {
                                 oldpos = line.IndexOf(";", pos);
+                                if (oldpos <= 0) break;
                                 if (oldpos > 0)
                                 {
                                     if (i == 0) stringa.stringa = line.Substring(pos, oldpos - pos);
