@@ -946,7 +946,7 @@ namespace SounderSequenceManager
 
         private void clearSqButton_Click(object sender, RoutedEventArgs e)
         {
-            FileSystemTreeItem index = (FileSystemTreeItem)fileSystemResourceTree.SelectedItem;
+            FileSystemTreeItem index = fileSystemResourceTree.SelectedItem as FileSystemTreeItem;
 
             if (index != null && index.Zone != null && mCurrentFileSystem != null)
             {
@@ -1341,7 +1341,7 @@ namespace SounderSequenceManager
 
             encodeLen = SerialUtils.COBS_Encode(mPlainBuffer, plainLen, mEncodedBuffer);
 
-            mPlainBuffer[encodeLen + 1] = 0;
+            mEncodedBuffer[encodeLen + 1] = 0;
 
             try
             {
@@ -1402,6 +1402,7 @@ namespace SounderSequenceManager
         private void playResourceButton_Click(object sender, RoutedEventArgs e)
         {            
             FileSystemTreeItem selectedItem = this.fileSystemResourceTree.SelectedItem as FileSystemTreeItem;
+            if (selectedItem == null) return;
             FlashZoneInfo zone = selectedItem.Zone;
 
             if (zone != null)
