@@ -269,7 +269,8 @@ namespace SounderSequenceManager
                         // Markers sit at fixed absolute addresses, not inside the block. Block 0
                         // writes at 1048576 and block 1 at 1048580, and both write the same 8-byte
                         // length record at 1048592.
-                        Write_Memory(data, 4, (1024 * 1024), par.Port);
+                        if (Write_Memory(data, 4, (1024 * 1024), par.Port) == -1)
+                            throw new Exception(("Error Serial port 5!"));
                         data = new byte[8];
                         // Write FS lenght
                         var fslen = BitConverter.GetBytes(mProgressData.FileSystemLenght);
@@ -281,13 +282,15 @@ namespace SounderSequenceManager
                         data[2] = 0;
                         data[3] = 0;
                         Array.Copy(fslen, 0, data, 4, 4);
-                        Write_Memory(data, 8, (1024 * 1024 + 16), par.Port);
+                        if (Write_Memory(data, 8, (1024 * 1024 + 16), par.Port) == -1)
+                            throw new Exception(("Error Serial port 5!"));
                     }
                     else if (par.Block == 1)
                     {
                         // write block verify block 1
                         data = System.Text.Encoding.ASCII.GetBytes("HUSH");
-                        Write_Memory(data, 4, (1024 * 1024 + 4), par.Port);
+                        if (Write_Memory(data, 4, (1024 * 1024 + 4), par.Port) == -1)
+                            throw new Exception(("Error Serial port 5!"));
                         data = new byte[8];
                         // Write FS lenght
                         var fslen = BitConverter.GetBytes(mProgressData.FileSystemLenght);
@@ -296,7 +299,8 @@ namespace SounderSequenceManager
                         data[2] = 0;
                         data[3] = 0;
                         Array.Copy(fslen, 0, data, 4, 4);
-                        Write_Memory(data, 8, (1024 * 1024 + 16), par.Port);
+                        if (Write_Memory(data, 8, (1024 * 1024 + 16), par.Port) == -1)
+                            throw new Exception(("Error Serial port 5!"));
                     }
 
                     par.Message = "Writing completed!";
