@@ -167,7 +167,7 @@ namespace SounderSequenceManager
             }
             else
             {
-                FileSystemTreeItem fsItemSelected = (FileSystemTreeItem)fileSystemResourceTree.SelectedItem;
+                FileSystemTreeItem fsItemSelected = fileSystemResourceTree.SelectedItem as FileSystemTreeItem;
 
                 if(fsItemSelected == null)
                     return;
@@ -212,7 +212,7 @@ namespace SounderSequenceManager
             }
             else
             {
-                FileSystemTreeItem fsItemSelected = (FileSystemTreeItem)fileSystemResourceTree.SelectedItem;
+                FileSystemTreeItem fsItemSelected = fileSystemResourceTree.SelectedItem as FileSystemTreeItem;
 
                 if(fsItemSelected == null)
                     return;
@@ -250,7 +250,7 @@ namespace SounderSequenceManager
             }
             else
             {
-                FileSystemTreeItem fsItemSelected = (FileSystemTreeItem)fileSystemResourceTree.SelectedItem;
+                FileSystemTreeItem fsItemSelected = fileSystemResourceTree.SelectedItem as FileSystemTreeItem;
 
                 if(fsItemSelected == null)
                     return;
@@ -490,7 +490,7 @@ namespace SounderSequenceManager
         //--------------------------------------------------------------------------
         private void removeResourceButton_Click(object sender, RoutedEventArgs e)
         {
-            FileSystemTreeItem item = (FileSystemTreeItem)fileSystemResourceTree.SelectedItem;
+            FileSystemTreeItem item = fileSystemResourceTree.SelectedItem as FileSystemTreeItem;
 
             if(item != null && item.Zone != null && mCurrentFileSystem != null)
             {
