@@ -55,7 +55,7 @@ namespace FireGeniusPro
                             // The old view is removed before the new one is created, so the
                             // dialog's choices are already in _Ram_Globale when the new control
                             // reads them.
-                            pnlMain.Controls.Clear();
+                            SvuotaPannello();
                             ucLoopMap loopmap = new ucLoopMap(ref f3, ref _Ram_Globale, A);
                             loopmap.Dock = DockStyle.Fill;
                             loopmap.Height = pnlMain.Height;
@@ -81,7 +81,7 @@ namespace FireGeniusPro
 
 
 
-                            pnlMain.Controls.Clear();
+                            SvuotaPannello();
                             // Forces a collection after the old control is cleared, so its
                             // finalizers have run before the replacement is built.
                             GC.Collect();

@@ -164,7 +164,7 @@ namespace FireGeniusPro
 
             // The old view is removed before the new map is added, so only one control is ever on
             // the panel and Find on pnlMain.Tag returns it.
-            pnlMain.Controls.Clear();
+            SvuotaPannello();
 
             ucLoopMap ucMappa = new ucLoopMap(ref f, ref _Ram_Globale, A);
             ucMappa.Dock = DockStyle.Fill;

@@ -794,16 +794,17 @@ namespace FireGeniusPro
             tsDispositivi.Checked = false;
             tsSirena.Checked = false;
             tsHush.Checked = true;
-            // Setting TipoPolling to a negative value ends the worker loop before the view is
-            // replaced.
+            // Setting TipoPolling to a negative value and cancelling bgw end the worker loop
+            // before the view is replaced.
             TipoPolling = -1;
+            if (bgw != null) bgw.CancelAsync();
             tsOnOffTest.Tag = "0";
             tsOnOffTest.Image = pictureBox1.Image;
             timerTest.Enabled = false;
             timerTest.Stop();
             AvviaStopTest(0);
             FormMain Temp_Parent = this;
-            pnlMain.Controls.Clear();
+            SvuotaPannello();
             if (LoadFileSystemHUSH == -1)
             {
                 FormArchivio Sample1 = new FormArchivio(Temp_Parent, 2);
