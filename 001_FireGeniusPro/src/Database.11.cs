@@ -33,6 +33,7 @@ namespace FireGeniusPro
             DataSet myDataSet = new DataSet();
             String SQLString;
             bool trovato = false;
+            OleDbTransaction transazione = null;
             try
             {
                 SQLString = "";
@@ -46,7 +47,8 @@ namespace FireGeniusPro
                               " WHERE ID_SOLUZIONE=" + RamGlobale.Soluzione.ID_SOLUZIONE +
                               " AND ID_CLUSTER=" + ID_CLUSTER + " AND ID_NODO=" + ID_NODO +
                               " AND ID_LISTA=" + ID_LISTA;
-                    myCommand = new OleDbCommand(SQLString, miaConn);
+                    transazione = miaConn.BeginTransaction();
+                    myCommand = new OleDbCommand(SQLString, miaConn, transazione);
                     myCommand.ExecuteNonQuery();
                     ListaDaAggiornare = ID_LISTA;
                 }
@@ -178,24 +180,26 @@ namespace FireGeniusPro
                     SQLString += AggiungiParametroTesto(parametri, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].ListaControlloInizialeBPrg.A4Note) + ",";
                     SQLString += RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].ListaControlloInizialeBPrg.A4AsdTime;
                     SQLString += ")";
-                    myCommand = new OleDbCommand(SQLString, miaConn);
+                    myCommand = new OleDbCommand(SQLString, miaConn, transazione);
                     // Parameters are added in the order the text placeholders were generated. The
                     // name "?" is ignored by OLE DB, so reordering this list or the SQL fragments
                     // shifts every text value into the wrong column.
                     foreach (object valore in parametri)
                         myCommand.Parameters.AddWithValue("?", valore);
-                    // If this insert throws after the delete has run, the earlier delete is
-                    // already done. The list then has no row until the next successful save.
+                    // If this insert throws after the delete has run, the transaction is rolled
+                    // back and the old row is kept.
                     myCommand.ExecuteNonQuery();
                 }
 
                 myCommand = null;
 
                 myDataSet = null;
+                if (transazione != null) transazione.Commit();
                 return true;
             }
             catch (Exception mErrore)
             {
+                if (transazione != null) { try { transazione.Rollback(); } catch (Exception) { } }
                 MessageBox.Show(mErrore.Message);
                 return false;
             }
