@@ -53,6 +53,7 @@ public class BaseTests
             "Punto;;;244;;;8;;",
             "Loop;Anello;;244;;;17;;",
             "Menu;Aiuto;Men;100;;;5;;",
+            "Corto;;;300;;;",
             "senza codice numerico;;;xx;;;1;;",
         });
         Assert.Equal("Menu", StringheFunct.CercaStringa(100, dati.StringheGlobali, 105, false));
@@ -63,7 +64,9 @@ public class BaseTests
         // a number is skipped.
         Assert.Equal("999", StringheFunct.CercaStringa(999, dati.StringheGlobali, 101, false));
         Assert.Equal("", StringheFunct.CercaStringa(999, dati.StringheGlobali, 101, true));
-        Assert.Equal(3, dati.StringheGlobali.stringhelingua.Count);
+        // a line that ends before its argomento has none, not the line before's
+        Assert.Equal("", StringheFunct.CercaStringa(300, dati.StringheGlobali, 105, true));
+        Assert.Equal(4, dati.StringheGlobali.stringhelingua.Count);
     }
     [Fact]
     public void MapFileLoadsEachAreaIntoItsOwnAddress()

@@ -112,7 +112,8 @@ public class CommTests : IDisposable
         yield return Caso(15, 16, (ref T_Nodo r) => { r.CodiciList.CodeOfCode[0].Codici[3].Label = "CODE3"; r.CodiciList.CodeOfCode[0].Codici[3].Level = 2; }, r => r.CodiciList.CodeOfCode[0].Codici[3].Label + r.CodiciList.CodeOfCode[0].Codici[3].Level);
         yield return Caso(10, 10, (ref T_Nodo r) => { r.FilterAcceptEvent[0].MskZone[7] = 0x5A; r.Panel.Label = "PANNELLO A"; }, r => r.FilterAcceptEvent[0].MskZone[7] + r.Panel.Label);
         yield return Caso(17, 18, (ref T_Nodo r) => { r.Dialer.NumTel[1].Numero[3] = 7; r.Dialer.NumTel[1].Tipo = 2; }, r => r.Dialer.NumTel[1].Numero[3] + "/" + r.Dialer.NumTel[1].Tipo);
-        yield return Caso(24, 24, (ref T_Nodo r) => { r.Gruppi[4].Label = "GRUPPO4"; r.Gruppi[4].AutoAlarmDelay = 77; }, r => r.Gruppi[4].Label + r.Gruppi[4].AutoAlarmDelay);
+        yield return Caso(24, 24, (ref T_Nodo r) => { r.Gruppi[4].Label = "GRUPPO4"; r.Gruppi[4].AutoAlarmDelay = 77; r.Gruppi[4].Flags.ClusterGroup = 2; r.Gruppi[4].Flags.Protected = 16; },
+            r => r.Gruppi[4].Label + r.Gruppi[4].AutoAlarmDelay + "/" + r.Gruppi[4].Flags.ClusterGroup + "/" + r.Gruppi[4].Flags.Protected);
         yield return Caso(25, 25, (ref T_Nodo r) => r.Dialer.Sms[2].body = "SMS2", r => r.Dialer.Sms[2].body);
         yield return Caso(21, 22, (ref T_Nodo r) => r.LedModule[0].LedPrg[3].RedMask = 0x1234, r => r.LedModule[0].LedPrg[3].RedMask);
         yield return Caso(26, 26, (ref T_Nodo r) => r.Display[0].Label[2].Label = "LABEL2", r => r.Display[0].Label[2].Label);
@@ -177,6 +178,62 @@ public class CommTests : IDisposable
         }
     }
 
+
+    [Fact]
+    public void Every_module_is_read_and_written_with_the_count_255()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            Assert.True(comm.LeggiPsu(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.LeggiLed(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.ScriviLed(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.LeggiRele(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.ScriviRele(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.LeggiNac(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.ScriviNac(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.Empty(chiusore.Messaggi);
+        }
+    }
+
+    [Fact]
+    public void Writing_part_of_a_table_puts_it_in_its_slots_and_keeps_the_others()
+    {
+        using (PannelloDiProva p = PannelloDiProva.Avvia())
+        {
+            AnchiseComm comm = p.Comm();
+            Tag_RAM_Globale ram = NuovaRam(comm);
+            ref T_Nodo n = ref ram.LanCluster[Cl].Nodo[Nd];
+            for (int i = 0; i < 5; i++)
+            {
+                n.Display[0].Button[i].Label = "B" + i;
+                n.PeriodicAction[i].Delay = (ushort)(10 + i);
+                n.Festivita[i].Day = (byte)(i + 1);
+            }
+            Assert.True(comm.ScriviCustomButton(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
+            Assert.True(comm.ScriviPeriodicTimer(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.ScriviFestivita(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            n.Display[0].Button[2].Label = "NEW2";
+            n.PeriodicAction[2].Delay = 99;
+            n.Festivita[3].Day = 30;
+            // through the gateway (Hornet address 0: this same node) from slot 2, and directly from slot 3
+            Assert.True(comm.ScriviCustomButton(ref ram, 2, 1, Cl, Nd, false, true, 0, 0));
+            Assert.True(comm.ScriviPeriodicTimer(ref ram, 2, 1, Cl, Nd, false, true, 0));
+            Assert.True(comm.ScriviFestivita(ref ram, 3, 1, Cl, Nd, false, false, 0));
+
+            Tag_RAM_Globale letta = NuovaRam(comm);
+            Assert.True(comm.LeggiCustomButton(ref letta, 0, 255, Cl, Nd, false, false, 0, 0));
+            Assert.True(comm.LeggiPeriodicTimer(ref letta, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.LeggiFestivita(ref letta, 0, 255, Cl, Nd, false, false, 0));
+            T_Nodo l = letta.LanCluster[Cl].Nodo[Nd];
+            // the gateway writes send the whole block, filled from slot 0 up to the last one written
+            Assert.Equal("B0 B1 NEW2", string.Join(" ", l.Display[0].Button[0].Label, l.Display[0].Button[1].Label, l.Display[0].Button[2].Label));
+            Assert.Equal("10 11 99", string.Join(" ", l.PeriodicAction[0].Delay, l.PeriodicAction[1].Delay, l.PeriodicAction[2].Delay));
+            Assert.Equal("1 2 3 30 5", string.Join(" ", l.Festivita[0].Day, l.Festivita[1].Day, l.Festivita[2].Day, l.Festivita[3].Day, l.Festivita[4].Day));
+            Assert.Empty(chiusore.Messaggi);
+        }
+    }
 
     [Fact]
     public void LeggiImpianto_reads_the_installation_through_Read_0()

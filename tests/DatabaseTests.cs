@@ -390,6 +390,27 @@ public class DatabaseTests : IDisposable
     }
 
     [Fact]
+    public void ProgrammingOfMoreThanTwentyPanelsIsSaved()
+    {
+        var ram = Installation(7);
+        for (int n = 2; n <= 22; n++)
+        {
+            DrasaliaGeneral.inizailizzaNodo(ref ram.LanCluster[0].Nodo[n], new globaldatatype());
+            ram.LanCluster[0].Nodo[n].IsPresente = true;
+        }
+        var pb = new ProgressBar();
+        var lbl = new Label();
+        Database.SaveProgrammazione(ref ram, ref pb, ref lbl, new globaldatatype());
+        NoMessages();
+
+        var back = NewRam(0);
+        pb = new ProgressBar();
+        Database.LoadProgrammazione(ref back, 7, ref pb, ref lbl, new globaldatatype());
+        Assert.True(back.LanCluster[0].Nodo[22].IsPresente);
+        NoMessages();
+    }
+
+    [Fact]
     public void ProgrammingImportFromAnotherFile()
     {
         // An exported file holds its programming as the solution below SOLUZIONI's next id: 0
