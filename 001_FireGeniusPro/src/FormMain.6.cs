@@ -331,11 +331,14 @@ namespace FireGeniusPro
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // backWorker is cleared only when polling has been stopped. Otherwise the worker is
-            // restarted straight away, so polling loops for as long as TipoPolling stays at 0 or
-            // above.
-            if (TipoPolling < 0)
+            // backWorker is cleared and the worker is not restarted when polling has been stopped
+            // or cancelled. Otherwise the worker is restarted straight away, so polling loops for
+            // as long as TipoPolling stays at 0 or above.
+            if (TipoPolling < 0 || e.Cancelled)
+            {
                 backWorker = false;
+                return;
+            }
             if (backgroundWorker1.IsBusy)
             {
                 backgroundWorker1.CancelAsync();
@@ -791,16 +794,17 @@ namespace FireGeniusPro
             tsDispositivi.Checked = false;
             tsSirena.Checked = false;
             tsHush.Checked = true;
-            // Setting TipoPolling to a negative value ends the worker loop before the view is
-            // replaced.
+            // Setting TipoPolling to a negative value and cancelling bgw end the worker loop
+            // before the view is replaced.
             TipoPolling = -1;
+            if (bgw != null) bgw.CancelAsync();
             tsOnOffTest.Tag = "0";
             tsOnOffTest.Image = pictureBox1.Image;
             timerTest.Enabled = false;
             timerTest.Stop();
             AvviaStopTest(0);
             FormMain Temp_Parent = this;
-            pnlMain.Controls.Clear();
+            SvuotaPannello();
             if (LoadFileSystemHUSH == -1)
             {
                 FormArchivio Sample1 = new FormArchivio(Temp_Parent, 2);
