@@ -77,18 +77,18 @@ namespace FireGeniusPro
                     if (EsitoLettura > 0)
                     {
                         //Seleziono il mappa bit
-                        byte MirinoDefinitivo = 0;
+                        byte cabinet = 0;
                         // The three tests give the same value as the low two bits of byte 0. For
                         // example, 0b01 gives 1, 0b10 gives 2, 0b11 gives 3, and neither bit set
                         // leaves 0.
                         if (AnchiseFunction.IsBitSet(Buffer[0], 0) && AnchiseFunction.IsBitSet(Buffer[0], 1))
-                            MirinoDefinitivo = 3;
+                            cabinet = 3;
                         if (AnchiseFunction.IsBitSet(Buffer[0], 0) && !AnchiseFunction.IsBitSet(Buffer[0], 1))
-                            MirinoDefinitivo = 1;
+                            cabinet = 1;
                         if (!AnchiseFunction.IsBitSet(Buffer[0], 0) && AnchiseFunction.IsBitSet(Buffer[0], 1))
-                            MirinoDefinitivo = 2;
+                            cabinet = 2;
 
-                        _SP_RAM.LanCluster[Cluster].Nodo[Panel].Panel.Info.Cabinet = (byte)MirinoDefinitivo;
+                        _SP_RAM.LanCluster[Cluster].Nodo[Panel].Panel.Info.Cabinet = cabinet;
                         // Bit 2 of the same byte is the slot flag, stored as 0 or 1.
                         if (AnchiseFunction.IsBitSet(Buffer[0], 2))
                             _SP_RAM.LanCluster[Cluster].Nodo[Panel].Panel.Info.Slot = 1;
@@ -195,20 +195,20 @@ namespace FireGeniusPro
                         }
 
                         //Seleziono il mappa bit
-                        byte MirinoDefinitivo = 0;
+                        byte level = 0;
                         // Bits 1 to 4 of the flag byte move down one place to form Level, which
                         // ranges from 0 to 15. For example, a flag byte of 0x0B (bits 0, 1 and 3)
                         // gives Enabled = 1 and Level = 0b0101 = 5.
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 12], 1))
-                            MirinoDefinitivo = AnchiseFunction.SetBit(MirinoDefinitivo, 0, true);
+                            level = AnchiseFunction.SetBit(level, 0, true);
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 12], 2))
-                            MirinoDefinitivo = AnchiseFunction.SetBit(MirinoDefinitivo, 1, true);
+                            level = AnchiseFunction.SetBit(level, 1, true);
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 12], 3))
-                            MirinoDefinitivo = AnchiseFunction.SetBit(MirinoDefinitivo, 2, true);
+                            level = AnchiseFunction.SetBit(level, 2, true);
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 12], 4))
-                            MirinoDefinitivo = AnchiseFunction.SetBit(MirinoDefinitivo, 3, true);
+                            level = AnchiseFunction.SetBit(level, 3, true);
 
-                        _SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Button[a].Flags.Level = (byte)MirinoDefinitivo;
+                        _SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Button[a].Flags.Level = level;
 
                         // 14 plus the 20 already added moves BufferElement forward one full
                         // 34-byte record.
@@ -582,13 +582,13 @@ namespace FireGeniusPro
                         _SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Label[a].Color = (uint)(Buffer[BufferElement + 6] + Buffer[BufferElement + 7] * 256 + Buffer[BufferElement + 8] * 256 * 256 + Buffer[BufferElement + 9] * 256 * 256 * 256);
 
                         //Seleziono il mappa bit
-                        byte MirinoDefinitivo = 0;
+                        byte font = 0;
                         // Bits 0 and 1 of byte +10 form Font, which ranges from 0 to 3.
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 10], 0))
-                            MirinoDefinitivo = AnchiseFunction.SetBit(MirinoDefinitivo, 0, true);
+                            font = AnchiseFunction.SetBit(font, 0, true);
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 10], 1))
-                            MirinoDefinitivo = AnchiseFunction.SetBit(MirinoDefinitivo, 1, true);
-                        _SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Label[a].Stile.Font = (byte)MirinoDefinitivo;
+                            font = AnchiseFunction.SetBit(font, 1, true);
+                        _SP_RAM.LanCluster[Cluster].Nodo[Panel].Display[IndexRepeater].Label[a].Stile.Font = font;
 
                         // Bit 2 of the same byte is the enabled flag and also sets isPresente.
                         if (AnchiseFunction.IsBitSet(Buffer[BufferElement + 10], 2))

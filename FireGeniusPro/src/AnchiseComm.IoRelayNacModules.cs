@@ -352,11 +352,11 @@ namespace FireGeniusPro
                 {
                     int ipos = 0;
                     // calcola indirizzo gestione
-                    byte[] ciccia = new byte[4];
-                    AnchiseFunction.AddressUiToByte(ref ciccia, _SP_RAM.LanCluster[Cluster].Nodo[Panel].IOModule16[j].BoardCfg.SerialNumber);
+                    byte[] serialBytes = new byte[4];
+                    AnchiseFunction.AddressUiToByte(ref serialBytes, _SP_RAM.LanCluster[Cluster].Nodo[Panel].IOModule16[j].BoardCfg.SerialNumber);
                     // The serial is copied into bytes 0 to 3 in the order AddressUiToByte produces
                     // it. The read expects big-endian order.
-                    for (byte h = 0; h < ciccia.Length; h++) txBuf[h] = ciccia[h];
+                    for (byte h = 0; h < serialBytes.Length; h++) txBuf[h] = serialBytes[h];
                     // The whole Enrolled value is written to byte 6, not just bit 0.
                     txBuf[ipos + 6] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].IOModule16[j].BoardCfg.BoardCfg_Flags.Enrolled;
 
@@ -544,9 +544,9 @@ namespace FireGeniusPro
                     ipos = 0;
                     // The serial occupies bytes 0 to 3 and Enrolled occupies byte 6, mirroring the
                     // header decoded by LeggiRele.
-                    byte[] ciccia = new byte[4];
-                    AnchiseFunction.AddressUiToByte(ref ciccia, _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].BoardCfg.SerialNumber);
-                    for (byte h = 0; h < ciccia.Length; h++) txBuf[h] = ciccia[h];
+                    byte[] serialBytes = new byte[4];
+                    AnchiseFunction.AddressUiToByte(ref serialBytes, _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].BoardCfg.SerialNumber);
+                    for (byte h = 0; h < serialBytes.Length; h++) txBuf[h] = serialBytes[h];
                     txBuf[ipos + 6] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].RelayModule[j].BoardCfg.BoardCfg_Flags.Enrolled;
                     ipos += 8;
                   
@@ -730,9 +730,9 @@ namespace FireGeniusPro
                 {
                     int ipos = 0;
                     // calcola indirizzo gestione
-                    byte[] ciccia = new byte[4];
-                    AnchiseFunction.AddressUiToByte(ref ciccia, _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].BoardCfg.SerialNumber);
-                    for (byte k = 0; k < ciccia.Length; k++) txBuf[k] = ciccia[k];
+                    byte[] serialBytes = new byte[4];
+                    AnchiseFunction.AddressUiToByte(ref serialBytes, _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].BoardCfg.SerialNumber);
+                    for (byte k = 0; k < serialBytes.Length; k++) txBuf[k] = serialBytes[k];
                     txBuf[ipos + 6] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].NacsModule[j].BoardCfg.BoardCfg_Flags.Enrolled;
                    
                     ipos += 8;

@@ -288,73 +288,73 @@ public partial class AnchiseComm
         for (int j = startDevice; j < stopDevice; j++)
         {
             i = j;
-            byte[] Sad = new byte[4];
+            byte[] serialBytes = new byte[4];
             // The serial number takes record bytes 0-3.
-            AnchiseFunction.AddressUiToByte(ref Sad, _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SerialNumber);
+            AnchiseFunction.AddressUiToByte(ref serialBytes, _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SerialNumber);
             byte m = 0;
-            for (; m < Sad.Length; m++) buffer[k + m] = Sad[m];
+            for (; m < serialBytes.Length; m++) buffer[k + m] = serialBytes[m];
             // Father is byte 4. Byte 5 is left untouched.
             buffer[k + 4] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Father;
             k = k + 6;
             // The common line takes record bytes 6-53.
             ScriviCommonLine(ref _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].CommonLinePrg, ref buffer, k);
             k = k + 48;
-            byte bbbb = 0 ;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].MainSensitivity.MainSensitivityByBit.SmokeSensitivity;
+            byte sourceBits = 0 ;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].MainSensitivity.MainSensitivityByBit.SmokeSensitivity;
             // Sensitivity bytes 54 and 55 carry smoke in bits 0-2, heat in 3-4 and mode in 5-7.
             // Each source field must already hold its value at those positions.
-            if (AnchiseFunction.IsBitSet(bbbb, 0)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 0, true) ;
-            if (AnchiseFunction.IsBitSet(bbbb, 1)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 1, true) ;
-            if (AnchiseFunction.IsBitSet(bbbb, 2)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 2, true) ;
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].MainSensitivity.MainSensitivityByBit.HeatSensitivity;
-            if (AnchiseFunction.IsBitSet(bbbb, 3)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 3, true) ;
-            if (AnchiseFunction.IsBitSet(bbbb, 4)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 4, true) ;
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].MainSensitivity.MainSensitivityByBit.Mode;
-            if (AnchiseFunction.IsBitSet(bbbb, 5)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 5, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 6)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 6, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 7)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 7, true);
-            bbbb = 0;
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SecondSensitivity.SecondSensitivityByBit .SmokeSensitivity;
-            if (AnchiseFunction.IsBitSet(bbbb, 0)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 0, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 1)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 1, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 2)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 2, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SecondSensitivity.SecondSensitivityByBit.HeatSensitivity;
-            if (AnchiseFunction.IsBitSet(bbbb, 3)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 3, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 4)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 4, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SecondSensitivity.SecondSensitivityByBit.Mode;
-            if (AnchiseFunction.IsBitSet(bbbb, 5)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 5, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 6)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 6, true);
-            if (AnchiseFunction.IsBitSet(bbbb, 7)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 7, true);
-            bbbb = 0;
+            if (AnchiseFunction.IsBitSet(sourceBits, 0)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 0, true) ;
+            if (AnchiseFunction.IsBitSet(sourceBits, 1)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 1, true) ;
+            if (AnchiseFunction.IsBitSet(sourceBits, 2)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 2, true) ;
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].MainSensitivity.MainSensitivityByBit.HeatSensitivity;
+            if (AnchiseFunction.IsBitSet(sourceBits, 3)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 3, true) ;
+            if (AnchiseFunction.IsBitSet(sourceBits, 4)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 4, true) ;
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].MainSensitivity.MainSensitivityByBit.Mode;
+            if (AnchiseFunction.IsBitSet(sourceBits, 5)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 5, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 6)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 6, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 7)) buffer[k] = AnchiseFunction.SetBit(buffer[k], 7, true);
+            sourceBits = 0;
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SecondSensitivity.SecondSensitivityByBit .SmokeSensitivity;
+            if (AnchiseFunction.IsBitSet(sourceBits, 0)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 0, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 1)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 1, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 2)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 2, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SecondSensitivity.SecondSensitivityByBit.HeatSensitivity;
+            if (AnchiseFunction.IsBitSet(sourceBits, 3)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 3, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 4)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 4, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].SecondSensitivity.SecondSensitivityByBit.Mode;
+            if (AnchiseFunction.IsBitSet(sourceBits, 5)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 5, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 6)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 6, true);
+            if (AnchiseFunction.IsBitSet(sourceBits, 7)) buffer[k+1] = AnchiseFunction.SetBit(buffer[k+1], 7, true);
+            sourceBits = 0;
             // Byte 56 is TimerIdx. Options are at 57, Group at 58, and 59 is left untouched.
             buffer[k + 2] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].TimerIdx;
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.FollowGuarded;
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.FollowGuarded;
             // Options take bits 0-6 of byte 57. Bit 7 is never written.
-            if (AnchiseFunction.IsBitSet(bbbb, 0)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 0, true) ;
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.FollowTimer;
-            if (AnchiseFunction.IsBitSet(bbbb, 1)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 1, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.RepeatitionOutput;
-            if (AnchiseFunction.IsBitSet(bbbb, 2)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 2, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.NoIncRemoteNum;
-            if (AnchiseFunction.IsBitSet(bbbb, 3)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 3, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.LedAutoDrived;
-            if (AnchiseFunction.IsBitSet(bbbb, 4)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 4, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.RemoteBlink;
-            if (AnchiseFunction.IsBitSet(bbbb, 5)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 5, true);
-            bbbb = 0;
-            bbbb = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.LedBlink;
-            if (AnchiseFunction.IsBitSet(bbbb, 6)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 6, true) ;
+            if (AnchiseFunction.IsBitSet(sourceBits, 0)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 0, true) ;
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.FollowTimer;
+            if (AnchiseFunction.IsBitSet(sourceBits, 1)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 1, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.RepeatitionOutput;
+            if (AnchiseFunction.IsBitSet(sourceBits, 2)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 2, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.NoIncRemoteNum;
+            if (AnchiseFunction.IsBitSet(sourceBits, 3)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 3, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.LedAutoDrived;
+            if (AnchiseFunction.IsBitSet(sourceBits, 4)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 4, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.RemoteBlink;
+            if (AnchiseFunction.IsBitSet(sourceBits, 5)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 5, true);
+            sourceBits = 0;
+            sourceBits = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Options.LedBlink;
+            if (AnchiseFunction.IsBitSet(sourceBits, 6)) buffer[k + 3] = AnchiseFunction.SetBit(buffer[k + 3], 6, true) ;
             buffer[k + 4] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].LoopModulePrg[modulo].LoopPrg[loop].Device[j].Group;
             // 6 + 48 + 6 = 60 bytes per device, so device j starts at startAd + (j - startDevice)
             // * 60.
