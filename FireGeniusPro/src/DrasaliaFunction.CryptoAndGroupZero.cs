@@ -18,7 +18,6 @@ namespace FireGeniusPro
     {
         public static void CaricaUsciteInGruppoZero(ref DrasaliaGeneral.Tag_RAM_Globale _Ram_Globale, int[] _A, int myGruppo, IngressoUscite p)
         {
-            DrasaliaGeneral.T_GroupList_OUT TG_OUT_temp2;
 
             bool Trovato;
             if (p.tipo == 1)
@@ -36,7 +35,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }
@@ -56,7 +55,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }
@@ -76,7 +75,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }
@@ -98,7 +97,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
 
@@ -119,7 +118,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }
@@ -139,7 +138,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }
@@ -159,7 +158,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }
@@ -179,7 +178,7 @@ namespace FireGeniusPro
                 Trovato = false;
                 // PRIMA CONTROLLA SE C'è GIA!!!
                 foreach (DrasaliaGeneral.T_GroupList_OUT T_OUT_1 in _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT)
-                { TG_OUT_temp2 = T_OUT_1; ; if (TG_OUT_temp2.Equals(TG_OUT_temp)) { Trovato = true; break; } }
+                { if (T_OUT_1.Equals(TG_OUT_temp)) { Trovato = true; break; } }
 
                 if (!Trovato) _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].MyGrupList[myGruppo].GroupOUT.Add(TG_OUT_temp);
             }

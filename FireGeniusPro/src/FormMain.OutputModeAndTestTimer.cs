@@ -86,8 +86,6 @@ namespace FireGeniusPro
 
             if (_Comm.open() >= 0)
             {
-                byte[] myLocalIP = new byte[4];
-                for (byte i = 0; i < myLocalIP.Length; i++) myLocalIP[i] = 0xff;
                 //Mi collego all'IP del pannello selezionato.
                 bool success = _Comm.Pilotaggio(ref _Ram_Globale, 0, 0xFF, Convert.ToByte(A[0]), Convert.ToByte(A[1]), false, false, 0, cmd);
 
@@ -142,8 +140,8 @@ namespace FireGeniusPro
 
 
         
-            byte[] myLocalIP = new byte[4];
-            for (byte i = 0; i < myLocalIP.Length; i++) myLocalIP[i] = 0xff;
+            byte[] targetAddress = new byte[4];
+            for (byte i = 0; i < targetAddress.Length; i++) targetAddress[i] = 0xff;
 
             if (this.TipoPolling == 0)
             {
@@ -151,18 +149,18 @@ namespace FireGeniusPro
                 {
                     if (pnlMain.Tag.ToString() == "ucDispositivi")
                     {
-                        myLocalIP[0] = 0xff;
+                        targetAddress[0] = 0xff;
 
-                        this.LeggiWELLAVEX(101, 0, 0, 0, myLocalIP, 0);
+                        this.LeggiWELLAVEX(101, 0, 0, 0, targetAddress, 0);
 
-                        this.LeggiWELLAVEX(102, 0, 0, 0, myLocalIP, 0);
+                        this.LeggiWELLAVEX(102, 0, 0, 0, targetAddress, 0);
 
                         // Command 103 is sent twice, with the first address byte set to 0 and then
                         // to 128.
-                        myLocalIP[0] = 0;
-                        this.LeggiWELLAVEX(103, 0, 0xff, 0, myLocalIP, 0);
-                        myLocalIP[0] = 128;
-                        this.LeggiWELLAVEX(103, 0, 0xff, 0, myLocalIP, 0);
+                        targetAddress[0] = 0;
+                        this.LeggiWELLAVEX(103, 0, 0xff, 0, targetAddress, 0);
+                        targetAddress[0] = 128;
+                        this.LeggiWELLAVEX(103, 0, 0xff, 0, targetAddress, 0);
                         // Device addresses 0 to 240 (241 slots); the sweep stops early as soon as
                         // TipoPolling changes.
                         for (byte j = 0; j < 241; j++)
@@ -174,8 +172,8 @@ namespace FireGeniusPro
                             if (_Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[A[3]].LoopPrg[A[4]].Device[j].CommonLinePrg.Flags.Enrolled != 0)
                             {
 
-                                myLocalIP[0] = 0xff;
-                                this.LeggiWELLAVEX((ushort)this.cmd, 0, j, 1, myLocalIP, 0);
+                                targetAddress[0] = 0xff;
+                                this.LeggiWELLAVEX((ushort)this.cmd, 0, j, 1, targetAddress, 0);
 
                                 // The two status bytes are taken from the pass-through buffer the
                                 // read just filled and stored on device j, so they hold whatever
@@ -200,8 +198,8 @@ namespace FireGeniusPro
                             if (_Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[A[3]].LoopPrg[A[4]].Device[j].CommonLinePrg.Flags.Enrolled != 0)
                             {
 
-                                myLocalIP[0] = 0xff;
-                                this.LeggiWELLAVEX((ushort)this.cmd, 0, j, 1, myLocalIP, 0);
+                                targetAddress[0] = 0xff;
+                                this.LeggiWELLAVEX((ushort)this.cmd, 0, j, 1, targetAddress, 0);
 
                                 byte A1 = _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[A[3]].PassingCmd[A[4]].Bytes.ByMemory.Data[0];
                                 byte A2 = _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[A[3]].PassingCmd[A[4]].Bytes.ByMemory.Data[1];
@@ -219,17 +217,17 @@ namespace FireGeniusPro
             {
 
 
-                    this.LeggiWELLAVEX((ushort)this.cmd, 0, Convert.ToByte(this.LogicAdd), 1, myLocalIP, 0);
+                    this.LeggiWELLAVEX((ushort)this.cmd, 0, Convert.ToByte(this.LogicAdd), 1, targetAddress, 0);
 
                 byte TipoDevice = _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[A[3]].LoopPrg[A[4]].Device[this.LogicAdd].CommonLinePrg.Type;
 
                 // Types 1 and 3 also get command 101; type 3 additionally gets command 7 addressed
                 // to the same device.
                 if (TipoDevice == 1 || TipoDevice == 3)
-                this.LeggiWELLAVEX(101, 0, 0, 0, myLocalIP, 0);
+                this.LeggiWELLAVEX(101, 0, 0, 0, targetAddress, 0);
 
                 if (TipoDevice == 3)
-                this.LeggiWELLAVEX(7, 0, Convert.ToByte(this.LogicAdd), 1, myLocalIP, 0);
+                this.LeggiWELLAVEX(7, 0, Convert.ToByte(this.LogicAdd), 1, targetAddress, 0);
             }
 
 

@@ -256,7 +256,7 @@ namespace FireGeniusPro
 
                     // Block 30 sends the prepared request. Polling starts only if the write
                     // succeeded.
-                    Status = _Comm.Write(30, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1, ByLoopCmd);
+                    Status = _Comm.Write(RW.write, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1, ByLoopCmd);
 
 
 
@@ -271,7 +271,7 @@ namespace FireGeniusPro
                         // reset, so 30 such polls in total end the wait.
                         while (lntk && Status)
                         {
-                            Status = _Comm.Read(29, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1);
+                            Status = _Comm.Read(RW.read, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1);
                             if (Status)
                             {
                                 if (_Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[Module].PassingCmd[loop].ByteCounter != 0)
@@ -307,13 +307,13 @@ namespace FireGeniusPro
                                 initVarius();
                                 // Commands 2 and 3 read back the result block 31 into the Varius
                                 // buffers, which are then copied into the device model.
-                                Status = _Comm.Read(31, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1);
+                                Status = _Comm.Read(RW.read_Varius, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1);
                                 VariusToDevice();
                             }
                             else if (tipoLettura == 2)
                             {
                                 initVarius();
-                                Status = _Comm.Read(31, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1);
+                                Status = _Comm.Read(RW.read_Varius, ref _Ram_Globale, ref tsPB, Module, loop, 0, Convert.ToByte(A[0]), Convert.ToByte(A[1]), 0, ref tsInfo1);
                                 VariusToDevice();
                             }
                             else if (tipoLettura == 101)

@@ -38,7 +38,7 @@ namespace FireGeniusPro
                 for (j = 0; j < 2; j++)
                 {
                     _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j] = new DrasaliaGeneral.T_LoopPrg();
-                    _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Label = StringheFunct.CercaStringa(244, _DatiGlobali.StringheGlobali, 117, true) + " " + (j + 1).ToString();
+                    _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Label = StringheFunct.CercaStringa(244, _DatiGlobali.StringheGlobali, STRINGA_DEVICE.MSG_Loop, true) + " " + (j + 1).ToString();
                     // 241 slots cover indexes 0..240, so a device can be stored directly at its
                     // logical address.
                     _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Device = new DrasaliaGeneral.T_LoopDevPrg[241];
@@ -48,7 +48,7 @@ namespace FireGeniusPro
                     {
                         _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Device[d] = new DrasaliaGeneral.T_LoopDevPrg();
                         _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Device[d].CommonLinePrg = new DrasaliaGeneral.T_CommonLinePrg();
-                        _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Device[d].CommonLinePrg.Label = StringheFunct.CercaStringa(244, _DatiGlobali.StringheGlobali, 108, true) + " " + d.ToString();
+                        _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Device[d].CommonLinePrg.Label = StringheFunct.CercaStringa(244, _DatiGlobali.StringheGlobali, STRINGA_DEVICE.MSG_Punto, true) + " " + d.ToString();
                         DrasaliaGeneral.inizializzaDeviceLoop(ref _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].LoopPrg[j].Device[d], 4);
                     }
                     _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[i].PassingCmd[j].PassingOptions = new DrasaliaGeneral.T_PassingOptions();
