@@ -394,10 +394,10 @@ namespace FireGeniusPro
             try
             {
 
-                int MaxID;
+                int newWalkTestId;
                 // GetMaxID is called once, before the loop, so every row of this test shares the
                 // same ID_WALKTEST value. The rows are told apart by their event fields.
-                MaxID = Database.GetMaxID(miaConn, "[WALKTEST]", "ID_WALKTEST", ID_CLUSTER, ID_NODO, RamGlobale.Soluzione.ID_SOLUZIONE);
+                newWalkTestId = Database.GetMaxID(miaConn, "[WALKTEST]", "ID_WALKTEST", ID_CLUSTER, ID_NODO, RamGlobale.Soluzione.ID_SOLUZIONE);
                 // The index is unsigned and goes straight into Logger.Elements, so Aevento must
                 // not exceed the array length. Unlike the log save, slots with EventId 255 are
                 // copied too.
@@ -408,9 +408,9 @@ namespace FireGeniusPro
                     ssql = ssql + RamGlobale.Soluzione.ID_SOLUZIONE + ",";
                     ssql = ssql + ID_CLUSTER + ",";
                     ssql = ssql + ID_NODO + ",";
-                    // MaxID is used exactly as GetMaxID returns it. Any increment to make it a new
+                    // newWalkTestId is used exactly as GetMaxID returns it. Any increment to make it a new
                     // key has to happen inside GetMaxID.
-                    ssql = ssql + MaxID + ",";
+                    ssql = ssql + newWalkTestId + ",";
                     ssql = ssql + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Logger.Elements[i].EventId + ",";
                     ssql = ssql + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Logger.Elements[i].Panel + ",";
                     ssql = ssql + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Logger.Elements[i].Cluster + ",";

@@ -111,41 +111,41 @@ namespace FireGeniusPro
         strSQL = strSQL + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanConfig.MAC[3] + ",";
         strSQL = strSQL + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanConfig.MAC[4] + ",";
 
-        string Cripted = "";
-        // LeggiStringa fills Cripted from the stored field. The 0 and 50 or 100 arguments differ
-        // per field and must stay paired with the field they belong to. Cripted is reset before
+        string fieldText = "";
+        // LeggiStringa fills fieldText from the stored field. The 0 and 50 or 100 arguments differ
+        // per field and must stay paired with the field they belong to. fieldText is reset before
         // each call so one field's text cannot carry into the next.
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.auth.user, 0, 50);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.auth.user, 0, 50);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.auth.pass, 0, 50);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.auth.pass, 0, 50);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
+        fieldText = "";
         // SMTP port is numeric, so it goes in unquoted between the quoted credential strings.
         strSQL = strSQL + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.smtp_port + ",";
 
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.smtp, 0, 100);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.smtp, 0, 100);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.user, 0, 100);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.user, 0, 100);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.pass, 0, 50);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.pass, 0, 50);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.sender, 0, 100);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.sender, 0, 100);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.subject, 0, 50);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.subject, 0, 50);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
+        fieldText = "";
         // The cast makes the enum go in as its number. Without it, string concatenation would
         // write the enum's name into a numeric column.
         strSQL = strSQL + (byte)RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.email.ssl + ",";
@@ -153,32 +153,32 @@ namespace FireGeniusPro
 
         strSQL = strSQL + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.refresh + ",";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.domain, 0, 100);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.domain, 0, 100);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.user, 0, 50);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.user, 0, 50);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.pass, 0, 50);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.pass, 0, 50);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
         strSQL = strSQL + (byte)RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ddns.proto + ",";
 
-        Cripted = "";
+        fieldText = "";
         strSQL = strSQL + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ntp.refresh + ",";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ntp.server, 0, 100);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.ntp.server, 0, 100);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
         strSQL = strSQL + RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.LanServices.SIAFlag.SIAFlags + ",";
 
-        Cripted = "";
-        LeggiStringa(ref Cripted, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.TimeZone, 0, 100);
-        strSQL = strSQL + "'" + SqlText(Cripted) + "',";
+        fieldText = "";
+        LeggiStringa(ref fieldText, RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Lan.TimeZone, 0, 100);
+        strSQL = strSQL + "'" + SqlText(fieldText) + "',";
 
 
         // The pager addresses are fixed-size, NUL-padded strings. Cutting at the first NUL stores

@@ -20,7 +20,6 @@ namespace FireGeniusPro
             OleDbDataAdapter myAdapter = null;
             string sqlstr = null;
             DataSet ds = new DataSet();
-            bool isOpenLocal = false;
             try
             {
                 ds = new DataSet("Tabella");

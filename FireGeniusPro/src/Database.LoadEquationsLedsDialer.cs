@@ -22,7 +22,6 @@ namespace FireGeniusPro
             {
                 string SQLCmd = "";
                 int FilterCnt, INDEX_ITEM;
-                byte Indx;
 
 		// ****************** Carica Filter Accept Event *******************
                 SQLCmd = SQLCmd + "SELECT * FROM FILTERACCEPTEVENT " +
@@ -61,22 +60,16 @@ namespace FireGeniusPro
 
                         if (FilterCnt < 125)
                         {
-                            Indx = 0;
-                            Indx = Convert.ToByte(FilterCnt / 8);
                             RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Repeater[IndexRepeater].FilterAcceptEvent[INDEX_ITEM].MskZone[FilterCnt] = Convert.ToByte(myField["MSKZONE"]);
                         }
 
                         if (FilterCnt < 3)
                         {
-                            Indx = 0;
-                            Indx = Convert.ToByte(FilterCnt / 8);
                             RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Repeater[IndexRepeater].FilterAcceptEvent[INDEX_ITEM].MskCluster[FilterCnt] = Convert.ToByte(myField["MSKCLUSTER"]);
                         }
 
                         if (FilterCnt < 6)
                         {
-                            Indx = 0;
-                            Indx = Convert.ToByte(FilterCnt / 8);
                             RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Repeater[IndexRepeater].FilterAcceptEvent[INDEX_ITEM].MskPanel[FilterCnt] = Convert.ToByte(myField["MSKPANEL"]);
                         }
                         FilterCnt++;

@@ -238,7 +238,6 @@ namespace FireGeniusPro
                 // right after. The Pin_Panel assigned to each present node further down comes from
                 // this copy.
                 DrasaliaGeneral.T_User CurrentUser;
-                CurrentUser = new DrasaliaGeneral.T_User();
                 CurrentUser = RamGlobale.CurrentUser;
                 // The whole in-memory programming is replaced here, so nothing from a previous
                 // import or edit survives. The user captured just above is the only state carried

@@ -26,20 +26,20 @@ namespace FireGeniusPro
 
             try
             {
-                string SQL_User_Group_Sum = "";
+                string selectSql = "";
                 int IDX_DEVICE;
 
                 // The filter narrows to the full path solution, cluster, node, loop module and
                 // loop. Only ID_CLUSTER through ID_LOOP are reused as array indexes below;
                 // ID_SOLUZIONE serves only as a filter.
-                SQL_User_Group_Sum = SQL_User_Group_Sum + "SELECT * FROM DEVICE " +
+                selectSql = selectSql + "SELECT * FROM DEVICE " +
                     " WHERE ID_SOLUZIONE=" + ID_SOLUZIONE.ToString() +
                     " AND ID_CLUSTER=" + ID_CLUSTER.ToString()+
                     " AND ID_NODO=" + ID_NODO.ToString() +
                     " AND ID_LOOPMODULE=" + ID_LOOPMODULE.ToString() +
                     " AND ID_LOOP=" + ID_LOOP.ToString();
             
-                sqlcomm = new OleDbCommand(SQL_User_Group_Sum, miaConn);
+                sqlcomm = new OleDbCommand(selectSql, miaConn);
                 OleDbA = new OleDbDataAdapter(sqlcomm);
                 // Fill puts a result table at Tables[0] even when no row matches. An empty result
                 // therefore skips the loop and returns true with the model unchanged.
@@ -127,17 +127,17 @@ namespace FireGeniusPro
 
             try
             {
-                string SQL_User_Group_Sum = "";
+                string selectSql = "";
                 int IDX_LOOP;
 
-                SQL_User_Group_Sum = SQL_User_Group_Sum + "SELECT * FROM LOOP " +
+                selectSql = selectSql + "SELECT * FROM LOOP " +
                     " WHERE ID_SOLUZIONE=" + ID_SOLUZIONE.ToString() +
                     " AND ID_CLUSTER=" + ID_CLUSTER.ToString() +
                     " AND ID_NODO=" + ID_NODO.ToString() +
                     " AND ID_LOOPMODULE=" + ID_LOOPMODULE.ToString();
                     
 
-                sqlcomm = new OleDbCommand(SQL_User_Group_Sum, miaConn);
+                sqlcomm = new OleDbCommand(selectSql, miaConn);
                 OleDbA = new OleDbDataAdapter(sqlcomm);
                 OleDbA.Fill(datasetLoop);
 
@@ -248,16 +248,16 @@ namespace FireGeniusPro
 
             try
             {
-                string SQL_User_Group_Sum = "";
+                string selectSql = "";
                 int IDX_NACMODULE;
 
-                SQL_User_Group_Sum = SQL_User_Group_Sum + "SELECT * FROM NACMODULE " +
+                selectSql = selectSql + "SELECT * FROM NACMODULE " +
                     " WHERE ID_SOLUZIONE=" + ID_SOLUZIONE.ToString() +
                     " AND ID_CLUSTER=" + ID_CLUSTER.ToString() +
                     " AND ID_NODO=" + ID_NODO.ToString();
 
 
-                sqlcomm = new OleDbCommand(SQL_User_Group_Sum, miaConn);
+                sqlcomm = new OleDbCommand(selectSql, miaConn);
                 OleDbA = new OleDbDataAdapter(sqlcomm);
                 OleDbA.Fill(datasetNacModule);
 
@@ -331,15 +331,15 @@ namespace FireGeniusPro
 
             try
             {
-                string SQL_User_Group_Sum = "";
+                string selectSql = "";
                 int IDX_16IOMODULE;
 
-                SQL_User_Group_Sum = SQL_User_Group_Sum + "SELECT * FROM IO16MODULE " +
+                selectSql = selectSql + "SELECT * FROM IO16MODULE " +
                     " WHERE ID_SOLUZIONE=" + ID_SOLUZIONE.ToString() +
                     " AND ID_CLUSTER=" + ID_CLUSTER.ToString() +
                     " AND ID_NODO=" + ID_NODO.ToString();
 
-                sqlcomm = new OleDbCommand(SQL_User_Group_Sum, miaConn);
+                sqlcomm = new OleDbCommand(selectSql, miaConn);
                 OleDbA = new OleDbDataAdapter(sqlcomm);
                 OleDbA.Fill(dataset16IOModule);
 

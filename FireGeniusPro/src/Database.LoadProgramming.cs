@@ -39,7 +39,6 @@ namespace FireGeniusPro
                 pb.Maximum = 20 * 48 * 41;
 
                 DrasaliaGeneral.T_User CurrentUser;
-                CurrentUser = new DrasaliaGeneral.T_User();
                 // The current user is kept here because the reassignment of RamGlobale below would
                 // otherwise lose it. It is copied back straight after the new instance is built.
                 CurrentUser = RamGlobale.CurrentUser;

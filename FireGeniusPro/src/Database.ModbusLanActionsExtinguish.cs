@@ -16,7 +16,7 @@ namespace FireGeniusPro
             DataSet ds = new DataSet();
             string sqlQuery;
 
-            bool addNewRowus = false;
+            bool rowsExist = false;
 
             // Each save below replaces the node's rows instead of updating them: any existing rows
             // for this solution, cluster and node are deleted, then the full set is inserted
@@ -38,15 +38,15 @@ namespace FireGeniusPro
                 myAdapter = new OleDbDataAdapter(myCommand); ;
                 myAdapter.Fill(ds);
 
-                if (ds.Tables[0].Rows.Count == 0) addNewRowus = false;
-                else addNewRowus = true;
+                if (ds.Tables[0].Rows.Count == 0) rowsExist = false;
+                else rowsExist = true;
 
                 myCommand = null;
                 myAdapter = null;
 
                 // Without this DELETE a second save of the same node would add a duplicate row
                 // next to the old one.
-                if (addNewRowus)
+                if (rowsExist)
                 {
                     sqlQuery = "";
                     sqlQuery += "DELETE * FROM MODBUSADD " +
@@ -203,7 +203,7 @@ namespace FireGeniusPro
             DataSet ds = new DataSet();
             string sqlQuery;
 
-            bool addNewRowus = false;
+            bool rowsExist = false;
 
             try
             {
@@ -219,13 +219,13 @@ namespace FireGeniusPro
                 myAdapter = new OleDbDataAdapter(myCommand); ;
                 myAdapter.Fill(ds);
 
-                if (ds.Tables[0].Rows.Count == 0) addNewRowus = false;
-                else addNewRowus = true;
+                if (ds.Tables[0].Rows.Count == 0) rowsExist = false;
+                else rowsExist = true;
 
                 myCommand = null;
                 myAdapter = null;
 
-                if (addNewRowus)
+                if (rowsExist)
                 {
                     sqlQuery = "";
                     sqlQuery += "DELETE * FROM REMOTELANACTION " +
@@ -314,7 +314,7 @@ namespace FireGeniusPro
             DataSet ds = new DataSet();
             string sqlQuery;
 
-            bool addNewRowus = false;
+            bool rowsExist = false;
 
             try
             {
@@ -330,13 +330,13 @@ namespace FireGeniusPro
                 myAdapter = new OleDbDataAdapter(myCommand); ;
                 myAdapter.Fill(ds);
 
-                if (ds.Tables[0].Rows.Count == 0) addNewRowus = false;
-                else addNewRowus = true;
+                if (ds.Tables[0].Rows.Count == 0) rowsExist = false;
+                else rowsExist = true;
 
                 myCommand = null;
                 myAdapter = null;
 
-                if (addNewRowus)
+                if (rowsExist)
                 {
                     sqlQuery = "";
                     sqlQuery += "DELETE * FROM ADDRESSBOOK " +
@@ -432,7 +432,7 @@ namespace FireGeniusPro
             DataSet ds = new DataSet();
             string sqlQuery;
 
-            bool addNewRowus = false;
+            bool rowsExist = false;
 
             try
             {
@@ -448,13 +448,13 @@ namespace FireGeniusPro
                 myAdapter = new OleDbDataAdapter(myCommand); ;
                 myAdapter.Fill(ds);
 
-                if (ds.Tables[0].Rows.Count == 0) addNewRowus = false;
-                else addNewRowus = true;
+                if (ds.Tables[0].Rows.Count == 0) rowsExist = false;
+                else rowsExist = true;
 
                 myCommand = null;
                 myAdapter = null;
 
-                if (addNewRowus)
+                if (rowsExist)
                 {
                     sqlQuery = "";
                     sqlQuery += "DELETE * FROM EXTINGUISHMODULE " +

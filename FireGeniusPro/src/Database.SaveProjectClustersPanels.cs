@@ -201,21 +201,21 @@ namespace FireGeniusPro
                     str2 = str2 + "'";
                     for (int j = 0; j < 5; j++)
                     {
-                        string text2 = "";
+                        string panelBits = "";
                         // Each panel value is converted with ConvertAny2Any(value, 10, 2) and then
                         // left-padded with zeros to 8 characters. For example, a 3-character
                         // result such as "101" becomes "00000101". A result longer than 8
                         // characters is kept whole and not cut, which makes PANELS longer than 40
                         // characters.
-                        text2 = DrasaliaFunction.ConvertAny2Any(Convert.ToString(RamGlobale.LanCluster[ID_CLUSTER].NetworkPrg[ID_NODO].ClusterPrg[i].Panels[j]), 10, 2);
-                        if (text2.Length < 8)
+                        panelBits = DrasaliaFunction.ConvertAny2Any(Convert.ToString(RamGlobale.LanCluster[ID_CLUSTER].NetworkPrg[ID_NODO].ClusterPrg[i].Panels[j]), 10, 2);
+                        if (panelBits.Length < 8)
                         {
-                            for (int k = text2.Length; k < 8; k++)
+                            for (int k = panelBits.Length; k < 8; k++)
                             {
-                                text2 = "0" + text2;
+                                panelBits = "0" + panelBits;
                             }
                         }
-                        str2 = str2 + text2;
+                        str2 = str2 + panelBits;
                     }
                     // The closing quote ends the PANELS text. The two RepeaterOf values follow as
                     // bare numbers.
