@@ -72,7 +72,6 @@ namespace FireGeniusPro
                         dg.Rows[indx].Cells[8].Value = _Ram_Globale.LanCluster[_A[0]].Nodo[_A[1]].LoopModulePrg[_A[3]].LoopPrg[_A[4]].Device[f].Allarme;
 
                     }
-                    indx++;
                 }
             }
 

@@ -441,8 +441,6 @@ namespace SounderSequenceManager
                     // silence.
                     bool isSilence = (rip == 0);
 
-                    FlashZoneInfo currentZone = null;
-
                     if (isSilence)
                     {
                         slotItem = new SequenceSlotItem(SlotType.Silence, null, 0);
@@ -451,16 +449,6 @@ namespace SounderSequenceManager
                     }
                     else
                     {
-                        // Cerca l'elemento a che corrisponde
-                        foreach (FlashZoneInfo el in this.mZones)
-                        {
-                            if (el.ID == resource_id)
-                            {
-                                currentZone = el;
-                                break;
-                            }
-                        }
-
                         // Crea il nuovo elemento di sequenza e lo aggiunge alla lista
                         slotItem = new SequenceSlotItem(SlotType.Audio, mZones, resource_id);
                         slotItem.Repetitions = 1;
