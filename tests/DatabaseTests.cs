@@ -638,6 +638,7 @@ public class DatabaseTests : IDisposable
         filled.Equation[0].EquationItem[0].itype = 240;
         filled.Equation[0].EquationItem[0].ivalue = 5;
         filled.LoopModulePrg[0].BoardCfg.BoardCfg_Flags.Enrolled = 1;
+        filled.Extinguish[0].BoardCfg.BoardCfg_Flags.Enrolled = 1;
         for (int d = 0; d < 3; d++) filled.LoopModulePrg[0].LoopPrg[1].Device[d].CommonLinePrg.Flags.Enrolled = 0x10;
         var pb = new ProgressBar();
         var lbl = new Label();

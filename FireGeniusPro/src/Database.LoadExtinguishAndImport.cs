@@ -64,7 +64,7 @@ namespace FireGeniusPro
                         RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.LevelByAutoExt = Convert.ToByte(miaRiga["LEVELBYAUTOEXT"]);
                         RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.LevelByManualExt = Convert.ToByte(miaRiga["LEVELBYMANUALEXT"]);
                         RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.LevelByManualStop = Convert.ToByte(miaRiga["LEVELBYMANUALSTOP"]);
-                        RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.LevelByManualExt = Convert.ToByte(miaRiga["LEVELBYEXTERNALSTOP"]);
+                        RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.LevelByExternalStop = Convert.ToByte(miaRiga["LEVELBYEXTERNALSTOP"]);
                         RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.LevelByFault = Convert.ToByte(miaRiga["LEVELBYFAULT"]);
 
                         RamGlobale.LanCluster[ID_CLUSTER].Nodo[ID_NODO].Extinguish[IDIMPIANTO].PanelOnly.GroupToExt = Convert.ToUInt16(miaRiga["GROUPTOEXT"]);

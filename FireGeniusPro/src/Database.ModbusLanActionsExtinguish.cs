@@ -238,8 +238,7 @@ namespace FireGeniusPro
                     myCommand.ExecuteNonQuery();
 
                 }
-                // The loop count of 100 must match the length of LanActionPrg and of
-                // Dialer.Action, because both are indexed by the same i.
+                // The loop count of 100 must match the length of LanActionPrg, which is indexed by i.
                 for (int i = 0; i < 100; i++)
                 {
                     sqlQuery = "";
