@@ -371,12 +371,15 @@ public class DatabaseTests : IDisposable
         var lbl = new Label();
         Database.SaveProgrammazione(ref ram, ref pb, ref lbl, new globaldatatype());
         NoMessages();
+        // an SMS command of 10 two-byte characters keeps to its 10 bytes: the first 5
+        FormsTests.Sql(Shipped, "UPDATE CMDSMS SET TEXT=@p0 WHERE ID_SOLUZIONE=5 AND ID_CMDSMS=1", new string('\u00e0', 10));
 
         var back = NewRam(0);
         pb = new ProgressBar();
         Database.LoadProgrammazione(ref back, 5, ref pb, ref lbl, new globaldatatype());
         NoMessages();
         AssertInstallation(back);
+        Assert.Equal(new string('\u00e0', 5), System.Text.Encoding.UTF8.GetString(back.LanCluster[0].Nodo[1].Dialer.SmsCmdx[1].Text).TrimEnd('\0'));
         Assert.Empty(Rows(Database.LoadSOLUZIONI(back)));
 
         Database.EliminaProgrammazione(ref back, 5);

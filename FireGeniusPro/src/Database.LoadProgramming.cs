@@ -321,12 +321,13 @@ namespace FireGeniusPro
                 encoder.EncoderFallback = new EncoderReplacementFallback("");
 
                 string pTmp = "";
-                // The limit counts characters, not bytes. For example, "ABCDEF" with LenMax 4
-                // writes "ABCD".
+                // The limit counts encoded bytes, cut at a whole character. For example, "ABCDEF"
+                // with LenMax 4 writes "ABCD", and a character of two UTF-8 bytes counts as two.
                 if (p.Length > LenMax)
                     pTmp = p.Substring(0, LenMax);
                 else
                     pTmp = p;
+                while (encoder.GetByteCount(pTmp) > LenMax) pTmp = pTmp.Substring(0, pTmp.Length - 1);
                 // An empty string writes nothing, so the buffer keeps its previous contents at
                 // that position.
                 if (pTmp.Length > 0)
