@@ -575,6 +575,12 @@ public class DatabaseTests : IDisposable
         Assert.Null(Database.LoadSIRENA_FS(0, "NESSUNA", conn, 0));
         Assert.Contains("NESSUNA", Assert.Single(messages));
         messages.Clear();
+        conn.Close();
+
+        // Jet's compaction engine is not here: the failure is shown
+        Database.Compatta();
+        Assert.Single(messages);
+        messages.Clear();
     }
 
     /// <summary>Puts a value in every field of a struct (first three elements of each array of

@@ -480,7 +480,7 @@ namespace FireGeniusPro {
 
 			    // The Jet engine is reached through COM late binding by ProgID, so JRO must be
 			    // registered on the machine. If it is not, GetTypeFromProgID returns null and the
-			    // catch below swallows the failure without any message.
+			    // catch below shows the failure.
 			    object objJRO = Activator.CreateInstance(Type.GetTypeFromProgID("JRO.JetEngine"));
 			    // The compacted copy is written to a file in the temporary folder. A copy left there
 			    // by an earlier run is deleted first.
@@ -497,7 +497,7 @@ namespace FireGeniusPro {
                 Marshal.ReleaseComObject(objJRO);
                 objJRO = null;
             }
-            catch (Exception) { }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
         /// <summary>
         /// This loads one row of the group matrix, ID_ROW, for a node. Each database row supplies
