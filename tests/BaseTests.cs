@@ -67,17 +67,25 @@ public class BaseTests
         // a line that ends before its argomento has none, not the line before's
         Assert.Equal("", StringheFunct.CercaStringa(300, dati.StringheGlobali, 105, true));
         Assert.Equal(4, dati.StringheGlobali.stringhelingua.Count);
+
+        // the list loader goes on past a line whose code is not a number
+        string file = Path.Combine(Path.GetTempPath(), "base_" + Guid.NewGuid().ToString("N") + ".str");
+        File.WriteAllLines(file, new[] { "senza codice numerico;;;xx;;;1;;", "Menu;Aiuto;Men;100;;;5;;" });
+        Assert.Single(StringheFunct.LoadStringhe(file, 0, 9999999));
+        File.Delete(file);
     }
     [Fact]
     public void MapFileLoadsEachAreaIntoItsOwnAddress()
     {
         string fw = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FW", "fw1_00.fw");
         string file = Path.Combine(Path.GetTempPath(), "map_" + Guid.NewGuid().ToString("N") + ".fw");
-        File.WriteAllText(file, File.ReadAllText(fw).Replace("0xA0CBB800 LoopModulePrg", "0xA0000100 LoopModulePrg"));
+        File.WriteAllText(file, File.ReadAllText(fw).Replace("0xA0CBB800 LoopModulePrg", "0xA0000100 LoopModulePrg").Replace("0xA0F80B5C StrOraData", "0xA0000200 StrOraData"));
         AnchiseComm.RamMap mappa = new AnchiseComm.RamMap();
         Assert.True(AnchiseFunction.CaricaFileMap(file, ref mappa));
         File.Delete(file);
         Assert.Equal(0xA0000100u, mappa.LoopModulePrg);
         Assert.Equal(0xA0D15CCCu, mappa.LedModulePrg);
+        // the two areas after MemMirror are read too
+        Assert.Equal(0xA0000200u, mappa.StrOraData);
     }
 }

@@ -1205,12 +1205,11 @@ namespace FireGeniusPro
                    }
 
                    // Checked after every line, so the method stops reading as soon as the last
-                   // required flag turns true. GuiRawData and StrOraData are not part of either
-                   // condition.
+                   // required flag turns true.
                    result = LoopModulePrg && Codes && ZonePrg && TimerPrg && FestivePrg && NacModulePrg && PSUModulePrg && GroupsPrg && GroupsMatrix && EquationPrg && TriggerPrg && ActionList && PanelPrg && CustomButtonPrg && HornetModulePrg && NetWorkPrg && BMSPrg && LedModulePrg && ReleModulePrg && RepeaterPrg && CustomBmpPrg && CustomLabelPrg && GroupsList && IOModulePrg && DialModulePrg && FilterAcceptEvent && LanModulePrg && EventLogger && ExtinguishModulePrg && MemDescriptor && MemMirror && PanelRt && SnapShotInfo && FaultDatePrg && PeriodicActionPrg && DaylightSavingItem;
-                   // resultFine adds the communication and real-time areas to the areas in result.
-                   // Both groups must be complete before the method can succeed.
-                   resultFine = result && ComUart && UpdateCanModule && CustomButtonRt && LoopModuleRt && NacModuleRt && PsuModuleRt && HornetModuleRt && LedModuleRt && TimerRt && GroupsRt && EquationRt && ZoneRt && CanStatus && TcpCom && ModbusTcpCom && UsbCom && BMS_Image && working_modbus_map && MODBUS && working_modbusTCPIP_map && MODBUS_TCPIP && RepeaterRt && ReleModuleRt && IOModuleRt;
+                   // resultFine adds the communication and real-time areas and the two GUI areas to
+                   // the areas in result. All must be complete before the method can succeed.
+                   resultFine = result && GuiRawData && StrOraData && ComUart && UpdateCanModule && CustomButtonRt && LoopModuleRt && NacModuleRt && PsuModuleRt && HornetModuleRt && LedModuleRt && TimerRt && GroupsRt && EquationRt && ZoneRt && CanStatus && TcpCom && ModbusTcpCom && UsbCom && BMS_Image && working_modbus_map && MODBUS && working_modbusTCPIP_map && MODBUS_TCPIP && RepeaterRt && ReleModuleRt && IOModuleRt;
                    if (resultFine)
                    {
                        // Returns without reading the rest of the file. Any later line is never

@@ -352,9 +352,9 @@ namespace SounderSequenceManager
                                 }
                                 pos = oldpos + 1;
                             }
-                            // No catch wraps each line here, so the first line that fails to parse
-                            // ends loading and the entries gathered so far are returned.
-                            if (int.Parse(stringa.codicenumerico) >= limite1 && int.Parse(stringa.codicenumerico) <= limite2) stringhelingua.Add(stringa);
+                            // A line whose code is not an integer is skipped, as LoadStringheInd does.
+                            int codice;
+                            if (int.TryParse(stringa.codicenumerico, out codice) && codice >= limite1 && codice <= limite2) stringhelingua.Add(stringa);
                         }
                     }
                 }
