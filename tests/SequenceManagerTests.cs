@@ -100,9 +100,13 @@ public class SequenceManagerTests
     public void SounderImageHoldsDirectoryAndFilesAtTheirAreas()
     {
         FileSystem fs = EditedFileSystem(out byte[] wave, out byte[] pcm, out byte[] sequence);
+        // a zone with no FILE row gets its empty record
+        fs.mFileSystemDB.Tables["FILE"].Select("FILE_ID=200")[0].Delete();
+        fs.mFileSystemDB.AcceptChanges();
         byte[] image = BuildImage(fs, out uint len);
 
         Assert.Equal(8388608, image.Length);
+        Assert.Equal(200, image[20 * 256 + 4]);
         Assert.Equal("SIRT", System.Text.Encoding.ASCII.GetString(image, 0, 4));
         Assert.Equal(new byte[] { 1, 10 }, image.Skip(256).Take(2).ToArray());
 
@@ -172,6 +176,20 @@ public class SequenceManagerTests
         Assert.True(fs.AddFile(NewZone(fs, 100, Zone.ZoneType.Tone, "f"), data));        // factory tone
         Assert.True(fs.AddFile(NewZone(fs, 10, Zone.ZoneType.Sequence, "f"), data));     // factory sequence
         Assert.Equal(2, fs.mFileSystemDB.Tables["FILE_BIN"].Rows.Count);
+
+        using (MainWindowDriver closer = new MainWindowDriver())
+        {
+            // a user wave over 15 s is refused and its zone stays as it was
+            Assert.False(fs.AddFile(NewZone(fs, 172, Zone.ZoneType.Wave, "lunga"), new byte[FileSystem.MAX_USER_WAVE_SIZE + 1]));
+            Assert.Equal("Empty", fs.mFileSystemDB.Tables["FILE"].Select("FILE_ID=172")[0]["TYPE"]);
+            // six 15 s waves fill the user area; a seventh would end past the 8 MiB image
+            for (byte id = 180; id < 186; id++)
+                Assert.True(fs.AddFile(NewZone(fs, id, Zone.ZoneType.Wave, "w"), new byte[FileSystem.MAX_USER_WAVE_SIZE]));
+            Assert.False(fs.AddFile(NewZone(fs, 186, Zone.ZoneType.Wave, "w"), new byte[FileSystem.MAX_USER_WAVE_SIZE]));
+            Assert.Equal(new[] { "File WAVE user > 15s", "Out of Memory!" }, closer.Messaggi);
+            uint len = 0;
+            File.Delete(fs.UpdateFileSystemPhysical(ref len));
+        }
     }
 
     [Fact]

@@ -95,7 +95,7 @@ namespace SounderSequenceManager
                 // no FILE row or an Empty type.
                 for (index = 0; index < 250; ++index)
                 {
-                    FlashMemory.FlashZoneInfo zone_info = GetFileSystemZone(index);
+                    FlashMemory.FlashZoneInfo zone_info = GetFileSystemZone(index) ?? new FlashMemory.FlashZoneInfo { ID = index };
 
                     System.Array.Clear(info_data, 0, 25);
 
@@ -535,6 +535,13 @@ namespace SounderSequenceManager
                     stop = user_start + fb_size - 1;
 
                     user_start = user_start + fb_size;
+
+                    // The user area ends with the 8 MiB image.
+                    if (user_start > 8388608)
+                    {
+                        MessageBox.Show("Out of Memory!");
+                        return false;
+                    }
                 }
                 else
                 {
@@ -681,8 +688,9 @@ namespace SounderSequenceManager
                 file_rows[0]["LABEL"] = zone.Label;
             }
 
-            // Any earlier binary for this id is replaced. The new one is accepted before the
-            // layout runs, so a false return from the layout does not remove it.
+            // Any earlier binary for this id is replaced. The new type, label and binary are
+            // accepted only with a layout that fits; else they are rejected and the zone keeps
+            // what it had.
             DataTable fb_table = mFileSystemDB.Tables["FILE_BIN"];
             DataRow[] fb_rows = fb_table.Select("FILE_ID=" + zone.ID);
             if (fb_rows.Any() == true)
@@ -691,8 +699,6 @@ namespace SounderSequenceManager
                 {
                     fb_row.Delete();
                 }
-
-                fb_table.AcceptChanges();
             }
 
             DataRow new_fb_row = fb_table.NewRow();
@@ -704,15 +710,12 @@ namespace SounderSequenceManager
 
             fb_table.Rows.Add(new_fb_row);
 
-            fb_table.AcceptChanges();
-            file_table.AcceptChanges();
-
             UInt32 len = 0;
             // Stored addresses change only if the whole layout fits.
-            if (UpdateFileSystem(false, ref len) == true)
-                return UpdateFileSystem(true, ref len);
-            else
-                return false;
+            if (UpdateFileSystem(true, ref len) == true)
+                return true;
+            mFileSystemDB.RejectChanges();
+            return false;
         }
 
         /// <summary>
