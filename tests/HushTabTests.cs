@@ -167,8 +167,7 @@ namespace Tests
                 Click(hush, "btnCarica5");
                 hush.Controls.Find("txtCodiceLingua", true)[0].Text = "ABC";
 
-                System.Reflection.MethodInfo save = typeof(ucHush).GetMethod("SalvaProgetto");
-                save.Invoke(hush, new object[] { 1, Activator.CreateInstance(save.GetParameters()[1].ParameterType) });
+                SoundFiles.WithConnection(typeof(ucHush).GetMethod("SalvaProgetto"), hush, 1, db);
 
                 T_HushFileSystem again = new T_HushFileSystem(db, 1);
                 Assert.Equal(hush.ush.Get_File(195), again.Get_File(195));

@@ -51,7 +51,7 @@ namespace Tests
             l.Language_Active = 1;
             l.Language_Code = "XYZ";
 
-            Assert.True(SoundFiles.Save(fs, 1));
+            Assert.True(SoundFiles.Save(fs, 1, db));
 
             T_HushFileSystem again = new T_HushFileSystem(db, 1);
             Assert.Equal(audio, again.Get_File(190));
@@ -164,8 +164,10 @@ namespace Tests
                 Assert.Equal(191, fs._FS.Tables["FILE_HS"].Rows.Count);
                 Assert.Throws<Exception>(() => new T_HushFileSystem(7, 2, "NUOVO"));
 
-                Assert.True(SoundFiles.Save(fs, 7));
-                T_HushFileSystem again = new T_HushFileSystem("HUSH_FS_7_LANGSET_2.mdb", 7);
+                // saved into the project database it is given, not into its own file
+                string db = SoundFiles.Database(dir);
+                Assert.True(SoundFiles.Save(fs, 7, db));
+                T_HushFileSystem again = new T_HushFileSystem(db, 7);
                 Assert.Equal("NUOVO", again.Filesystem_Label);
                 Assert.Equal(2, again.Filesystem_LangSet);
                 Assert.Equal(120, again._FS.Tables["SEQUENCE_HS"].Rows.Count);

@@ -37,14 +37,24 @@ namespace Tests
         }
 
         /// <summary>
-        /// T_HushFileSystem.Save_Filesystem with a connection of the program's OleDb (the stand-in
-        /// compiled into FireGeniusPro, which the tests cannot name beside System.Data's).
+        /// T_HushFileSystem.Save_Filesystem into the database db, through an open connection of the
+        /// program's OleDb (the stand-in compiled into FireGeniusPro, which the tests cannot name
+        /// beside System.Data's).
         /// </summary>
-        public static bool Save(FireGeniusPro.T_HushFileSystem fs, int id)
+        public static bool Save(FireGeniusPro.T_HushFileSystem fs, int id, string db)
         {
-            System.Reflection.MethodInfo m = typeof(FireGeniusPro.T_HushFileSystem).GetMethod("Save_Filesystem");
-            object conn = Activator.CreateInstance(m.GetParameters()[1].ParameterType);
-            return (bool)m.Invoke(fs, new object[] { id, conn });
+            return (bool)WithConnection(typeof(FireGeniusPro.T_HushFileSystem).GetMethod("Save_Filesystem"), fs, id, db);
+        }
+
+        /// <summary>Calls m(id, connection) on target with an open connection to db, closed after.</summary>
+        public static object WithConnection(System.Reflection.MethodInfo m, object target, int id, string db)
+        {
+            Type t = m.GetParameters()[1].ParameterType;
+            object conn = Activator.CreateInstance(t);
+            t.GetProperty("ConnectionString").SetValue(conn, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + db);
+            t.GetMethod("Open").Invoke(conn, null);
+            try { return m.Invoke(target, new object[] { id, conn }); }
+            finally { t.GetMethod("Close").Invoke(conn, null); }
         }
 
         /// <summary>

@@ -675,18 +675,17 @@ namespace FireGeniusPro
     /// <returns></returns>
     public bool Save_Filesystem(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      // The passed connection is only checked for null. Each table save opens its own connection
-      // to _FS_NAME.
+      // Every table is saved through the passed connection, which the caller opens and closes.
       OleDbConnection hush_conn_3000 = miaConn;
 
       if (hush_conn_3000 != null)
       {
-        Save_Table_Filesystem(ID_SOLUTION);
-        Save_Table_Language(ID_SOLUTION);
-        Save_Table_Resource(ID_SOLUTION);
-        Save_Table_Sequence(ID_SOLUTION);
-        Save_Table_SeqSlot(ID_SOLUTION);
-        Save_Table_File(ID_SOLUTION);
+        Save_Table_Filesystem(ID_SOLUTION, hush_conn_3000);
+        Save_Table_Language(ID_SOLUTION, hush_conn_3000);
+        Save_Table_Resource(ID_SOLUTION, hush_conn_3000);
+        Save_Table_Sequence(ID_SOLUTION, hush_conn_3000);
+        Save_Table_SeqSlot(ID_SOLUTION, hush_conn_3000);
+        Save_Table_File(ID_SOLUTION, hush_conn_3000);
 
         return true;
       }
@@ -699,9 +698,8 @@ namespace FireGeniusPro
     /// </summary>
     /// <param name="ID_SOLUTION"></param>
     /// <returns></returns>
-    public bool Save_Table_Filesystem(int ID_SOLUTION)
+    public bool Save_Table_Filesystem(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      OleDbConnection miaConn = Create_DB_Connection();
       DataSet SOLUZIONI = new DataSet();
 
       #region Delete old table contents
@@ -744,13 +742,11 @@ namespace FireGeniusPro
         comandoINSERT.ExecuteNonQuery();
       }
 
-      miaConn.Close();
       return true;
     }
 
-    public bool Save_Table_Language(int ID_SOLUTION)
+    public bool Save_Table_Language(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      OleDbConnection miaConn = Create_DB_Connection();
       DataSet SOLUZIONI = new DataSet();
 
       #region Delete old table contents
@@ -791,13 +787,11 @@ namespace FireGeniusPro
         comandoINSERT.ExecuteNonQuery();
       }
 
-      miaConn.Close();
       return true;
     }
 
-    public bool Save_Table_Resource(int ID_SOLUTION)
+    public bool Save_Table_Resource(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      OleDbConnection miaConn = Create_DB_Connection();
       DataSet SOLUZIONI = new DataSet();
 
       #region Delete old table contents
@@ -841,13 +835,11 @@ namespace FireGeniusPro
         comandoINSERT.ExecuteNonQuery();
       }
 
-      miaConn.Close();
       return true;
     }
 
-    public bool Save_Table_Sequence(int ID_SOLUTION)
+    public bool Save_Table_Sequence(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      OleDbConnection miaConn = Create_DB_Connection();
       DataSet SOLUZIONI = new DataSet();
 
       #region Delete old table contents
@@ -888,13 +880,11 @@ namespace FireGeniusPro
         comandoINSERT.ExecuteNonQuery();
       }
 
-      miaConn.Close();
       return true;
     }
 
-    public bool Save_Table_SeqSlot(int ID_SOLUTION)
+    public bool Save_Table_SeqSlot(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      OleDbConnection miaConn = Create_DB_Connection();
       DataSet SOLUZIONI = new DataSet();
 
       #region Delete old table contents
@@ -945,13 +935,11 @@ namespace FireGeniusPro
         comandoINSERT.ExecuteNonQuery();
       }
 
-      miaConn.Close();
       return true;
     }
 
-    public bool Save_Table_File(int ID_SOLUTION)
+    public bool Save_Table_File(int ID_SOLUTION, OleDbConnection miaConn)
     {
-      OleDbConnection miaConn = Create_DB_Connection();
       DataSet SOLUZIONI = new DataSet();
 
       #region Delete old table contents
@@ -989,7 +977,6 @@ namespace FireGeniusPro
         comandoINSERT.ExecuteNonQuery();
       }
 
-      miaConn.Close();
       return true;
     }
     #endregion
