@@ -92,6 +92,8 @@ public class MainWindowTests
             d.Mostra();
             Assert.False(d.Main.LoginOk);
             Assert.True(d.Main.IsDisposed || !d.Main.Visible);
+            // the failure is shown, not dropped
+            Assert.Single(d.Messaggi);
         });
     }
 

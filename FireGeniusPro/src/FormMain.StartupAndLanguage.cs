@@ -374,6 +374,7 @@ namespace FireGeniusPro
             }
             catch (Exception Ex)
             {
+                MessageBox.Show(Ex.Message);
                 // A start that fails before the login has succeeded closes the program too.
                 if (!LoginOk) BeginInvoke(new MethodInvoker(Close));
             }
