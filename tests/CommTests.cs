@@ -112,8 +112,8 @@ public class CommTests : IDisposable
         yield return Caso(15, 16, (ref T_Nodo r) => { r.CodiciList.CodeOfCode[0].Codici[3].Label = "CODE3"; r.CodiciList.CodeOfCode[0].Codici[3].Level = 2; }, r => r.CodiciList.CodeOfCode[0].Codici[3].Label + r.CodiciList.CodeOfCode[0].Codici[3].Level);
         yield return Caso(10, 10, (ref T_Nodo r) => { r.FilterAcceptEvent[0].MskZone[7] = 0x5A; r.Panel.Label = "PANNELLO A"; }, r => r.FilterAcceptEvent[0].MskZone[7] + r.Panel.Label);
         yield return Caso(17, 18, (ref T_Nodo r) => { r.Dialer.NumTel[1].Numero[3] = 7; r.Dialer.NumTel[1].Tipo = 2; }, r => r.Dialer.NumTel[1].Numero[3] + "/" + r.Dialer.NumTel[1].Tipo);
-        yield return Caso(24, 24, (ref T_Nodo r) => { r.Gruppi[4].Label = "GRUPPO4"; r.Gruppi[4].AutoAlarmDelay = 77; r.Gruppi[4].Flags.ClusterGroup = 2; r.Gruppi[4].Flags.Protected = 16; },
-            r => r.Gruppi[4].Label + r.Gruppi[4].AutoAlarmDelay + "/" + r.Gruppi[4].Flags.ClusterGroup + "/" + r.Gruppi[4].Flags.Protected);
+        yield return Caso(24, 24, (ref T_Nodo r) => { r.Gruppi[4].Label = "GRUPPO4"; r.Gruppi[4].AutoAlarmDelay = 77; r.Gruppi[4].Flags.ClusterGroup = 2; r.Gruppi[4].Flags.Protected = 16; r.Gruppi[4].Flags.LampDimmer = 4; },
+            r => r.Gruppi[4].Label + r.Gruppi[4].AutoAlarmDelay + "/" + r.Gruppi[4].Flags.ClusterGroup + "/" + r.Gruppi[4].Flags.Protected + "/" + r.Gruppi[4].Flags.LampDimmer);
         yield return Caso(25, 25, (ref T_Nodo r) => r.Dialer.Sms[2].body = "SMS2", r => r.Dialer.Sms[2].body);
         yield return Caso(21, 22, (ref T_Nodo r) => r.LedModule[0].LedPrg[3].RedMask = 0x1234, r => r.LedModule[0].LedPrg[3].RedMask);
         yield return Caso(26, 26, (ref T_Nodo r) => r.Display[0].Label[2].Label = "LABEL2", r => r.Display[0].Label[2].Label);
@@ -170,6 +170,8 @@ public class CommTests : IDisposable
             imposta(ref ram.LanCluster[Cl].Nodo[Nd]);
             object atteso = valore(ram.LanCluster[Cl].Nodo[Nd]);
             Assert.True(comm.Write(scrivi, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl, 0), string.Join(" / ", chiusore.Messaggi));
+            // writing leaves the model as it was
+            Assert.Equal(atteso.ToString(), Convert.ToString(valore(ram.LanCluster[Cl].Nodo[Nd])));
             Tag_RAM_Globale letta = NuovaRam(comm);
             Assert.NotEqual(atteso.ToString(), Convert.ToString(valore(letta.LanCluster[Cl].Nodo[Nd])));
             Assert.True(comm.Read(leggi, ref letta, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
@@ -210,7 +212,11 @@ public class CommTests : IDisposable
                 n.Display[0].Button[i].Label = "B" + i;
                 n.PeriodicAction[i].Delay = (ushort)(10 + i);
                 n.Festivita[i].Day = (byte)(i + 1);
+                n.CodiciList.CodeOfCode[0].Codici[i].Label = "C" + i;
             }
+            Assert.True(comm.ScriviCode(ref ram, 0, 255, Cl, Nd, false, false, 0));
+            n.CodiciList.CodeOfCode[0].Codici[0].Label = "NEW0";
+            Assert.True(comm.ScriviCode(ref ram, 0, 1, Cl, Nd, false, false, 0));
             Assert.True(comm.ScriviCustomButton(ref ram, 0, 255, Cl, Nd, false, false, 0, 0));
             Assert.True(comm.ScriviPeriodicTimer(ref ram, 0, 255, Cl, Nd, false, false, 0));
             Assert.True(comm.ScriviFestivita(ref ram, 0, 255, Cl, Nd, false, false, 0));
@@ -226,7 +232,9 @@ public class CommTests : IDisposable
             Assert.True(comm.LeggiCustomButton(ref letta, 0, 255, Cl, Nd, false, false, 0, 0));
             Assert.True(comm.LeggiPeriodicTimer(ref letta, 0, 255, Cl, Nd, false, false, 0));
             Assert.True(comm.LeggiFestivita(ref letta, 0, 255, Cl, Nd, false, false, 0));
+            Assert.True(comm.LeggiCode(ref letta, 0, 255, Cl, Nd, false, false, 0));
             T_Nodo l = letta.LanCluster[Cl].Nodo[Nd];
+            Assert.Equal("NEW0 C1 C4", string.Join(" ", l.CodiciList.CodeOfCode[0].Codici[0].Label, l.CodiciList.CodeOfCode[0].Codici[1].Label, l.CodiciList.CodeOfCode[0].Codici[4].Label));
             // the gateway writes send the whole block, filled from slot 0 up to the last one written
             Assert.Equal("B0 B1 NEW2", string.Join(" ", l.Display[0].Button[0].Label, l.Display[0].Button[1].Label, l.Display[0].Button[2].Label));
             Assert.Equal("10 11 99", string.Join(" ", l.PeriodicAction[0].Delay, l.PeriodicAction[1].Delay, l.PeriodicAction[2].Delay));
@@ -278,6 +286,9 @@ public class CommTests : IDisposable
             Assert.Equal(2, e.Point);
             Assert.Equal("DEVICE 002", e.PointLabel);
             Assert.Single(log.Elements, x => x.EventId != 0xFF);
+            // read again, the logged event is not stored twice
+            Assert.True(comm.Read(13, ref ram, ref pb, 0, 0, 0, Cl, Nd, 0, ref lbl), string.Join(" / ", chiusore.Messaggi));
+            Assert.Single(ram.LanCluster[Cl].Nodo[Nd].Logger.Elements, x => x.EventId != 0xFF);
             // device reset of an address nobody has is refused
             Assert.Equal(2, Passa(comm, ref ram, 8, 77, 1, null, 0));
         }

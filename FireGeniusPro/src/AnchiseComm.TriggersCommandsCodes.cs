@@ -837,9 +837,8 @@ namespace FireGeniusPro
                     _myBuffer[_BufferIndex + 5] = _SP_RAM.LanCluster[Cluster].Nodo[Panel].CodiciList.CodeOfCode[FromPanel].Codici[k].Level;
                     _BufferIndex += 6;
                 }
-                // The whole 2600-byte area is written. Codes beyond the filled range go out as
-                // zeros.
-                EsitoOk = ScriviPacketStruct(_myBuffer, mappaAddress, 2600, 0, FromPanel);
+                // Only the packed codes are written, so the codes after them keep their values.
+                EsitoOk = ScriviPacketStruct(_myBuffer, mappaAddress, _BufferIndex, 0, FromPanel);
                 ok = (ok && EsitoOk > 0);
                 return ok;
             }

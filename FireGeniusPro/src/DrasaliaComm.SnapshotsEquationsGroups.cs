@@ -519,12 +519,10 @@ namespace FireGeniusPro
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.HornetGroup, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 0, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.ClusterGroup, 1)) _Flag = DrasaliaFunction.SetBit(_Flag, 1, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampDimmer, 2)) _Flag = DrasaliaFunction.SetBit(_Flag, 2, true);
-                    _SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampDimmer = _Flag;
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.force_deactivation, 3)) _Flag = DrasaliaFunction.SetBit(_Flag, 3, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.Protected, 4)) _Flag = DrasaliaFunction.SetBit(_Flag, 4, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampFuncTest, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 5, true);
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampBattTest, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 6, true);
-                    _SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.enabled = _Flag;
                     if (DrasaliaFunction.IsBitSet(_SP_RAM.LanCluster[Cluster].Nodo[Panel].Gruppi[K].Flags.LampRestMode, 0)) _Flag = DrasaliaFunction.SetBit(_Flag, 7, true);
                     // The packed flag byte takes offset +6, and Dimming follows at +7.
                     _b[_buffIndex + 6] = _Flag; 

@@ -350,9 +350,6 @@ namespace FireGeniusPro
                                     _SP_RAM.LanCluster[Cluster].Nodo[Panel].Logger.Elements[elemento].Point == Logger[elementLog].Point)
                                 {
                                     find = true;
-                                    // A match at the record index equal to LastEvent is still
-                                    // treated as not found, so that record is added again.
-                                    if (elementLog == _SP_RAM.LanCluster[Cluster].Nodo[Panel].Logger.LastEvent) find = false;
                                     break;
                                 }
                             }
