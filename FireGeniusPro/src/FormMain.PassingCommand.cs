@@ -340,9 +340,9 @@ namespace FireGeniusPro
                                 }
                                 else if (address >= 93 && address <= 156)
                                 {
-                                    // Registers 93 to 156 map to ByDirty slots 29 to 92 (address
-                                    // minus 64). For example, register 100 goes to slot 36.
-                                    _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[Module].PassingCmd[loop].Bytes.ByDirty.Data[Convert.ToByte(address - 64)] = _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[Module].PassingCmd[loop].Bytes.ByMemory.Data[0];
+                                    // Registers 93 to 156 map to ByDirty slots 64 to 127 (address
+                                    // minus 29). For example, register 100 goes to slot 71.
+                                    _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[Module].PassingCmd[loop].Bytes.ByDirty.Data[Convert.ToByte(address - 29)] = _Ram_Globale.LanCluster[A[0]].Nodo[A[1]].LoopModulePrg[Module].PassingCmd[loop].Bytes.ByMemory.Data[0];
                                 }
                                 else if (address == 17)
                                 {
